@@ -1,0 +1,30 @@
+/*
+ * Debug keys: A adds 1000 gold and logs this object's viewport position; D erases every
+ * PlayerPrefs key.
+ */
+using UnityEngine;
+
+public class TestAddMoney : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if (Input.GetKeyDown(KeyCode.A))
+        {
+			PlayerData.instance.gold += 1000;
+
+			Vector2 worldPoint = RectTransformUtility.WorldToScreenPoint(null, transform.position);
+			Vector3 worldPos = Camera.main.ScreenToViewportPoint((Vector3)worldPoint);
+			Debug.Log("worldPos:" + worldPos);
+		}
+
+		if (Input.GetKeyDown(KeyCode.D))
+        {
+			PlayerPrefs.DeleteAll();
+        }
+	}
+}

@@ -1,0 +1,45 @@
+using System;
+using UnityEngine;
+using Phoenix;
+
+public class UIFloatNumberManager : MonoBehaviour
+{
+    public const Int32 POOL_ITEM_COUNT = 5;
+    private GameObjectCache _pool;
+
+    // Use this for initialization
+    void Start()
+    {
+        _pool = new GameObjectCache("FloatNumberPool", true);
+
+        for (Int32 i = 0; i < POOL_ITEM_COUNT; i++)
+        {
+            GameObject newObj = (GameObject)Instantiate(Resources.Load<GameObject>("FloatText"));
+            UIFloatNumber uiFT = newObj.GetComponent<UIFloatNumber>();
+            _pool.Add(newObj);
+        }
+    }
+
+    public void ShowDamage(Vector3 startPos, string content)
+    {
+        GameObject newObj = _pool.Fetch();
+        newObj.transform.SetParent(gameObject.transform);
+        newObj.transform.localPosition = Vector3.zero;
+        newObj.transform.localScale = Vector3.one;
+        UIFloatNumber uiFN = newObj.GetComponent<UIFloatNumber>();
+        uiFN.Show(startPos, 0, content);
+    }
+
+    public void Init()
+    {
+    }
+
+    public void Update()
+    {
+    }
+
+    public void Despawn(GameObject go)
+    {
+        _pool.Add(go);
+    }
+}
