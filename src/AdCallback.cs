@@ -4,6 +4,7 @@
  * passed to AdManager. An exit message with value 1 quits the app.
  */
 using UnityEngine;
+using ClientCore;
 
 public class AdCallback : MonoBehaviour 
 {

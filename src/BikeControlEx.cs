@@ -5,7 +5,7 @@ using TMPro;
 
 public class BikeControlEx : MonoBehaviour
 {
-    private RealisticEngineSound_mobile _soundEngine;
+    private RealisticEngineSound _soundEngine;
     public Transform bikeSteer;
 
     public GameObject spotLight;
@@ -159,7 +159,7 @@ public class BikeControlEx : MonoBehaviour
             _initRpmIndicatorRotation = analogRpmIndicator.localEulerAngles;
         }
 
-        _soundEngine = gameObject.GetComponentInChildren<RealisticEngineSound_mobile>();
+        _soundEngine = gameObject.GetComponentInChildren<RealisticEngineSound>();
         _soundEngine.maxRPMLimit = GetMaxWheelRPM();
 
         LoadGlove();
@@ -204,7 +204,7 @@ public class BikeControlEx : MonoBehaviour
 
     public void StopMotoSound()
     {
-        GameObject.Find("i4_german").GetComponent<RealisticEngineSound_mobile>().enabled = false;
+        GameObject.Find("i4_german").GetComponent<RealisticEngineSound>().enabled = false;
     }
 
     void LoadGlove()

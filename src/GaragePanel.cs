@@ -543,7 +543,7 @@ public class GaragePanel : MonoBehaviour
             {
                 
                 Dictionary<string, string> eventParams = new Dictionary<string, string>();
-                eventParams["MotorId"] = VehicleManager.instance._curVehicle.cfg.id + "";
+                eventParams["MotorId"] = _curVehicle.cfg.id + "";
                 eventParams["UPType"] = "SystemGuide";
                 eventParams["CurLevel"] = PlayerData.instance.GetLastUnlockLevel() + "";
             }
@@ -572,7 +572,7 @@ public class GaragePanel : MonoBehaviour
 
                 //玩家主动升级摩托车
                 Dictionary<string, string> eventParams = new Dictionary<string, string>();
-                eventParams["MotorId"] = VehicleManager.instance._curVehicle.cfg.id + "";
+                eventParams["MotorId"] = _curVehicle.cfg.id + "";
                 eventParams["UPType"] = "Player";
                 eventParams["CurLevel"] = PlayerData.instance.GetLastUnlockLevel() + "";
             }

@@ -377,7 +377,7 @@ public class  HUD:WWindow
         txtTaskSpeed.text = taskSpeed + "KM/H";
     }
     bool HighSpeedAnimation = false;
-    public void ShowSpeedTime(bool visible, float speedTime,bool isRearchSpeed)
+    public void ShowSpeedTime(bool visible, float speedTime,bool isRearchSpeed = false)
     {
 
         if(isRearchSpeed)

@@ -1,10 +1,5 @@
 using UnityEngine;
 
-public enum TrackType
-{
-    Flat, Drift, Jump, Water, Desert, Zebra, Upstairs
-}
-
 public class LevelInfo {
 
     public int id { get; set; }

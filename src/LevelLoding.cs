@@ -5,6 +5,12 @@ public class LevelLoding : WWindow {
     public  Slider _slider;
     public Text txtTip;
     public Text txtRedTips;
+    public Image rateBar;
+    public Text txtRateBar;
+    public Text txtDescription;
+    public Text txtTips;
+    public int fakeProgressPeroid = 15;
+    public GlobalMusicName musicName = GlobalMusicName.None;
 	// Use this for initialization
 	void Start () {
         txtTip.text = string.Empty;
@@ -32,5 +38,6 @@ public class LevelLoding : WWindow {
      public void OnClose()
     {
         OnDestroy();
+        SoundManger2.instance.StopMusic(musicName);
     }
 }

@@ -118,7 +118,7 @@ public class LevelNode : MonoBehaviour
             // to but not including maxSpeed is difficult (orange, text 146); anything higher is
             // normal. With minSpeed 100 and maxSpeed 150, speeds of 90, 120 and 150 fall into
             // those three cases in turn.
-            var ts = tCurVehicleInfo.maxAttr[(int)VehiclePropType.SPEED];
+            var ts = tCurVehicleInfo.maxAttr[(int)VehicleAttr.Speed];
             if (ts < _levelInfo.minSpeed)
             {
                 _imgPanel.color = Color.red;

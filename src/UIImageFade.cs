@@ -34,7 +34,7 @@ public class UIImageFade : MonoBehaviour {
 
 	}
 
-    public void Show(float delay)
+    public void Show(float delay = 0)
     {
         if (this.gameObject.activeSelf)
             return;
@@ -52,7 +52,7 @@ public class UIImageFade : MonoBehaviour {
         iTween.ValueTo(gameObject, fadeHashTable);
     }
 
-    public void Hide(float delay)
+    public void Hide(float delay = 0)
     {
         Hashtable fadeHashTable = new Hashtable();
         fadeHashTable.Add("delay", delay);

@@ -66,7 +66,7 @@ public class UITweener : MonoBehaviour
         }
     }
 
-    public void MoveOut(float delay, bool deactivateLater)
+    public void MoveOut(float delay = 0, bool deactivateLater = true)
     {
         this._deactivateLater = deactivateLater;
         Hashtable hash = new Hashtable();
@@ -80,7 +80,7 @@ public class UITweener : MonoBehaviour
         iTween.MoveTo(transform.gameObject, hash);
     }
 
-    public void MoveIn(float delay, bool activateFirst, bool blockButtons)
+    public void MoveIn(float delay = 0, bool activateFirst = true, bool blockButtons = true)
     {
         if (activateFirst)
         {
