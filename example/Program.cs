@@ -31,6 +31,17 @@ public static class Host
             prefab.AddComponent<SoundManger2>();
             prefab.AddComponent<AdCallback>();
             prefab.AddComponent<UIManager>();
+            // The prefab's sound sources, one per AudioSource field of its components.
+            foreach (MonoBehaviour manager in prefab.GetComponents<MonoBehaviour>())
+            {
+                foreach (System.Reflection.FieldInfo field in manager.GetType().GetFields())
+                {
+                    if (field.FieldType == typeof(AudioSource))
+                    {
+                        field.SetValue(manager, prefab.AddComponent<AudioSource>());
+                    }
+                }
+            }
         }
         return prefab;
     }

@@ -1,0 +1,90 @@
+// Test set-up: each test starts on a fresh engine with a fresh data folder, and with the game's static
+// singletons cleared, as after a new start of the game. Scene and prefab contents that Unity would
+// hold are built here the way example/Program.cs (Host) builds them.
+using System;
+using System.IO;
+using System.Reflection;
+using ClientCore;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest
+{
+    protected readonly string dataDir;
+
+    protected GameTest()
+    {
+        dataDir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+        EngineLoop.Reset();
+        EngineLoop.Errors.Clear();
+        EngineLoop.SceneBuilder = Host.BuildScene;
+        ClearStatics();
+    }
+
+    // A new start of the game: plain singletons and ClientCore.TSingleton instances are dropped.
+    protected static void ClearStatics()
+    {
+        foreach (Type type in typeof(PlayerData).Assembly.GetTypes())
+        {
+            if (type.IsGenericTypeDefinition)
+            {
+                continue;
+            }
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+            {
+                if (field.FieldType == type && !field.IsInitOnly && !field.IsLiteral)
+                {
+                    field.SetValue(null, null);
+                }
+            }
+            if (!type.IsAbstract && type.GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null) != null)
+            {
+                typeof(TSingleton<>).MakeGenericType(type).GetField("s_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            }
+        }
+        GameStateManager.state = GameState.Finished;
+    }
+
+    // Runs the frame loop for the given game time.
+    protected static void Run(float seconds)
+    {
+        EngineLoop.Run(seconds);
+    }
+
+    // The Global object as Bootstrap spawns it at the first StartGarage entry.
+    protected static GameObject StartGarage()
+    {
+        UnityEngine.SceneManagement.SceneManager.LoadScene("StartGarage");
+        EngineLoop.Frame(0.02f);
+        return GameObject.Find("Global");
+    }
+
+    // The interface root of a menu scene (UIRoot > Canvas > WindowRoot) that windows open under.
+    protected static WindowRoot WindowRoot()
+    {
+        GameObject root = new GameObject("UIRoot");
+        GameObject canvas = new GameObject("Canvas");
+        canvas.transform.SetParent(root.transform);
+        GameObject windows = new GameObject("WindowRoot");
+        windows.transform.SetParent(canvas.transform);
+        WindowRoot windowRoot = windows.AddComponent<WindowRoot>();
+        EngineLoop.Frame(0.02f);
+        return windowRoot;
+    }
+
+    // The window prefab "Prefabs/GlobalUI/<name>" carrying its panel component, as the prefab holds it.
+    protected static T WindowPrefab<T>(string name) where T : Component
+    {
+        GameObject prefab = Resources.Load<GameObject>("Prefabs/GlobalUI/" + name);
+        T panel = prefab.GetComponent<T>();
+        return panel != null ? panel : prefab.AddComponent<T>();
+    }
+
+    protected static void AssertNoErrors()
+    {
+        Assert.True(EngineLoop.Errors.Count == 0, string.Join("\n", EngineLoop.Errors));
+    }
+}
