@@ -48,6 +48,13 @@ public abstract class GameTest
         GameStateManager.state = GameState.Finished;
     }
 
+    // A new start of the game on the same data folder.
+    protected static void Restart()
+    {
+        EngineLoop.Reset();
+        ClearStatics();
+    }
+
     // Runs the frame loop for the given game time.
     protected static void Run(float seconds)
     {
