@@ -23,6 +23,10 @@ public class UIFloatNumberManager : MonoBehaviour
     public void ShowDamage(Vector3 startPos, string content)
     {
         GameObject newObj = _pool.Fetch();
+        if (newObj == null)
+        {
+            newObj = (GameObject)Instantiate(Resources.Load<GameObject>("FloatText"));
+        }
         newObj.transform.SetParent(gameObject.transform);
         newObj.transform.localPosition = Vector3.zero;
         newObj.transform.localScale = Vector3.one;
