@@ -127,6 +127,7 @@ public class WindowAndToolsTests : GameTest
 
         Assert.False(common.GetGameObject().activeSelf);
         Assert.True(window.activeSelf);
+        Assert.Same(root.transform, common.GetGameObject().transform.parent);
         Assert.Same(highlight.transform, window.transform.parent);
         Assert.Equal(15, window.layer);
         Assert.True(UICameraEffect.Singleton.IsBulrEnable());
@@ -139,14 +140,13 @@ public class WindowAndToolsTests : GameTest
         countDown.OnPointerClick(new PointerEventData { pointerEnter = window });
         Assert.True(common.GetGameObject().activeSelf);
         Assert.True(countDown.Hiding);
-        Assert.NotNull(window);
+        Assert.True(window != null);
         Run(0.6f);
         Assert.True(hidden);
         Assert.True(window == null);
         Assert.Null(UIManagerT.Singleton.GetWindow("CountDown"));
         Assert.True(UIManagerT.Singleton.GetWindowActive("CommonWindowPanel"));
         Assert.False(UICameraEffect.Singleton.IsBulrEnable());
-        Assert.NotNull(root);
         AssertNoErrors();
     }
 
