@@ -42,10 +42,22 @@ public class HolidayGiftManager : MonoBehaviour {
             onTakeHoliday();
         }
     }
+    // The id of the holiday running today (its dates taken in the current year) that is not
+    // claimed yet this year, else 0.
     public int haveHoliDay
     {
         get
         {
+            System.DateTime now = System.DateTime.Now;
+            for (int i = 0; i < _holidayList.Count; i++)
+            {
+                System.DateTime begin = System.DateTime.Parse(_holidayList[i].beginDate);
+                System.DateTime end = System.DateTime.Parse(_holidayList[i].endDate);
+                if (now.Date >= new System.DateTime(now.Year, begin.Month, begin.Day) && now.Date <= new System.DateTime(now.Year, end.Month, end.Day) && PlayerPrefs.GetInt(_holidayList[i].title + now.Year) != 1)
+                {
+                    return _holidayList[i].id;
+                }
+            }
             return 0;
         }
     }

@@ -24,6 +24,10 @@ public class IapGoldPackage : WWindow
     public void ShowRecommenIap()
     {
         Debug.Log("ShowRecommenIap");
+        _iapInfo = IapManager.instance.GetGoldPackageIapInfo();
+        txtPrice.text = "$ " + _iapInfo.price;
+        txtOldPrice.text = "$ " + _iapInfo.oldPrice;
+        txtGetGold.text = _iapInfo.gold + "";
     }
 
     /// <summary>
@@ -40,6 +44,8 @@ public class IapGoldPackage : WWindow
     public void OnEnterIap()
     {
         Debug.Log("OnEnterIap");
+        PlayerData.instance.isGoldPackageBuy = true;
+        IapManager.instance.InPurchasing(_iapInfo);
     }
 
     public void OnSetActiveFalse()

@@ -237,7 +237,7 @@ public class IapManager : MonoBehaviour
 
         int needGold = 0;
 
-        if (tmpBestBikeOfBought == VehicleManager.instance._vehicleInfos.Count + 1)
+        if (tmpBestBikeOfBought == VehicleManager.instance._vehicleInfos.Count)
         {
             int tmpLevel = (int)nowBikeInfo.attrLevel[0];
             var levelUp = VehicleManager.instance.GetLevelUpInfo(tmpBestBikeOfBought, tmpLevel + 1);
@@ -337,7 +337,8 @@ public class IapManager : MonoBehaviour
         eventData.Add("PackageID", packageId + "");
         eventData.Add("OpenORClose", openOrclose);
         eventData.Add("Type", type);
-        eventData.Add("Count", PlayerData.instance.ADDPayFailedCountWithIapID(packageId) + "");
+        int count = openOrclose == "Close" ? PlayerData.instance.ADDPlayerClosePackageCountWithID(packageId) : type == "System" ? PlayerData.instance.ADDSystemOpenPackageCountWithID(packageId) : PlayerData.instance.ADDPlayerOpenPackageCountWithID(packageId);
+        eventData.Add("Count", count + "");
     }
 
     public void InPurchasing(IapInfo info)
@@ -618,13 +619,6 @@ public class IapManager : MonoBehaviour
                     }
                     PlayerData.instance.Save();
                 }
-                else
-                {
-                    if (infoID == addKeyID)
-                    {
-                        PlayerData.instance.unlockMotorKey++;
-                    }
-                }
                 PlayerData.instance.garageIapGetKey = false;
             }
 
@@ -641,13 +635,6 @@ public class IapManager : MonoBehaviour
 
                     PlayerData.instance.UnlockSpecilMark(tmpInfo.mark);
                     ShowSpecailLevelModel.instance.IapCallRefresh();
-                }
-                else
-                {
-                    if (infoID == addKeyID)
-                    {
-                        PlayerData.instance.unlockMotorKey++;
-                    }
                 }
                 PlayerData.instance.lvModelIapGetkey = false;
             }
@@ -719,7 +706,7 @@ public class IapManager : MonoBehaviour
             }
             else if (infoID == 28)
             {
-
+                HolidayGiftManager.instance.TakeHoliDay(HolidayType.Christmas, DateTime.Now.Year);
             }
             else if (infoID == doubleCoinID)
             {
@@ -772,18 +759,6 @@ public class IapManager : MonoBehaviour
                     PlayerData.instance.canBuyDiamond15 = false;
                     PlayerData.instance.canBuyDiamond = false;
                 }
-                else
-                {
-                    if (PlayerData.instance.isGoldPackageBuy)
-                    {
-                        UIManagerT.Singleton.ShowWindow("GoldPackagePanel");
-                        PlayerData.instance.isGoldPackageBuy = false;
-                        PlayerData.instance.goldPackageIap = false;
-                        PlayerData.instance.showgoldPackage = false;
-
-                        PlayerData.instance.goldPackageTime = DateTime.Now.AddHours(24);
-                    }
-                }
 
                 if (PlayerData.instance.isRecommontBuy)
                 {
@@ -795,6 +770,18 @@ public class IapManager : MonoBehaviour
                     IapInfos.instance.NoPromotionIap();
                 }
 
+            }
+            else if (infoID >= 17 && infoID <= 20)
+            {
+                if (PlayerData.instance.isGoldPackageBuy)
+                {
+                    UIManagerT.Singleton.ShowWindow("GoldPackagePanel");
+                    PlayerData.instance.isGoldPackageBuy = false;
+                    PlayerData.instance.goldPackageIap = false;
+                    PlayerData.instance.showgoldPackage = false;
+
+                    PlayerData.instance.goldPackageTime = DateTime.Now.AddHours(24);
+                }
             }
         }
     }

@@ -25,11 +25,15 @@ public class IapNode : MonoBehaviour
     }
     public void Init(IapInfo iapInfo)
     {
-
+        _iapInfo = iapInfo;
+        txtPrice.text = "$ " + iapInfo.price;
+        txtGet.text = (iapInfo.gold > 0 ? iapInfo.gold : iapInfo.diamond) + "";
     }
     private void OnEnterIap()
     {
         Debug.Log("IapNodeOnEnterIap");
+        SoundManger.instance.PlayClickSound();
+        IapManager.instance.InPurchasing(_iapInfo);
     }
     
     #region

@@ -20,7 +20,13 @@ public class IapRecommend : WWindow
 
     public void ShowRecommenIap()
     {
-        
+        _iapInfo = IapManager.instance.GetPromotionIapInfo();
+        txtPrice.text = "$ " + _iapInfo.price;
+        txtOldPrice.text = "$ " + _iapInfo.oldPrice;
+        txtGetGold.text = _iapInfo.gold + "";
+        txtGetDiamond.text = _iapInfo.diamond + "";
+        goldObj.SetActive(_iapInfo.gold > 0);
+        diamondObj.SetActive(_iapInfo.diamond > 0);
     }
 
     public void OnClose()
@@ -30,6 +36,8 @@ public class IapRecommend : WWindow
     public void OnEnterIap()
     {
         Debug.Log("IapNodeOnEnterIapIapRecommend");
+        PlayerData.instance.isRecommontBuy = true;
+        IapManager.instance.InPurchasing(_iapInfo);
     }
     
     public void OnSetActiveFalse()

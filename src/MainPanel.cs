@@ -175,10 +175,13 @@ public class MainPanel : MonoBehaviour {
             _showNovicepackagePanel = true;
             PlayerData.instance.showNovicePacke = false;
             IapManager.instance.GAPackage(21, "Open", "System");
+            OpenNoviceIapPanel();
         }
 
         if (PlayerData.instance.showSpecailPackage && !_showSpecialpackagePanel && PlayerData.instance.haveSpecailPackage && !_showNovicepackagePanel && UIController.controlState != UIControlState.Ingamemiss && !PlayerData.instance.guideToUpAttribute && !PlayerData.instance.newBieBuyMotor && !PlayerData.instance.guideLuckyToMain) {
             ResetSpecialIapInfo();
+            _showSpecialpackagePanel = true;
+            OpenSpecialIapPanel();
         }
 
         if (PlayerData.instance.showgoldPackage && PlayerData.instance.goldPackageIap && !_showNovicepackagePanel && !_showSpecialpackagePanel && UIController.controlState != UIControlState.Ingamemiss && !PlayerData.instance.guideToUpAttribute && !PlayerData.instance.newBieBuyMotor && !PlayerData.instance.guideLuckyToMain) {
@@ -186,6 +189,7 @@ public class MainPanel : MonoBehaviour {
             IapManager.instance.GAPackage(info.id, "Open", "System");
             PlayerData.instance.showgoldPackage = false;
             _showgoldPakcagePanel = true;
+            OpenGoldPakcageIapPanel();
         }
 
         if (PlayerData.instance.showRecommendPackage && !_showNovicepackagePanel && !_showSpecialpackagePanel && !_showgoldPakcagePanel && UIController.controlState != UIControlState.Ingamemiss && !PlayerData.instance.guideToUpAttribute && !PlayerData.instance.newBieBuyMotor && !PlayerData.instance.guideLuckyToMain) {
@@ -194,6 +198,7 @@ public class MainPanel : MonoBehaviour {
                 IapManager.instance.GAPackage(info.id, "Open", "System");
                 _showRecommenpackagePanel = true;
                 PlayerData.instance.showRecommendPackage = false;
+                OpenRecommenIapPanel();
             }
         }
 
@@ -327,7 +332,7 @@ public class MainPanel : MonoBehaviour {
             }
         }
         var singleton = TSingleton<UIManagerT>.Singleton;
-		Debug.Log("singleton.ShowWindow(windowName, param);");
+		singleton.ShowWindow("IapWindowPanel");
     }
 
     [ComBind]
@@ -420,19 +425,24 @@ public class MainPanel : MonoBehaviour {
     }
 
     public void OpenNoviceIapPanel() {
+        TSingleton<UIManagerT>.Singleton.ShowWindow("NoviceIapPanel");
     }
 
     public void OpenRecommenIapPanel() {
+        TSingleton<UIManagerT>.Singleton.ShowWindow("RecommenIapPanel");
     }
 
     public void OpenGoldPakcageIapPanel() {
+        TSingleton<UIManagerT>.Singleton.ShowWindow("GoldPackagePanel");
     }
  
 
     public void OpenSpecialIapPanel() {
+        TSingleton<UIManagerT>.Singleton.ShowWindow("SpecialIapPanel");
     }
 
     public void OpenChristmasPanel() {
+        TSingleton<UIManagerT>.Singleton.ShowWindow("ChristmasPanel");
     }
 
     public void OpenPlayerDetailPanel() {

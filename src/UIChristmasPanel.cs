@@ -15,16 +15,25 @@ public class UIChristmasPanel : WWindow
     public Text txtTime;
     void Start()
     {
-
+        christmasIapInfo = IapManager.instance.GetChristmasIapInfo();
+        txtCoin.text = christmasIapInfo.gold + "";
+        txtDiamond.text = christmasIapInfo.diamond + "";
+        txtPrice.text = "$ " + christmasIapInfo.price;
+        txtoldPrice.text = "$ " + christmasIapInfo.oldPrice;
+        txtAddPersent.text = "+" + christmasIapInfo.addpercent + "%";
     }
 
     bool ShowChristmasPanel()
     {
-        return false;
+        return HolidayGiftManager.instance.haveHoliDay != 0;
     }
 
     void FixedUpdate()
     {
+        if (!ShowChristmasPanel())
+        {
+            OnDestroy();
+        }
     }
 
     /// <summary>
@@ -38,6 +47,8 @@ public class UIChristmasPanel : WWindow
     public void Buy()
     {
         Debug.Log("Buy,UIChristmasPanel");
+        SoundManger.instance.PlayClickSound();
+        IapManager.instance.InPurchasing(christmasIapInfo);
     }
 
     public void OnSetActiveFalse()

@@ -10,7 +10,9 @@ public class UINoviceIapPanel : WWindow
 
     void Start()
     {
-       
+        noviceIapInfo = IapManager.instance.GetIapInfoFromID(IapManager.noviceID);
+        txtPrice.text = "$ " + noviceIapInfo.price;
+        txtoldPrice.text = "$ " + noviceIapInfo.oldPrice;
     }
 
     
@@ -20,12 +22,16 @@ public class UINoviceIapPanel : WWindow
 
     public void OnClose()
     {
-       
+        SoundManger.instance.PlayClickSound();
+        IapManager.instance.GAPackage(noviceIapInfo.id, "Close", "Player");
+        OnDestroy();
     }
 
     public void Buy()
     {
         Debug.Log("Buy,UINoviceIapPanel");
+        SoundManger.instance.PlayClickSound();
+        IapManager.instance.InPurchasing(noviceIapInfo);
     }
 
     public void OnSetActiveFalse()

@@ -35,6 +35,7 @@ public class UISpeciaIapPanel : WWindow
 
         txtoldPrice.text = "$ " + specailIapInfo.oldPrice;
         txtAddPersent.text = "+" + specailIapInfo.addpercent + "%";
+        StartCoroutine(ShowEffect());
     }
 
     IEnumerator ShowEffect()
@@ -45,7 +46,15 @@ public class UISpeciaIapPanel : WWindow
     }
     void FixedUpdate() //固定帧
     {
-        this.OnDestroy();
+        TimeSpan span = PlayerData.instance.specailPackageTime - DateTime.Now;
+        if (span.TotalSeconds > 0)
+        {
+            txtTime.text = ((int)span.TotalHours).ToString().PadLeft(2, '0') + " : " + span.Minutes.ToString().PadLeft(2, '0') + " : " + span.Seconds.ToString().PadLeft(2, '0');
+        }
+        else
+        {
+            this.OnDestroy();
+        }
     }
     public void OnClose()
     {

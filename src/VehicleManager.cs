@@ -135,10 +135,9 @@ public class VehicleManager : MonoBehaviour
 
 		if (curSpeedAttr < levelInfo.minSpeed && !PlayerData.instance.noviceIap)
 		{
-			// When the best id equals Count + 1, the check compares gold to the next speed
-			// upgrade; otherwise it compares gold to the price of the bike with the next id, and a
-			// missing next bike gives false.
-			if (curBestCarId == (_vehicleInfos.Count + 1))
+			// When the best owned bike is the last one, the check compares gold to the next speed
+			// upgrade; otherwise it compares gold to the price of the bike with the next id.
+			if (curBestCarId == _vehicleInfos.Count)
 			{
 				int curBestCarLevel = (int)curBestVehicleInfo.attrLevel[0];
 				VehicleLevelUpInfo lvUpInfo = instance.GetLevelUpInfo(curBestCarId, curBestCarLevel + 1);
