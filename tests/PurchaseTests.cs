@@ -64,16 +64,12 @@ public class PurchaseTests : GameTest, IDisposable
         foreach (FieldInfo field in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
         {
             object value = field.GetValue(owner);
-            if (value != null && (!(value is UnityEngine.Object o) || o != null))
-            {
-                continue;
-            }
-            if (field.FieldType == typeof(Sprite[]))
+            if (field.FieldType == typeof(Sprite[]) && (value == null || ((Sprite[])value).Length == 0))
             {
                 field.SetValue(owner, new Sprite[12]);
                 continue;
             }
-            if (field.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(field.FieldType))
+            if ((value != null && (!(value is UnityEngine.Object o) || o != null)) || (field.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(field.FieldType)))
             {
                 continue;
             }
@@ -157,9 +153,12 @@ public class PurchaseTests : GameTest, IDisposable
         UIController.controlState = UIControlState.Main;
     }
 
-    // The menu's MainPanel as the StartGarage scene holds it; its Start runs on the next frame.
+    // The menu's MainPanel as the StartGarage scene holds it, for a player past the tutorial's bike;
+    // its Start runs on the next frame.
     protected static MainPanel MenuPanel()
     {
+        PlayerData.instance.newBie = false;
+        PlayerData.instance.curUseVehicle = PlayerData.instance.Buy(VehicleManager.instance.GetNewBieVehicleInfo()).id;
         GameObject go = new GameObject("MainPanel");
         go.SetActive(false);
         MainPanel panel = go.AddComponent<MainPanel>();
@@ -171,7 +170,7 @@ public class PurchaseTests : GameTest, IDisposable
     protected static T Shown<T>(string name) where T : Component
     {
         WPanelInterface window = UIManagerT.Singleton.GetWindow(name);
-        Assert.True(window != null && window.GetGameObject() != null && window.IActiveInHierarchy(), name + " is not shown");
+        Assert.True(window != null && window.GetGameObject() != null && window.IActiveInHierarchy(), name + " is not shown\n" + string.Join("\n", EngineLoop.Errors));
         return window.GetGameObject().GetComponent<T>();
     }
 
@@ -235,6 +234,195 @@ public class PurchaseTests : GameTest, IDisposable
         Assert.Equal(1, PlayerPrefs.GetInt(PlayerData.PAYSUCCESS + 1));
         Assert.Equal(gold + 20000, PlayerPrefs.GetInt(PlayerData.GOLD_KEY));
         Assert.Equal("" + (gold + 20000), Shown<IapInfos>("IapWindowPanel").txtGold.text);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void MainPanelStartPopsTheNoviceOfferWhichBuysItsBikeAndClosesAsThePlayer()
+    {
+        Garage();
+        AndroidInAppPurchaseManager.Client = new PayingClient();
+        PlayerData data = PlayerData.instance;
+        data.curLevel = 6;
+        Assert.True(data.showNovicePacke);
+
+        MenuPanel();
+        Run(0.1f);
+        UINoviceIapPanel novice = Shown<UINoviceIapPanel>("NoviceIapPanel");
+        Assert.False(data.showNovicePacke);
+        Assert.Equal("$ 6.99", novice.txtPrice.text);
+        Assert.Equal(1, PlayerPrefs.GetInt(PlayerData.SYSTEMOPENPACKAGE + 21));
+        Assert.False(PlayerPrefs.HasKey(PlayerData.PAYFAIL + 21));
+
+        novice.Buy();
+        Run(0.2f);
+        Assert.NotNull(data.GetBoughtVehicle(5));
+        Assert.True(data.noAds);
+        Assert.False(data.noviceIap);
+        Shown<UICommonWnd>("PayBackWindowPanel").OnDoSth();
+        Run(0.1f);
+        Assert.Equal(VehicleManager.instance.GetVehicleInfo(5).name, Shown<UIShowBikeWnd>("ShowBike").txtBikeName.text);
+
+        novice.OnClose();
+        Run(0.1f);
+        Assert.Equal(1, PlayerPrefs.GetInt(PlayerData.PLAYERCLOSEPACKAGE + 21));
+        Assert.False(UIManagerT.Singleton.GetWindowActive("NoviceIapPanel"));
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void GoldPackageOfferForTheLastBikeIsBoughtAndRetiredAndClosedWithoutCountingAFailure()
+    {
+        PlayerPrefs.SetInt(PlayerData.NOVICE_IAP_KEY, 0);
+        PlayerPrefs.SetInt(PlayerData.GOLD_PACKAGE_Iap_KEY, 1);
+        Garage();
+        AndroidInAppPurchaseManager.Client = new PayingClient();
+        PlayerData data = PlayerData.instance;
+        data.curLevel = 6;
+        data.Buy(VehicleManager.instance.GetVehicleInfo(VehicleManager.instance._vehicleInfos.Count));
+
+        MenuPanel();
+        Run(0.1f);
+        IapGoldPackage offer = Shown<IapGoldPackage>("GoldPackagePanel");
+        Assert.False(data.showgoldPackage);
+        Assert.Equal("$ 2.99", offer.txtPrice.text);
+        Assert.Equal(1, PlayerPrefs.GetInt(PlayerData.SYSTEMOPENPACKAGE + 17));
+        int gold = data.gold;
+
+        offer.OnEnterIap();
+        Run(0.2f);
+        Assert.Equal(gold + 112500, data.gold);
+        Assert.False(data.goldPackageIap);
+        Assert.False(data.isGoldPackageBuy);
+        Assert.InRange((data.goldPackageTime - DateTime.UtcNow).TotalHours, 23, 25);
+
+        offer.OnClose();
+        Run(0.1f);
+        Assert.Equal(1, PlayerPrefs.GetInt(PlayerData.PLAYERCLOSEPACKAGE + 17));
+        Assert.False(PlayerPrefs.HasKey(PlayerData.PAYFAIL + 17));
+        Assert.False(UIManagerT.Singleton.GetWindowActive("GoldPackagePanel"));
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void RecommendedOfferAtStartIsBoughtAndItsPromotionRetired()
+    {
+        PlayerPrefs.SetInt(PlayerData.NOVICE_IAP_KEY, 0);
+        Garage();
+        AndroidInAppPurchaseManager.Client = new PayingClient();
+        PlayerData data = PlayerData.instance;
+
+        MenuPanel();
+        Run(0.1f);
+        IapRecommend offer = Shown<IapRecommend>("RecommenIapPanel");
+        IapInfo info = IapManager.instance.GetPromotionIapInfo();
+        Assert.Equal("$ " + info.price, offer.txtPrice.text);
+        Assert.Equal(info.gold > 0, offer.goldObj.activeSelf);
+
+        offer.OnEnterIap();
+        Run(0.2f);
+        Assert.NotSame(info, IapManager.instance.GetPromotionIapInfo());
+        Assert.False(data.isRecommontBuy);
+        Assert.False(UIManagerT.Singleton.GetWindowActive("RecommenIapPanel"));
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void HolidayOfferShowsWhileTheHolidayRunsAndClosesOnceBought()
+    {
+        Garage();
+        AndroidInAppPurchaseManager.Client = new PayingClient();
+        PlayerData data = PlayerData.instance;
+        // The holiday table's row, running today.
+        HolidayItem holiday = HolidayGiftManager.instance.holidayList[0];
+        holiday.beginDate = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd");
+        holiday.endDate = DateTime.Now.ToString("yyyy-MM-dd");
+        Assert.Equal(holiday.id, HolidayGiftManager.instance.haveHoliDay);
+        int gold = data.gold;
+
+        MainPanel menu = new GameObject("Menu").AddComponent<MainPanel>();
+        menu.enabled = false;
+        menu.OpenChristmasPanel();
+        Run(0.1f);
+        UIChristmasPanel offer = Shown<UIChristmasPanel>("ChristmasPanel");
+        Assert.Equal("$ 0.99", offer.txtPrice.text);
+
+        offer.Buy();
+        Run(0.2f);
+        Assert.Equal(gold + 20000, data.gold);
+        Assert.Equal(1, PlayerPrefs.GetInt("Christmas" + DateTime.Now.Year));
+        Assert.Equal(0, HolidayGiftManager.instance.haveHoliDay);
+        Assert.False(UIManagerT.Singleton.GetWindowActive("ChristmasPanel"));
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void ShopItemsApplyTheirEffects()
+    {
+        Garage();
+        AndroidInAppPurchaseManager.Client = new PayingClient();
+        PlayerData data = PlayerData.instance;
+        int keys = data.unlockMotorKey;
+        int lives = data.addMotorLife;
+        MainPanel menu = new GameObject("Menu").AddComponent<MainPanel>();
+        menu.enabled = false;
+        menu.OpenIapWnd();
+        Run(0.1f);
+
+        IapInfo promotion = IapManager.instance.GetPromotionIapInfo();
+        foreach (string node in new[] { "Right_Iap", "motorkey_Iap", "motorlife_Iap", "Left_Iap" })
+        {
+            ShopNode(node).buyBtn.onClick.Invoke();
+            Run(0.2f);
+        }
+        Assert.True(data.haveBuyDoubleCoin);
+        Assert.False(GameObject.Find("IapWindowPanel").transform.Find("Right_Iap").gameObject.activeSelf);
+        Assert.Equal(keys + 1, data.unlockMotorKey);
+        Assert.Equal(lives + 1, data.addMotorLife);
+        Assert.NotEqual("" + (promotion.gold + promotion.diamond), ShopNode("Left_Iap").txtGet.text);
+        Assert.Equal(1, PlayerPrefs.GetInt(PlayerData.PAYSUCCESS + promotion.id));
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void KeyBoughtForAModeStillUnaffordableAddsOneKey()
+    {
+        Garage();
+        AndroidInAppPurchaseManager.Client = new PayingClient();
+        PlayerData data = PlayerData.instance;
+        int keys = data.unlockMotorKey;
+        // The special-mode panel waiting on the key for a mode the player cannot pay for.
+        GameObject modes = new GameObject("SpecailLevelModel");
+        modes.SetActive(false);
+        modes.AddComponent<ShowSpecailLevelModel>()._unLockInfo = LevelManager.instance.GetSpcialLevelModelInfoWithMark(33);
+        data.lvModelIapGetkey = true;
+
+        IapManager.instance.InPurchasing(IapManager.instance.GetIapInfoFromID(IapManager.addKeyID));
+        Run(0.2f);
+        Assert.Equal(keys + 1, data.unlockMotorKey);
+        Assert.False(data.lvModelIapGetkey);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void RefusedBikeFromTheTryBikeWindowReopensItToBuy()
+    {
+        Garage();
+        UITryBikeFreeWnd tryBike = UIManagerT.Singleton.ShowWindow("TryBikeFreeWindowPanel").GetGameObject().GetComponent<UITryBikeFreeWnd>();
+        VehicleCfgInfo bike = VehicleManager.instance.GetFreeVehicleInfo();
+        tryBike.ShowCar("", "", "", bike.id, TryFreeBkeState.Buy);
+        Run(0.1f);
+
+        tryBike.OnSure();
+        Run(0.2f);
+        Assert.True(tryBike == null);
+        Assert.Equal(1, PlayerPrefs.GetInt(PlayerData.PAYFAIL + (bike.id + 30)));
+        Shown<UICommonWnd>("PayBackWindowPanel").OnDoSth();
+        Run(0.1f);
+        UITryBikeFreeWnd reopened = Shown<UITryBikeFreeWnd>("TryBikeFreeWindowPanel");
+        Assert.Equal("$ " + IapManager.instance.GetIapInfoFromID(bike.id + 30).price, reopened.txtprice.text);
+        Assert.Null(PlayerData.instance.GetBoughtVehicle(bike.id));
+        Assert.Equal(0, PlayerData.instance.totalCancelPayKey);
         AssertNoErrors();
     }
 }
