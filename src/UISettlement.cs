@@ -79,14 +79,6 @@ public class UISettlement : MonoBehaviour
     public int missionDiamond;
 
 
-    void Start()
-    {
-        distance_coefficient = GoldSettlementManager.instance._goldSettlementInfoList[0].coefficient;
-        overtake_coefficient = GoldSettlementManager.instance._goldSettlementInfoList[1].coefficient;
-        highSpeed_coefficient = GoldSettlementManager.instance._goldSettlementInfoList[2].coefficient;
-        oppositeDirection_coefficient = GoldSettlementManager.instance._goldSettlementInfoList[3].coefficient;
-    }
-
     // Update is called once per frame
     void Update()
     {
@@ -131,6 +123,10 @@ public class UISettlement : MonoBehaviour
         }
         else
         {
+            distance_coefficient = GoldSettlementManager.instance._goldSettlementInfoList[0].coefficient;
+            overtake_coefficient = GoldSettlementManager.instance._goldSettlementInfoList[1].coefficient;
+            highSpeed_coefficient = GoldSettlementManager.instance._goldSettlementInfoList[2].coefficient;
+            oppositeDirection_coefficient = GoldSettlementManager.instance._goldSettlementInfoList[3].coefficient;
             txtScore.text = (int)score + "";
             int score_gold = (int)(score * 0.4);
             txtDistance.text = round_distance + " KM";
@@ -391,6 +387,8 @@ public class UISettlement : MonoBehaviour
                 AdManager.instance.ShowInterstitial(win ? "success" : "fail", AdManager.INTERSECT_CUSTOM_ENDLEVEL, null);
             }
 
+            // ShowCoinEffect multiplies the shown total by the lucky multiple or the bought double coins 2 s later.
+            int coinMultiple = PlayerData.instance.onLuckyTask ? PlayerData.instance.luckyMultiple : PlayerData.instance.haveBuyDoubleCoin ? 2 : 1;
             bool show_rate = false;
             if (PlayerData.instance.canRate && win && LevelManager.instance.curLevel.group >= 4 && !onLevelup && !onSpecial)
             {
@@ -407,9 +405,9 @@ public class UISettlement : MonoBehaviour
                 }
                 else
                 {
-                    PlayerData.instance.gold += totalGold;
+                    PlayerData.instance.gold += totalGold * coinMultiple;
                     PlayerData.instance.diamond += missionDiamond;
-                    PlayerData.instance.totalGold += totalGold;
+                    PlayerData.instance.totalGold += totalGold * coinMultiple;
                     PlayerData.instance.totalDiamond += missionDiamond;
 
                     if (!PlayerData.instance.haveBuyDoubleCoin)
@@ -426,9 +424,9 @@ public class UISettlement : MonoBehaviour
                 {
                     PlayerData.instance.continuousPassLevelCount = 0;
                 }
-                PlayerData.instance.gold += totalGold;
+                PlayerData.instance.gold += totalGold * coinMultiple;
                 PlayerData.instance.diamond += missionDiamond;
-                PlayerData.instance.totalGold += totalGold;
+                PlayerData.instance.totalGold += totalGold * coinMultiple;
                 PlayerData.instance.totalDiamond += missionDiamond;
                 if (!PlayerData.instance.haveBuyDoubleCoin)
                 {
