@@ -767,6 +767,7 @@ public class LevelManager : MonoBehaviour
 	/// <param name="level"></param>
 	public void LoadMultiplayLevel (LevelInfo level)
 	{
+		SetMultiplayLevel (level);
 		TSingletonn<NetworkManager>.Instance.Connect ();
 	}
 

@@ -53,6 +53,8 @@ public class MultiSettlement : MonoBehaviour
         normalgold.text = nFlyGold + "";
         rankgold.text = nRankGold+"";
         totalgold.text = nTotalGold + "";
+        PlayerData.instance.gold += nTotalGold;
+        PlayerData.instance.totalGold += nTotalGold;
 
         SetContentInfo();
     }

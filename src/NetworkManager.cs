@@ -1,7 +1,7 @@
 /*
  * Handles matchmaking for two-player rooms. Connect joins at once if already connected; otherwise
- * it connects and waits for OnConnectedToMaster. JoinRoom sets level 1 and tries a random room,
- * and if that fails a new room for two players is created. On joining, the player's vehicle, lane,
+ * it connects and waits for OnConnectedToMaster. JoinRoom tries a random room (the level was set
+ * by LevelManager.LoadMultiplayLevel), and if that fails a new room for two players is created. On joining, the player's vehicle, lane,
  * name, rank and time are stored as properties. The level is then loaded and onRoomJoined is
  * invoked, which MultiplayGameManager uses to spawn the bike.
  */
@@ -88,8 +88,6 @@ public class NetworkManager : Photon.PunBehaviour
 
             Debug.Log("nickname:" + p.NickName);
         }
-
-        LevelManager.instance.SetMultiplayLevel(LevelManager.instance.GetLevelFromId(1));
 
         PhotonNetwork.JoinRandomRoom();
     }

@@ -1,0 +1,168 @@
+// The two-player online race: mode picker, Play in the multiplayer state, matchmaking on the Photon
+// stand-in, the level scene, the wait window, the countdown, the bike sync and the results.
+using System;
+using System.Reflection;
+using ExitGames.Client.Photon;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class MultiplayerTests : GameTest
+{
+    // Prefab contents: every empty public engine-typed field of the component gets a child object
+    // carrying it (arrays get four), as the prefab holds them.
+    protected static T Filled<T>(GameObject holder) where T : Component
+    {
+        T component = holder.GetComponent<T>();
+        if (component == null)
+        {
+            component = holder.AddComponent<T>();
+        }
+        foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+        {
+            Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
+            object value = field.GetValue(component);
+            if (value != null && !(value is Array && ((Array)value).Length == 0) || type.Namespace == null || !type.Namespace.StartsWith("UnityEngine"))
+            {
+                continue;
+            }
+            Array items = Array.CreateInstance(type, 4);
+            for (int i = 0; i < items.Length; i++)
+            {
+                GameObject child = new GameObject(field.Name + i);
+                child.transform.SetParent(holder.transform);
+                object item = type == typeof(GameObject) ? child : type == typeof(Transform) ? child.transform
+                    : typeof(Component).IsAssignableFrom(type) ? child.AddComponent(type)
+                    : type == typeof(AnimationCurve) ? new AnimationCurve()
+                    : type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : null;
+                items.SetValue(item, i);
+            }
+            field.SetValue(component, field.FieldType.IsArray ? items : items.GetValue(0));
+        }
+        return component;
+    }
+
+    protected static T Filled<T>(string prefabPath) where T : Component
+    {
+        return Filled<T>(Resources.Load<GameObject>(prefabPath));
+    }
+
+    // A player past the tutorial, owning the first bike; and what the menu scene, the level scene
+    // and their prefabs hold for the race.
+    protected static void RaceScene()
+    {
+        PlayerData.instance.newBie = false;
+        PlayerData.instance.Buy(VehicleManager.instance.GetVehicleInfo(1));
+        WindowRoot();
+        Filled<LevelLoding>("Prefabs/GlobalUI/LoadingPanel");
+        Filled<HUD>("Prefabs/GlobalUI/LevelCanvas");
+        Filled<WaitOtherUsers>("Prefabs/GlobalUI/WaitOtherPlayer");
+        GameObject camera = Resources.Load<GameObject>("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        camera.AddComponent<CameraShaker>();
+        Resources.Load<GameObject>("TrafficManager").AddComponent<TrafficManager>();
+        new GameObject("Count").AddComponent<AnimationTools>().transform.SetParent(Resources.Load<GameObject>("StartAnimationParent").transform);
+        string bike = "Model/Vehicle/" + PlayerData.instance.curVehicle.cfg.prefab;
+        BikeControlEx bikeControl = Filled<BikeControlEx>(bike);
+        bikeControl.bikeSteer.gameObject.AddComponent<MeshRenderer>();
+        GameObject hand = new GameObject("Hand");
+        hand.transform.SetParent(bikeControl.transform);
+        bikeControl.handAnimation = hand.AddComponent<AnimationTools>();
+        hand.AddComponent<SkinnedMeshRenderer>();
+        GameObject engine = new GameObject("i4_german");
+        engine.transform.SetParent(bikeControl.transform);
+        Filled<RealisticEngineSound>(engine);
+        Resources.Load<GameObject>(bike + "_preview").AddComponent<NetworkMotor>();
+        EngineLoop.SceneBuilder = scene =>
+        {
+            Host.BuildScene(scene);
+            if (scene == "Grass_Noon")
+            {
+                new GameObject("FlareCamera").tag = "FlareCamera";
+                GameObject sky = new GameObject("SkyCamera");
+                sky.tag = "SkyCamera";
+                sky.AddComponent<Camera>();
+            }
+        };
+    }
+
+    protected static Hashtable Props(int vehicle, int lane, string name, int rank, float time)
+    {
+        return new Hashtable { { "vehicle", vehicle }, { "lane", lane }, { "playerName", name }, { "rank", rank }, { "time", time } };
+    }
+
+    protected static MuiltPlayerLevelModel ModePicker()
+    {
+        MuiltPlayerLevelModel model = Filled<MuiltPlayerLevelModel>(new GameObject("MuiltPlayerLevelModel"));
+        EngineLoop.Frame(0.02f);
+        return model;
+    }
+
+    protected static MultiSettlement Results()
+    {
+        MultiSettlement results = Filled<MultiSettlement>(new GameObject("MultiContent"));
+        results.completeImg = new GameObject("Complete").AddComponent<UIScaler>();
+        return results;
+    }
+
+    [Fact]
+    public void PlayInMultiplayerRacesTheChosenModeAgainstTheOtherClientAndCreditsTheGold()
+    {
+        StartGarage();
+        RaceScene();
+        PlayerData.instance.playerName = "Me";
+        PlayerData.instance.lastLevelType = (int)LevelType.MUILTPLAYER;
+        PlayerData.instance.unlockMotorKey = 1;
+        ModePicker().SwichLevelType(103);
+        UIController.controlState = UIControlState.MuiltPlayer;
+        GameObject menu = new GameObject("UIController");
+        menu.SetActive(false);
+        menu.AddComponent<UIController>().OnClickPlay();
+        Run(0.2f);
+
+        // Connected, the random join failed, a room for two was made and the level scene loaded.
+        Assert.Equal("Grass_Noon", SceneManager.GetActiveScene().name);
+        LevelInfo level = LevelManager.instance.curLevel;
+        Assert.Equal(1031, level.id);
+        Assert.Equal(TrackType.Two, level.trackType);
+        Assert.Equal(1, level.roadblock);
+        Hashtable mine = PhotonNetwork.player.CustomProperties;
+        Assert.Equal(PlayerData.instance.curUseVehicle, mine["vehicle"]);
+        Assert.Equal(0, mine["lane"]);
+        Assert.Equal("Me", mine["playerName"]);
+        Assert.Equal(3, mine["rank"]);
+        NetworkMotor myBike = UnityEngine.Object.FindObjectOfType<NetworkMotor>();
+        Assert.True(myBike.photonView.isMine);
+        Assert.Equal(new Vector3(1.82f, 0, 6), myBike.transform.position);
+
+        // The loading bar ends and the wait window counts one player.
+        Run(2.5f);
+        WaitOtherUsers wait = UnityEngine.Object.FindObjectOfType<WaitOtherUsers>();
+        Assert.Equal("Connected users 1/2", wait.txt_connectednum.text);
+        Assert.False(LevelManager.instance.localMotor.activeSelf);
+        Run(1f);
+        Assert.Equal("Me", wait.playerNames[0].text);
+
+        PhotonPlayer rival = PhotonNetwork.AddRemotePlayer("Rival", Props(2, 1, "Rival", 3, 0f));
+        Run(1.1f);
+        Assert.Equal("Rival", wait.playerNames[1].text);
+        Assert.Equal("Ready Go !", wait.txt_time.text);
+        Run(3.5f);
+        Assert.True(wait == null);
+        Assert.True(LevelManager.instance.localMotor.activeSelf);
+        Assert.Equal(GameState.Running, GameStateManager.state);
+
+        // The rival finished first; this player comes second.
+        rival.SetCustomProperties(new Hashtable { { "rank", 1 }, { "time", 61.2f } });
+        int gold = PlayerData.instance.gold;
+        MultiSettlement results = Results();
+        results.ShowContent(true, 10, 2.5f, 70.04f);
+        Assert.Equal("3000", results.rankgold.text);
+        Assert.Equal(gold + int.Parse(results.totalgold.text), PlayerData.instance.gold);
+        Assert.Equal(new[] { "Rival", "Me" }, new[] { results.nametxts[0].text, results.nametxts[1].text });
+        Assert.Equal("70s", results.scoretxts[1].text);
+        AssertNoErrors();
+    }
+}
