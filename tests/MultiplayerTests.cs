@@ -165,4 +165,95 @@ public class MultiplayerTests : GameTest
         Assert.Equal("70s", results.scoretxts[1].text);
         AssertNoErrors();
     }
+
+    [Fact]
+    public void ModePickerUnlocksByKeyThenByLevelAndAsksPurchase23OtherwiseKeepingTheSelection()
+    {
+        StartGarage();
+        WindowRoot();
+        Filled<UICommonWnd>("Prefabs/GlobalUI/PayBackWindowPanel");
+        PlayerData.instance.unlockMotorKey = 1;
+        MuiltPlayerLevelModel picker = ModePicker();
+        Assert.True(PlayerData.instance.IsUnlockSpecilMark(101));
+
+        picker.SwichLevelType(102);
+        Assert.True(PlayerData.instance.IsUnlockSpecilMark(102));
+        Assert.Equal(0, PlayerData.instance.unlockMotorKey);
+        Assert.Equal(102, PlayerData.instance.lastMuiltPlayerlevel);
+        Assert.False(picker.locks[1].gameObject.activeSelf);
+
+        // No key and level 10 not reached: purchase 23, which the store answers unpaid.
+        picker.SwichLevelType(103);
+        Assert.True(PlayerData.instance.muiltplayerGetkey);
+        Assert.Equal(103, picker._unLockModelInfo.mark);
+        Run(0.2f);
+        Assert.False(PlayerData.instance.muiltplayerGetkey);
+        Assert.False(PlayerData.instance.IsUnlockSpecilMark(103));
+        Assert.Equal(102, PlayerData.instance.lastMuiltPlayerlevel);
+        Assert.True(picker.needlvs[2].gameObject.activeSelf);
+
+        // At player level 10 the mode opens for free (the picker reads the level when it opens).
+        PlayerData.instance.playerExp = 45000;
+        ModePicker().SwichLevelType(103);
+        Assert.True(PlayerData.instance.IsUnlockSpecilMark(103));
+        Assert.Equal(103, PlayerData.instance.lastMuiltPlayerlevel);
+        Assert.False(PlayerData.instance.IsUnlockSpecilMark(104));
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void FirstFinisherTakesRankOnePublishesItAndIsCreditedTheCoefficientGold()
+    {
+        StartGarage();
+        PhotonNetwork.CreateRoom(null, new RoomOptions { MaxPlayers = 2 }, null);
+        Run(0.1f);
+        PhotonNetwork.player.SetCustomProperties(Props(1, 0, "Me", 3, 0f));
+        PhotonNetwork.AddRemotePlayer("Rival", Props(2, 1, "Rival", 3, 0f));
+        int gold = PlayerData.instance.gold;
+
+        MultiSettlement results = Results();
+        results.ShowContent(true, 10, 2.5f, 63.47f, 4, 3f, 2f);
+
+        // distance 2.5 x 100 + 4 overtakes x 10 + 3 s x 5 + 2 s x 8 + 10 collected (Cfg/GoldSettlement)
+        Assert.Equal("331", results.normalgold.text);
+        Assert.Equal("5000", results.rankgold.text);
+        Assert.Equal(gold + 5331, PlayerData.instance.gold);
+        Assert.Equal(1, PhotonNetwork.player.CustomProperties["rank"]);
+        Assert.Equal(63.5f, PhotonNetwork.player.CustomProperties["time"]);
+        Assert.Equal(new[] { "Me", "Rival" }, new[] { results.nametxts[0].text, results.nametxts[1].text });
+        Assert.Equal("Unfinished !", results.scoretxts[1].text);
+        Assert.Equal("5000", results.rankgoldtxts[0].text);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void OwnersBikeSendsXZAndRotationAndTheOtherClientsCopyEasesThereKeepingItsHeight()
+    {
+        StartGarage();
+        GameObject bike = new GameObject("Bike");
+        bike.AddComponent<BikeControlEx>();
+        bike.transform.position = new Vector3(3f, 0.5f, 40f);
+        bike.transform.rotation = Quaternion.Euler(0, 20f, 0);
+        bike.SetActive(false); // only its position and rotation are read here
+        GameObject prefab = Resources.Load<GameObject>("Model/Vehicle/Bike_preview");
+        prefab.AddComponent<PhotonView>();
+        prefab.AddComponent<NetworkMotor>();
+        NetworkMotor mine = PhotonNetwork.Instantiate("Model/Vehicle/Bike_preview", Vector3.zero, Quaternion.identity, 0).GetComponent<NetworkMotor>();
+        NetworkMotor copy = ((GameObject)UnityEngine.Object.Instantiate(prefab, new Vector3(0, 2f, 0), Quaternion.identity)).GetComponent<NetworkMotor>();
+        Assert.False(copy.photonView.isMine);
+
+        PhotonStream sent = new PhotonStream(true, null);
+        ((IPunObservable)mine).OnPhotonSerializeView(sent, new PhotonMessageInfo());
+        ((IPunObservable)copy).OnPhotonSerializeView(new PhotonStream(false, sent.ToArray()), new PhotonMessageInfo());
+        Run(3f);
+
+        Assert.Equal(new Vector2(3f, 40f), (Vector2)sent.ToArray()[0]);
+        Vector3 p = copy.transform.position;
+        Assert.Equal(2f, p.y, 3);
+        Assert.Equal(3f, p.x, 1);
+        Assert.Equal(40f, p.z, 1);
+        Assert.Equal(20f, copy.transform.rotation.eulerAngles.y, 0);
+        Assert.Equal(Vector3.zero, mine.transform.position);
+        AssertNoErrors();
+    }
 }
