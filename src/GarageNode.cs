@@ -151,6 +151,14 @@ public class GarageNode : MonoBehaviour
                         IapInfo iapinfo = IapManager.instance.GetIapInfoWithNeedGold(needGold);
 
                         UIManagerT uiManager = UIManagerT.Singleton;
+                        uiManager.ShowWindow("CommonWindowPanel").GetGameObject().GetComponent<UICommonWnd>().ShowBuyGold("$ " + iapinfo.price, iapinfo.gold + "", () =>
+                        {
+                            PlayerData.instance.garageBuyGloveKey = true;
+                            PlayerData.instance.garageBuyGloveId = infoid;
+                            IapManager.instance.InPurchasing(iapinfo);
+                        }, () =>
+                        {
+                        });
                     }
                 }
             }

@@ -308,6 +308,13 @@ public class GaragePanel : MonoBehaviour
 
         //获取下一个金币包的钱
         IapInfo iapinfo = IapManager.instance.GetIapInfoWithNeedGold(needGold);
+        TSingleton<UIManagerT>.Singleton.ShowWindow("CommonWindowPanel", new Object[0]).GetGameObject().GetComponent<UICommonWnd>().ShowBuyGold("$ " + iapinfo.price, iapinfo.gold + "", () =>
+        {
+            IapManager.instance.InPurchasing(iapinfo);
+        }, () =>
+        {
+
+        });
     }
 
     [ComBind]
@@ -332,6 +339,7 @@ public class GaragePanel : MonoBehaviour
             if (PlayerData.instance.noviceIap)
             {
                 Debug.Log("GaragePanel,OnBuy2");
+                IapManager.instance.InPurchasing(carIapInfo);
             }
             else
             {
@@ -410,7 +418,7 @@ public class GaragePanel : MonoBehaviour
                     else
                     {
                         Debug.Log("GaragePanel,OnBuy9");
-                        IapManager.instance.GetIapInfoWithNeedGold(needGolds);
+                        BuyGold(needGolds, true);
                     }
                 }
 

@@ -265,7 +265,7 @@ public class ShowSpecailLevelModel : MonoBehaviour
                 else
                 {
                     Debug.Log("UnlockMode,ShowSpecailLevelMode6");
-                    IapInfo iapinfo = IapManager.instance.GetIapInfoWithNeedGold(needGold);
+                    BuyGold(needGold);
                 }
             }
         }
@@ -275,7 +275,12 @@ public class ShowSpecailLevelModel : MonoBehaviour
     {
         Debug.Log("BuyGold,ShowSpecailLevelModel");
         IapInfo iapinfo = IapManager.instance.GetIapInfoWithNeedGold(needGold);
-
+        ClientCore.UIManagerT.Singleton.ShowWindow("CommonWindowPanel").GetGameObject().GetComponent<UICommonWnd>().ShowBuyGold("$ " + iapinfo.price, iapinfo.gold + "", () =>
+        {
+            IapManager.instance.InPurchasing(iapinfo);
+        }, () =>
+        {
+        });
     }
 
     public void IapCallRefresh()
