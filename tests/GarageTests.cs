@@ -56,12 +56,12 @@ public class GarageTests : GameTest, IDisposable
 
     // Sets each public reference field of a scene or prefab component, as the prefab holds it: a child
     // object per GameObject/component (filled the same way when it is a class of the game), three per
-    // array, twelve blank sprites per sprite array.
-    protected static T Fill<T>(T component) where T : Component
+    // array (or count), twelve blank sprites per sprite array.
+    protected static T Fill<T>(T component, int count = 3) where T : Component
     {
         foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
         {
-            object value = Make(field.FieldType, field.Name, component.transform);
+            object value = Make(field.FieldType, field.Name, component.transform, count);
             if (value != null)
             {
                 field.SetValue(component, value);
@@ -70,12 +70,12 @@ public class GarageTests : GameTest, IDisposable
         return component;
     }
 
-    static object Make(Type type, string name, Transform parent)
+    static object Make(Type type, string name, Transform parent, int count = 3)
     {
         if (type.IsArray)
         {
             Type element = type.GetElementType();
-            Array array = Array.CreateInstance(element, element == typeof(Sprite) ? 12 : 3);
+            Array array = Array.CreateInstance(element, element == typeof(Sprite) ? 12 : count);
             for (int i = 0; i < array.Length; i++)
             {
                 array.SetValue(Make(element, name + i, parent), i);
@@ -475,6 +475,30 @@ public class GarageTests : GameTest, IDisposable
         PlayerData.instance.totalLevelFailedCount = 3;
         offer.OnExit();
         Assert.Equal(0, PlayerData.instance.totalLevelFailedCount);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void ASpecialModeShortOfGoldOffersGold()
+    {
+        Garage(1000);
+        GameObject go = new GameObject("SpecailLevelPanel");
+        go.SetActive(false);
+        ShowSpecailLevelModel model = Fill(go.AddComponent<ShowSpecailLevelModel>(), 4);
+        go.SetActive(true);
+        Run(0.1f);
+
+        model.SwichTimeType(2);
+        Assert.Equal("$ 1.99", Window("CommonWindowPanel").txtBtn.text);
+        Window("CommonWindowPanel").OnDoSth();
+        Run(0.1f);
+        model.SwichTimeType(3);
+        Window("CommonWindowPanel").OnDoSth();
+        Run(0.1f);
+
+        Assert.Equal(2, store.Purchases.Count(p => p == "com.racing.motorcycle.rider.coin199"));
+        Assert.False(PlayerData.instance.IsUnlockSpecilMark(12));
+        Assert.Equal(1000, PlayerData.instance.gold);
         AssertNoErrors();
     }
 }
