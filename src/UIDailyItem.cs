@@ -124,7 +124,13 @@ public class UIDailyItem : MonoBehaviour
     public void JavaCallback()
     {
         Debug.Log("JavaCallback---------");
-        OnDidTake(_prizeItem.gold * 2, _prizeItem.diamond * 2);
+        foreach (UIDailyItem item in TSingleton<UIManagerT>.Singleton.GetWindow("DailyPanel").GetGameObject().GetComponentsInChildren<UIDailyItem>())
+        {
+            if (item._prizeItem.id == DailyItemId)
+            {
+                item.OnDidTake(item._prizeItem.gold * 2, item._prizeItem.diamond * 2);
+            }
+        }
     }
 
     void rq()
