@@ -9,19 +9,31 @@ using Xunit;
 
 public class AdsDailyLuckyTests : GameTest
 {
-    // Gives every unset public object field of a scene or prefab component an object of its own,
-    // as the scene or prefab wires them.
-    protected static void Fill(Component owner)
+    // Gives every unset public GameObject or component field (arrays: three of them) of a scene or
+    // prefab component objects of its own, and the game's components made so their own, as the
+    // scene or prefab wires them.
+    protected static void Fill(Component owner, int depth = 2)
     {
         foreach (FieldInfo field in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
-            if (field.GetValue(owner) as UnityEngine.Object != null || !typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType) || field.FieldType.IsAbstract)
+            Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
+            if (field.GetValue(owner) != null && (!field.FieldType.IsArray || ((Array)field.GetValue(owner)).Length > 0)
+                || (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) || type.IsAbstract)
             {
                 continue;
             }
-            GameObject child = new GameObject(field.Name);
-            child.transform.SetParent(owner.transform);
-            field.SetValue(owner, field.FieldType == typeof(GameObject) ? (object)child : field.FieldType == typeof(Transform) ? child.transform : child.AddComponent(field.FieldType));
+            Array made = Array.CreateInstance(type, field.FieldType.IsArray ? 3 : 1);
+            for (int i = 0; i < made.Length; i++)
+            {
+                GameObject child = new GameObject(field.Name + i);
+                child.transform.SetParent(owner.transform);
+                made.SetValue(type == typeof(GameObject) ? (object)child : type == typeof(Transform) ? child.transform : child.AddComponent(type), i);
+                if (depth > 0 && type.Assembly == typeof(PlayerData).Assembly)
+                {
+                    Fill((Component)made.GetValue(i), depth - 1);
+                }
+            }
+            field.SetValue(owner, field.FieldType.IsArray ? made : made.GetValue(0));
         }
     }
 
@@ -137,5 +149,157 @@ public class AdsDailyLuckyTests : GameTest
         Assert.Equal(gold + 1000, PlayerData.instance.gold);
         Assert.Equal(1, PlayerPrefs.GetInt("DailyPrize1"));
         AssertNoErrors();
+    }
+
+    // The ad network's answer, sent to the AdCallback object as the network sends it.
+    protected static void AdAnswer(string message, string customValue)
+    {
+        GameObject.Find("Global").SendMessage(message, customValue, SendMessageOptions.RequireReceiver);
+    }
+
+    [Fact]
+    public void FreeCoinVideosFromGarageAndMenuArePaidByTheVideoCallback()
+    {
+        MainPanel main = Menu();
+        WindowPrefab<UICommonWnd>("FreeCoinsWindowPanel");
+        // The garage panel's handler only: its own content belongs to the garage, so it stays unwoken.
+        GameObject go = new GameObject("GaragePanel");
+        go.SetActive(false);
+        GaragePanel garage = go.AddComponent<GaragePanel>();
+        int gold = PlayerData.instance.gold;
+
+        garage.OpenFreeGolds();
+        UIManagerT.Singleton.GetWindow("FreeCoinsWindowPanel").GetGameObject().GetComponent<UICommonWnd>().OnDoSth();
+        Run(0.1f);
+        AdAnswer("VedioPlayedCallback", "0");
+        Assert.Equal(gold + 50, PlayerData.instance.gold);
+
+        main.OpenFreeGolds();
+        AdAnswer("VedioPlayedCallback", " 0 ");
+        Run(0.1f);
+        Assert.Equal(gold + 100, PlayerData.instance.gold);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void InterstitialsAreSpacedPerPlacementAndTheExitPlacementQuits()
+    {
+        StartGarage();
+        int closed = 0;
+        Action<int> onClosed = v => closed++;
+        AdManager ads = AdManager.instance;
+
+        ads.ShowInterstitial("success", AdManager.INTERSECT_CUSTOM_ENDLEVEL, onClosed);
+        Assert.Equal(0, closed);
+        AdAnswer("InterstitialClosed", "5");
+        Assert.Equal(1, closed);
+        ads.ShowInterstitial("home", AdManager.INTERSECT_CUSTOM_FIRST, onClosed);
+        Assert.Equal(1, closed);
+
+        EngineLoop.Run(60f, 1f);
+        ads.ShowInterstitial("success", AdManager.INTERSECT_CUSTOM_ENDLEVEL, onClosed);
+        Assert.Equal(2, closed);
+        EngineLoop.Run(40f, 1f);
+        ads.ShowInterstitial("success", AdManager.INTERSECT_CUSTOM_ENDLEVEL, onClosed);
+        Assert.Equal(2, closed);
+        EngineLoop.Run(150f, 1f);
+        ads.ShowInterstitial("success", AdManager.INTERSECT_CUSTOM_ENDLEVEL, onClosed);
+        Assert.Equal(2, closed);
+        EngineLoop.Run(100f, 1f);
+        ads.ShowInterstitial("success", AdManager.INTERSECT_CUSTOM_ENDLEVEL, onClosed);
+        Assert.Equal(3, closed);
+
+        PlayerData.instance.noAds = true;
+        EngineLoop.Run(200f, 1f);
+        ads.ShowInterstitial("fail", AdManager.INTERSECT_CUSTOM_PAUSE, onClosed);
+        ads.ShowInterstitial("fail", AdManager.INTERSECT_CUSTOM_PAUSE, onClosed);
+        Assert.Equal(3, closed);
+        Assert.False(Application.quitRequested);
+
+        AdAnswer("ExitCallback", "0");
+        Assert.False(Application.quitRequested);
+        AdAnswer("InterstitialClosed", "1");
+        Assert.True(Application.quitRequested);
+        Application.quitRequested = false;
+        AdAnswer("ExitCallback", "1");
+        Assert.True(Application.quitRequested);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void FreeCoinButtonIsEnabledOnlyForAPlayerPastTheNewbieWithAVideoDue()
+    {
+        StartGarage();
+        PlayerData.instance.freeCoinTime = DateTime.Now.AddDays(-2);
+        PlayerData.instance.freeCoinIntervalTime = DateTime.Now.AddDays(-1);
+        GameObject go = new GameObject("FreeCoinButton");
+        UIADButton adButton = go.AddComponent<UIADButton>();
+        adButton.button = go.AddComponent<MultiImageButton>();
+        Run(0.1f);
+        Assert.False(adButton.button.interactable);
+
+        PlayerData.instance.newBie = false;
+        Run(3.1f);
+        Assert.True(adButton.button.interactable);
+        PlayerData.instance.noAds = true;
+        Run(3.1f);
+        Assert.False(adButton.button.interactable);
+
+        AdManager.ENABLE = false;
+        try
+        {
+            GameObject hidden = new GameObject("FreeCoinButton2");
+            hidden.AddComponent<UIADButton>().button = hidden.AddComponent<MultiImageButton>();
+            Run(0.1f);
+            Assert.False(hidden.activeSelf);
+        }
+        finally
+        {
+            AdManager.ENABLE = true;
+        }
+        AssertNoErrors();
+    }
+
+    // The UILucky window prefab with its wheel, video button, texts and effect anchor.
+    protected static UILucky LuckyPrefab()
+    {
+        UILucky lucky = WindowPrefab<UILucky>("UILucky");
+        Fill(lucky);
+        return lucky;
+    }
+
+    protected static UILucky LuckyWindow()
+    {
+        return UIManagerT.Singleton.GetWindow("UILucky").GetGameObject().GetComponent<UILucky>();
+    }
+
+    [Fact]
+    public void LuckyWheelSpinsAMultipleAndTheSecondPlayStartsTheLuckyLevel()
+    {
+        MainPanel main = Menu();
+        LuckyPrefab();
+
+        main.OpenLuckyPanel();
+        Run(0.1f);
+        UILucky lucky = LuckyWindow();
+        Assert.Equal(8, PlayerData.instance.luckyMotorId);
+        Assert.Equal(5, PlayerData.instance.luckyLevelId);
+        Assert.Equal(8, PlayerPrefs.GetInt("LuckyMotorIdKey"));
+        Assert.Equal(5, PlayerPrefs.GetInt("LuckyLevelIdKey"));
+        Assert.False(lucky.vedioObj.activeSelf);
+
+        lucky.OnPlay();
+        Run(5f);
+        int multiple = PlayerData.instance.luckyMultiple;
+        Assert.Contains(multiple, new[] { 2, 3, 4, 5, 10 });
+        Assert.Equal(" × " + multiple, lucky.txtReward.text);
+        Assert.True(lucky.vedioObj.activeSelf);
+        AssertNoErrors();
+
+        lucky.OnPlay();
+        Assert.True(PlayerData.instance.onLuckyTask);
+        Assert.Equal(5, LevelManager.instance.curLevel.group);
+        EngineLoop.Frame(0.02f);
+        Assert.Equal("Grass_Noon", SceneManager.GetActiveScene().name);
     }
 }
