@@ -278,6 +278,7 @@ public class AdsDailyLuckyTests : GameTest
     {
         MainPanel main = Menu();
         LuckyPrefab();
+        PlayerData.instance.newBie = false;
 
         main.OpenLuckyPanel();
         Run(0.1f);
@@ -296,10 +297,18 @@ public class AdsDailyLuckyTests : GameTest
         Assert.True(lucky.vedioObj.activeSelf);
         AssertNoErrors();
 
+        EngineLoop.SceneBuilder = scene =>
+        {
+            Host.BuildScene(scene);
+            new GameObject("FlareCamera").tag = "FlareCamera";
+        };
+        Resources.Load<GameObject>("TrafficManager").AddComponent<TrafficManager>();
         lucky.OnPlay();
         Assert.True(PlayerData.instance.onLuckyTask);
         Assert.Equal(5, LevelManager.instance.curLevel.group);
         EngineLoop.Frame(0.02f);
         Assert.Equal("Grass_Noon", SceneManager.GetActiveScene().name);
+        Assert.Equal(VehicleManager.instance.GetVehicleInfo(8).prefab + "(Clone)", LevelManager.instance.localMotor.name);
+        AssertNoErrors();
     }
 }
