@@ -132,22 +132,32 @@ public class AdsDailyLuckyTests : GameTest
     }
 
     [Fact]
-    public void DailyPrizeVideoCallbackPaysTheTakenDayDouble()
+    public void DailyPrizeVideoCallbackPaysTheDayTakenDouble()
     {
         MainPanel main = Menu();
         DailyPrefabs();
+        PlayerData.instance.continueStartDay = 2;
+        DailyPrizeManager.instance.TakeDailyPrize(1);
+        DailyPrizeManager.instance.TakeDailyPrize(2);
         int gold = PlayerData.instance.gold;
+        int diamond = PlayerData.instance.diamond;
         main.OpenDailyPanel();
         Run(0.1f);
+        UIDailyItem[] items = DailyItems();
+        Assert.True(items[1].takenFlag.activeSelf);
+        Assert.True(items[2].btnTake.GetComponent<Button>().interactable);
 
-        DailyItems()[0].OnTake();
+        items[2].OnTake();
         DoubleAward().OnDoSth();
         Run(0.1f);
         GameObject.Find("UIDailyItem").SendMessage("JavaCallback", SendMessageOptions.RequireReceiver);
         Run(2f);
 
-        Assert.Equal(gold + 1000, PlayerData.instance.gold);
-        Assert.Equal(1, PlayerPrefs.GetInt("DailyPrize1"));
+        Assert.Equal(gold + 3000, PlayerData.instance.gold);
+        Assert.Equal(diamond + 2, PlayerData.instance.diamond);
+        Assert.Equal(1, PlayerPrefs.GetInt("DailyPrize3"));
+        Assert.False(PlayerPrefs.HasKey("DailyPrize4"));
+        Assert.Null(UIManagerT.Singleton.GetWindow("DailyPanel"));
         AssertNoErrors();
     }
 
@@ -309,6 +319,56 @@ public class AdsDailyLuckyTests : GameTest
         EngineLoop.Frame(0.02f);
         Assert.Equal("Grass_Noon", SceneManager.GetActiveScene().name);
         Assert.Equal(VehicleManager.instance.GetVehicleInfo(8).prefab + "(Clone)", LevelManager.instance.localMotor.name);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void LaterLuckyTasksPickABikeFromFourToNineAndALevelOfItsGroupAndKeepThem()
+    {
+        MainPanel main = Menu();
+        LuckyPrefab();
+        PlayerData.instance.firstLuckyTask = false;
+
+        main.OpenLuckyPanel();
+        Run(0.1f);
+        int motor = PlayerData.instance.luckyMotorId;
+        int level = PlayerData.instance.luckyLevelId;
+        Assert.InRange(motor, 4, 9);
+        Assert.InRange(level, (motor - 1) * 5 + 1, (motor - 1) * 5 + 10);
+        Assert.False(string.IsNullOrEmpty(LuckyWindow().txtTask.text));
+
+        LuckyWindow().OnCloseLucky();
+        Run(0.1f);
+        main.OpenLuckyPanel();
+        Run(0.1f);
+        Assert.Equal(motor, PlayerData.instance.luckyMotorId);
+        Assert.Equal(level, PlayerData.instance.luckyLevelId);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void LuckyVideoRespinsTheWheelByTheConfiguredWeightsWithoutTheCoinBonus()
+    {
+        MainPanel main = Menu();
+        LuckyPrefab();
+        main.OpenLuckyPanel();
+        Run(0.1f);
+        UILucky lucky = LuckyWindow();
+        lucky.OnPlay();
+        Run(5f);
+        int gold = PlayerData.instance.gold;
+
+        // Weights 40, 25, 20, 10, 5 for the multiples 2, 3, 4, 5, 10: the roll falls in 0..99.
+        UnityEngine.Random.InitState(11);
+        int roll = UnityEngine.Random.Range(0, 100);
+        int expected = roll < 40 ? 2 : roll < 65 ? 3 : roll < 85 ? 4 : roll < 95 ? 5 : 10;
+        lucky.OnClickVedio();
+        UnityEngine.Random.InitState(11);
+        AdAnswer("VedioPlayedCallback", "4");
+        Assert.Equal(expected, PlayerData.instance.luckyMultiple);
+        Run(5f);
+        Assert.Equal(" × " + expected, lucky.txtReward.text);
+        Assert.Equal(gold, PlayerData.instance.gold);
         AssertNoErrors();
     }
 }
