@@ -91,6 +91,7 @@ public static class Host
             groups++;
         }
         Console.WriteLine("bikes: " + VehicleManager.instance._vehicleInfos.Count + ", career level groups: " + groups);
+        Console.WriteLine("first start: " + data.firstStartTime.ToString("u") + ", days in a row: " + data.continueStartDay);
         Console.WriteLine("gold: " + data.gold + ", diamonds: " + data.diamond);
         Console.WriteLine("owned bikes: " + string.Join(",", VehicleManager.instance._vehicleInfos.Where(v => data.GetBoughtVehicle(v.id) != null).Select(v => v.id)) + ", current bike: " + data.curUseVehicle);
         Console.WriteLine("offer flags: novice " + data.showNovicePacke + ", special " + data.showSpecailPackage + ", gold package " + data.showgoldPackage + ", recommend " + data.showRecommendPackage);
