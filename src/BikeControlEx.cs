@@ -649,6 +649,10 @@ public class BikeControlEx : MonoBehaviour
 
     void OnEatCoin(Transform coinTrans)
     {
+        LevelManager.instance.AddGold();
+        SoundManger.instance.PlayEatCoinSound();
+        UIManager.instance.hud.PlayGoldEffect(Camera.main.WorldToScreenPoint(coinTrans.position));
+        coinTrans.parent.GetComponent<PathologicalGames.SpawnPool>().Despawn(coinTrans);
     }
 
     void NewBieHitEnd()

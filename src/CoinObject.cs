@@ -1,6 +1,6 @@
 /*
- * Returns this coin to its SpawnPool once the player is more than 20 units past it along z.
- * Nothing happens while _spawner is null.
+ * Returns this coin to its SpawnPool (its parent's, as with AutoDespawn) once the player is more
+ * than 20 units past it along z.
  */
 using PathologicalGames;
 using UnityEngine;
@@ -10,6 +10,7 @@ public class CoinObject : MonoBehaviour
 	private void Start()
 	{
 		this._trans = base.transform;
+		this._spawner = base.transform.parent.GetComponent<SpawnPool>();
 		this._playerTrans = BikeControlEx.instance.transform;
 	}
 

@@ -46,9 +46,10 @@ public class DestinationSpawner : MonoBehaviour
                 {
                     LevelInfo levelFromGroup = LevelManager.instance.GetLevelFromGroup(curLevel.group + 1);
                     // If the level returned for the next group does not directly follow this id,
-                    // the flag turns green and the animation stays parked. Otherwise the flag is
-                    // white and the animation moves to the flag.
-                    if (levelFromGroup.id - curLevel.id != 1)
+                    // the flag turns green and the animation stays parked. Otherwise, or when there
+                    // is no next group (the last level), the flag is white and the animation moves
+                    // to the flag.
+                    if (levelFromGroup != null && levelFromGroup.id - curLevel.id != 1)
                     {
                         this._destFlag.GetComponent<MeshRenderer>().material.SetColor("_Color", Color.green);
                     }

@@ -377,7 +377,7 @@ public class TrafficManager : MonoBehaviour
     {
         // The scan starts at a random index and wraps around the pool.
         int randomIndex = Random.Range(0, trafficVehicles.Count);
-        for (int i = 0; i < trafficVehicles.Count - 1; i++)
+        for (int i = 0; i < trafficVehicles.Count; i++)
         {
             int index = (i + randomIndex) % trafficVehicles.Count;
             if (!trafficVehicles[index].trafficMover.isActive)

@@ -1,0 +1,208 @@
+// Ride a level: from LevelManager.LoadLevel (what a level tap calls) through the scene build, the
+// loading window, the countdown and the ride, to OnLevelPass or OnLevelFail. The test does Unity's
+// part only: the level scene's objects, the prefabs' components, the trigger between bike and car,
+// and the countdown clip's end event.
+using System;
+using System.Reflection;
+using PathologicalGames;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class RideTests : GameTest
+{
+    // A prefab's serialized references: every unset public reference field of the component gets a
+    // child object carrying what the field's type names (as the prefab would hold them).
+    protected static void FillFields(Component c, int depth = 0)
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            Type t = f.FieldType;
+            if (f.GetValue(c) != null && !(f.GetValue(c) is Array))
+            {
+                continue;
+            }
+            bool own = t.Namespace == null && typeof(MonoBehaviour).IsAssignableFrom(t) && !typeof(WPanel).IsAssignableFrom(t) && depth < 2;
+            if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && (own || t.Namespace != null && t.Namespace.StartsWith("UnityEngine")))
+            {
+                GameObject child = new GameObject(f.Name);
+                child.transform.SetParent(c.transform);
+                if (t == typeof(GameObject))
+                {
+                    f.SetValue(c, child);
+                }
+                else
+                {
+                    if (own)
+                    {
+                        child.AddComponent<Image>();
+                        child.AddComponent<Animator>();
+                    }
+                    f.SetValue(c, t == typeof(Transform) ? child.transform : child.AddComponent(t));
+                    if (own)
+                    {
+                        FillFields((Component)f.GetValue(c), depth + 1);
+                    }
+                }
+            }
+            else if (t == typeof(AnimationCurve))
+            {
+                f.SetValue(c, new AnimationCurve());
+            }
+            else if (t == typeof(Sprite[]) && ((Array)f.GetValue(c) == null || ((Array)f.GetValue(c)).Length == 0))
+            {
+                f.SetValue(c, new Sprite[16]);
+            }
+        }
+    }
+
+    // The level's prefabs as the game's assets hold them.
+    protected static void LevelPrefabs()
+    {
+        foreach (string name in new[] { "Moto01", "Moto08" })
+        {
+            GameObject bike = Resources.Load<GameObject>("Model/Vehicle/" + name);
+            bike.AddComponent<Rigidbody>();
+            GameObject hand = new GameObject("hand");
+            hand.transform.SetParent(bike.transform);
+            hand.AddComponent<Animator>();
+            new GameObject("glove").AddComponent<SkinnedMeshRenderer>().transform.SetParent(hand.transform);
+            GameObject sound = new GameObject("i4_german");
+            sound.transform.SetParent(bike.transform);
+            FillFields(sound.AddComponent<RealisticEngineSound>());
+            GameObject head = new GameObject("Head") { tag = "Head" };
+            head.transform.SetParent(bike.transform);
+            head.AddComponent<Rigidbody>();
+            BikeControlEx control = bike.AddComponent<BikeControlEx>();
+            control.handAnimation = hand.AddComponent<AnimationTools>();
+            control.GearRatio = new float[0];
+            FillFields(control);
+            control.bikeSteer.gameObject.AddComponent<MeshRenderer>();
+            control.analogRpmIndicator = null;
+            control.analogSpeedIndicator = null;
+            FillFields(bike.AddComponent<CameraControl>());
+        }
+        GameObject camera = Resources.Load<GameObject>("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        camera.AddComponent<Animation>();
+        camera.AddComponent<CameraShaker>();
+        TrafficManager traffic = Resources.Load<GameObject>("TrafficManager").AddComponent<TrafficManager>();
+        for (int i = 0; i < 3; i++)
+        {
+            traffic.trafficPrefabs.Add(CarPrefab("Model/Vehicle/Car0" + (i + 1)));
+        }
+        CarPrefab("Model/Vehicle/Car02");
+        CarPrefab("Model/Vehicle/Car06");
+        GameObject speed = Resources.Load<GameObject>("Effect/Speed");
+        for (int i = 0; i < 3; i++)
+        {
+            new GameObject("band" + i).AddComponent<ParticleSystem>().transform.SetParent(speed.transform);
+        }
+        GameObject countDown = new GameObject("CountDown");
+        countDown.transform.SetParent(Resources.Load<GameObject>("StartAnimationParent").transform);
+        countDown.AddComponent<Animator>();
+        countDown.AddComponent<AnimationTools>();
+        FillFields(WindowPrefab<LevelLoding>("LoadingPanel"));
+        HUD hud = WindowPrefab<HUD>("LevelCanvas");
+        FillFields(hud);
+        hud.progressFlag.gameObject.AddComponent<Image>();
+        hud.progressFlag = hud.progressFlag.gameObject.AddComponent<RectTransform>();
+        hud.spawnPool = hud.gameObject.AddComponent<SpawnPool>();
+        hud.questTipGo.AddComponent<Animator>();
+        hud.questTipGo.AddComponent<AnimationTools>();
+        GameObject floatText = Resources.Load<GameObject>("FloatText");
+        FillFields(floatText.AddComponent<UIFloatNumber>());
+        hud.settlement = new GameObject("settlement").AddComponent<UISettlement>();
+        hud.settlement.transform.SetParent(hud.transform);
+        FillFields(hud.settlement);
+        hud.settlement.nextWin.gameObject.AddComponent<MultiImageButton>();
+        hud.settlement.restartFail.gameObject.AddComponent<MultiImageButton>();
+        hud.floatManager = new GameObject("floatManager").AddComponent<UIFloatNumberManager>();
+        hud.floatManager.transform.SetParent(hud.transform);
+        FillFields(hud.floatManager);
+        hud.gameObject.AddComponent<OperationControl>();
+        TouchOperationControl touch = hud.touchMode.AddComponent<TouchOperationControl>();
+        FillFields(touch);
+        touch.tagRTran = touch.tagRTran.gameObject.AddComponent<RectTransform>();
+        touch.controlRTran = touch.controlRTran.gameObject.AddComponent<RectTransform>();
+        touch.tagRTran.anchoredPosition = new Vector2(500, 0);
+        touch.controlRTran.anchoredPosition = new Vector2(300, 0);
+        FillFields(WindowPrefab<UINewBie>("NewBie_UI"));
+    }
+
+    protected static GameObject CarPrefab(string path)
+    {
+        GameObject car = Resources.Load<GameObject>(path);
+        if (car.GetComponent<VehicleObject>() == null)
+        {
+            for (int i = 0; i < 7; i++)
+            {
+                new GameObject("light" + i).AddComponent<VehicleLight>().transform.SetParent(car.transform);
+            }
+            car.AddComponent<VehicleObject>();
+        }
+        return car;
+    }
+
+    // What every level scene holds that the code looks up.
+    protected static void BuildScene(string scene)
+    {
+        Host.BuildScene(scene);
+        if (scene != "StartGarage" && scene != "LoadingScene")
+        {
+            new GameObject("FlareCamera") { tag = "FlareCamera" };
+            new GameObject("SkyCamera") { tag = "SkyCamera" }.AddComponent<Camera>();
+        }
+    }
+
+    // Garage, then the level tap: LoadLevel, the scene build, the loading bar, the countdown to its
+    // clip's end.
+    protected static LevelInfo Ride(int group, bool newBie = false)
+    {
+        EngineLoop.SceneBuilder = BuildScene;
+        WindowRoot();
+        StartGarage();
+        LevelPrefabs();
+        PlayerData.instance.newBie = newBie;
+        PlayerData.instance.newBieBuyMotor = !newBie;
+        LevelInfo level = LevelManager.instance.GetLevelFromGroup(group);
+        LevelManager.instance.LoadLevel(level);
+        Run(2.2f);
+        AssertNoErrors();
+        Assert.Equal(GameState.Running, GameStateManager.state);
+        GameObject.Find("StartAnimationParent(Clone)").GetComponentInChildren<AnimationTools>().OnAnimationEnd();
+        return level;
+    }
+
+    protected static OperationControl Controls()
+    {
+        return UnityEngine.Object.FindObjectOfType<OperationControl>();
+    }
+
+    // Rides until the level ends or the time is up.
+    protected static void RideOn(float seconds)
+    {
+        for (int i = 0; i < seconds / 0.02f && GameStateManager.state != GameState.Finished; i++)
+        {
+            EngineLoop.Frame(0.02f);
+        }
+    }
+
+    [Fact]
+    public void RideALimitTimeLevelToThePass()
+    {
+        LevelInfo level = Ride(3);
+        Controls().OnBikeGasPressed();
+        RideOn(level.passTime);
+
+        Assert.Equal(GameState.Finished, GameStateManager.state);
+        Assert.True(BikeControlEx.instance.posZ >= level.distance);
+        Assert.Equal(1, PlayerData.instance.comboWinCount);
+        Assert.Equal(4, PlayerData.instance.GetLastUnlockLevel());
+        HUD hud = UIManager.instance.hud;
+        Assert.Equal("2.15", hud.txtDistance.text);
+        Assert.True(LevelManager.instance.totalScore > 0);
+        AssertNoErrors();
+    }
+}
