@@ -3,6 +3,7 @@
 // part only: the level scene's objects, the prefabs' components, the trigger between bike and car,
 // and the countdown clip's end event.
 using System;
+using System.Linq;
 using System.Reflection;
 using PathologicalGames;
 using UnityEngine;
@@ -113,14 +114,8 @@ public class RideTests : GameTest
         hud.questTipGo.AddComponent<AnimationTools>();
         GameObject floatText = Resources.Load<GameObject>("FloatText");
         FillFields(floatText.AddComponent<UIFloatNumber>());
-        hud.settlement = new GameObject("settlement").AddComponent<UISettlement>();
-        hud.settlement.transform.SetParent(hud.transform);
-        FillFields(hud.settlement);
         hud.settlement.nextWin.gameObject.AddComponent<MultiImageButton>();
         hud.settlement.restartFail.gameObject.AddComponent<MultiImageButton>();
-        hud.floatManager = new GameObject("floatManager").AddComponent<UIFloatNumberManager>();
-        hud.floatManager.transform.SetParent(hud.transform);
-        FillFields(hud.floatManager);
         hud.gameObject.AddComponent<OperationControl>();
         TouchOperationControl touch = hud.touchMode.AddComponent<TouchOperationControl>();
         FillFields(touch);
@@ -203,6 +198,79 @@ public class RideTests : GameTest
         HUD hud = UIManager.instance.hud;
         Assert.Equal("2.15", hud.txtDistance.text);
         Assert.True(LevelManager.instance.totalScore > 0);
+        AssertNoErrors();
+    }
+
+    // Each level type's pass rule at full gas: LimitSpeed (speed held), Sub (both sections),
+    // Overtake (cars passed close by at speed, counted from the traffic).
+    [Theory]
+    [InlineData(5)]
+    [InlineData(2)]
+    [InlineData(4)]
+    public void FullGasPassesTheLevelTypesRule(int group)
+    {
+        LevelInfo level = Ride(group);
+        Controls().OnBikeGasPressed();
+        RideOn(level.passTime);
+
+        Assert.Equal(GameState.Finished, GameStateManager.state);
+        Assert.Equal(1, PlayerData.instance.comboWinCount);
+        Assert.True(PlayerData.instance.IsUnlock(group + 1));
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void LimitSpeedFailsAtTheDistanceWhenTheSpeedWasNotHeld()
+    {
+        LevelInfo level = Ride(5);
+        Controls().OnBikeGasPressed();
+        for (int i = 0; i < level.passTime / 0.02f && GameStateManager.state != GameState.Finished; i++)
+        {
+            if (BikeControlEx.instance.speedKmh > level.param1 - 10)
+            {
+                Controls().OnBikeBrakePressed();
+            }
+            else
+            {
+                Controls().OnBikeBrakeRelease();
+            }
+            EngineLoop.Frame(0.02f);
+        }
+
+        Assert.True(BikeControlEx.instance.posZ >= level.distance);
+        Assert.Equal(GameState.Finished, GameStateManager.state);
+        Assert.Equal(0, PlayerData.instance.comboWinCount);
+        Assert.False(PlayerData.instance.IsUnlock(6));
+        AssertNoErrors();
+    }
+
+    // The newbie run: the tutorial steps on distance and speed, its cars, and the end flags.
+    [Fact]
+    public void NewbieRunEndsTheTutorial()
+    {
+        Ride(1, true);
+        Assert.Equal(GameState.NewBie, GameStateManager.state);
+        Run(0.1f);
+        UINewBie newbie = UINewBie.instance;
+        Assert.Equal(GameState.Running, GameStateManager.state);
+        Controls().OnBikeGasPressed();
+        for (int i = 0; i < 3000 && newbie._step < 3; i++)
+        {
+            EngineLoop.Frame(0.02f);
+        }
+        Assert.Equal(3, newbie._step);
+        Controls().OnBikeGasRelease();
+        Run(2.5f);
+        Controls().OnBikeBrakePressed();
+        for (int i = 0; i < 3000 && newbie._step < 5; i++)
+        {
+            EngineLoop.Frame(0.02f);
+        }
+
+        Assert.Equal(5, newbie._step);
+        Assert.False(PlayerData.instance.newBie);
+        Assert.True(PlayerData.instance.newBieBuyMotor);
+        Assert.Equal(20, GameObject.FindObjectsOfType<VehicleObject>().Max(v => v._targetSpeed));
         AssertNoErrors();
     }
 }
