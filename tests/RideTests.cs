@@ -153,9 +153,9 @@ public class RideTests : GameTest
 
     // Garage, then the level tap: LoadLevel, the scene build, the loading bar, the countdown to its
     // clip's end.
-    protected static LevelInfo Ride(int group, bool newBie = false)
+    protected static LevelInfo Ride(int group, bool newBie = false, Action<string> scene = null)
     {
-        EngineLoop.SceneBuilder = BuildScene;
+        EngineLoop.SceneBuilder = BuildScene + scene;
         WindowRoot();
         StartGarage();
         LevelPrefabs();
@@ -271,6 +271,98 @@ public class RideTests : GameTest
         Assert.False(PlayerData.instance.newBie);
         Assert.True(PlayerData.instance.newBieBuyMotor);
         Assert.Equal(20, GameObject.FindObjectsOfType<VehicleObject>().Max(v => v._targetSpeed));
+        AssertNoErrors();
+    }
+
+    // A Gold level: the scene's RepeatSpawner lays pooled coins ahead; riding through one (the
+    // physics trigger) pays it into the run's gold, the HUD and the level's prize, and the coin
+    // goes back to its pool.
+    [Fact]
+    public void GoldLevelCollectsCoinsAndPaysThem()
+    {
+        GameObject coinPrefab = Resources.Load<GameObject>("Coin");
+        coinPrefab.tag = "Coin";
+        coinPrefab.AddComponent<Collider>();
+        coinPrefab.AddComponent<CoinObject>();
+        Action<string> build = scene =>
+        {
+            if (scene.EndsWith("_Noon"))
+            {
+                RepeatSpawner spawner = new GameObject("Coins").AddComponent<RepeatSpawner>();
+                spawner.spawnPool = spawner.gameObject.AddComponent<SpawnPool>();
+                spawner.prefabName = "Coin";
+            }
+        };
+        LevelInfo level = Ride(1001, false, build);
+        Controls().OnBikeGasPressed();
+        CoinObject coin = null;
+        for (int i = 0; i < 3000 && coin == null; i++)
+        {
+            EngineLoop.Frame(0.02f);
+            coin = UnityEngine.Object.FindObjectOfType<CoinObject>();
+            coin = coin != null && coin.transform.position.z <= BikeControlEx.instance.posZ ? coin : null;
+        }
+        BikeControlEx.instance.gameObject.SendMessage("OnTriggerEnter", coin.GetComponent<Collider>(), SendMessageOptions.RequireReceiver);
+        EngineLoop.Frame(0.02f);
+
+        Assert.Equal(1, LevelManager.instance.goldCollection);
+        Assert.False(coin.gameObject.activeSelf);
+        Assert.Equal("1", UIManager.instance.hud.txtGold.text);
+        RideOn(level.passTime);
+        Assert.Equal(GameState.Finished, GameStateManager.state);
+        Assert.Equal(1, PlayerData.instance.comboWinCount);
+        AssertNoErrors();
+    }
+
+    // Traffic from a single car prefab: the pool's one free car is found and spawned ahead.
+    [Fact]
+    public void TrafficSpawnsFromASingleCarPrefab()
+    {
+        GameObject prefab = Resources.Load<GameObject>("TrafficManager");
+        EngineLoop.SceneBuilder = BuildScene;
+        WindowRoot();
+        StartGarage();
+        LevelPrefabs();
+        prefab.GetComponent<TrafficManager>().trafficPrefabs.RemoveRange(1, 2);
+        PlayerData.instance.newBie = false;
+        PlayerData.instance.newBieBuyMotor = true;
+        LevelManager.instance.LoadLevel(LevelManager.instance.GetLevelFromGroup(3));
+        Run(2.2f);
+        GameObject.Find("StartAnimationParent(Clone)").GetComponentInChildren<AnimationTools>().OnAnimationEnd();
+        Run(0.1f);
+
+        Assert.Equal(1, TrafficManager.Instance.activeTrafficVehicleCount);
+        VehicleObject car = UnityEngine.Object.FindObjectOfType<VehicleObject>();
+        Assert.True(car.isActive);
+        Assert.True(car.posZ > BikeControlEx.instance.posZ + 200);
+        AssertNoErrors();
+    }
+
+    // The last level's finish on the scene's road (RoadSpawner and its DestinationSpawner): with no
+    // next group the flag still goes up at the finish, and the ride ends in a pass.
+    [Fact]
+    public void LastLevelPutsUpTheFinishFlagAndPasses()
+    {
+        Resources.Load<GameObject>("Model/Map/Destination").AddComponent<MeshRenderer>();
+        Action<string> build = scene =>
+        {
+            if (scene != "Mountain_Night")
+            {
+                return;
+            }
+            GameObject road = new GameObject("Road");
+            road.SetActive(false);
+            road.AddComponent<SpawnPool>();
+            road.AddComponent<RoadSpawner>().groundTrans = "Model/Map/Road";
+            road.SetActive(true);
+        };
+        LevelInfo level = Ride(50, false, build);
+        Controls().OnBikeGasPressed();
+        RideOn(level.passTime);
+
+        Assert.Equal(GameState.Finished, GameStateManager.state);
+        Assert.True(PlayerData.instance.IsUnlock(51));
+        Assert.Equal(level.distance - 5, GameObject.Find("Destination(Clone)").transform.position.z);
         AssertNoErrors();
     }
 }
