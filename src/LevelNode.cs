@@ -122,25 +122,34 @@ public class LevelNode : MonoBehaviour
             if (ts < _levelInfo.minSpeed)
             {
                 _imgPanel.color = Color.red;
-                _txtName.color = Color.red;
-                _txtMisson.color = Color.red;
-                _txtMisson.text = Language.instance.GetText(145);
+                if (_txtName != null)
+                {
+                    _txtName.color = Color.red;
+                    _txtMisson.color = Color.red;
+                    _txtMisson.text = Language.instance.GetText(145);
+                }
                 this.isImpossible = true;
             }
             else if (ts >= _levelInfo.minSpeed && ts < _levelInfo.maxSpeed)
             {
                 _imgPanel.color = new Color(1, 0.54117649f, 0);//橙
-                _txtName.color = new Color(1, 0.25882354f, 0);//橙
-                _txtMisson.color = new Color(1, 0.25882354f, 0);
-                _txtMisson.text = Language.instance.GetText(146);
+                if (_txtName != null)
+                {
+                    _txtName.color = new Color(1, 0.25882354f, 0);//橙
+                    _txtMisson.color = new Color(1, 0.25882354f, 0);
+                    _txtMisson.text = Language.instance.GetText(146);
+                }
                 this.isdifficult = true;
             }
             else
             {
-                _txtMisson.text = string.Empty;//不要显示那几个字
                 _imgPanel.sprite = passSprite;
                 _imgPanel.color = Color.white;
-                _txtName.color = new Color(1, 1, 1);
+                if (_txtName != null)
+                {
+                    _txtMisson.text = string.Empty;//不要显示那几个字
+                    _txtName.color = new Color(1, 1, 1);
+                }
             }
         }
         else

@@ -527,7 +527,9 @@ public class MainPanel : MonoBehaviour {
  
 	public void OpenMuiltPlayerModel()
     {
-
+		UIController.controlState = UIControlState.MuiltPlayer;
+		gameModelPanel.MoveOut();
+		multiplayerPanel.MoveIn ();
 	}
 
 	void FixedUpdate()

@@ -21,11 +21,13 @@ public class UISetting : WWindow
         txtMusic.text = GameStateManager.enableMusic ? "ON" : "OFF";
         if ((int)GameStateManager.controllerType==0)
         {
-            touch.Select();
+            touch.isOn = true;
+            gravity.isOn = false;
         }
         else
         {
-            gravity.Select();
+            touch.isOn = false;
+            gravity.isOn = true;
         }
         OnChangeTouchType(true);
     }

@@ -46,7 +46,10 @@ public class WindowRoot : WObject
 
     private void OnDestroy()
     {
-        current = null;
+        if (current == this)
+        {
+            current = null;
+        }
     }
 
     public void SetEventSystemEnabled(bool bEnabled)

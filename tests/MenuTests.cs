@@ -11,8 +11,8 @@ public class MenuTests : GameTest
 {
     // The widgets a scene or prefab gives a component: every public object field left empty gets a
     // child holding that component on an Image (a GameObject gets an Image, a button and an Animator), arrays get
-    // eight of them, and game components get their own widgets the same way.
-    protected static T Fill<T>(T c) where T : Component
+    // count of them, and game components get their own widgets the same way.
+    protected static T Fill<T>(T c, int count = 4) where T : Component
     {
         foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
@@ -26,8 +26,8 @@ public class MenuTests : GameTest
             {
                 if (((Array)value).Length == 0)
                 {
-                    Array items = Array.CreateInstance(type, 8);
-                    for (int i = 0; i < 8; i++)
+                    Array items = Array.CreateInstance(type, count);
+                    for (int i = 0; i < count; i++)
                     {
                         items.SetValue(Widget(c, f.Name + i, type), i);
                     }
@@ -75,9 +75,15 @@ public class MenuTests : GameTest
 
     // The StartGarage menu scene: Global, the interface root, the cameras, the menu canvas with its
     // main panel, the garage panel and the UIController, as the scene holds them.
-    protected static UIController Menu()
+    protected static UIController Menu(bool returning = true)
     {
+        UIController.controlState = UIControlState.Entry;
         StartGarage();
+        if (returning)
+        {
+            PlayerData.instance.newBie = false;
+            PlayerData.instance.Buy(VehicleManager.instance.GetVehicleInfo(1));
+        }
         WindowRoot();
         GameObject cam = new GameObject("Main Camera");
         cam.tag = "MainCamera";
@@ -102,7 +108,20 @@ public class MenuTests : GameTest
         garage.transform.SetParent(canvas.transform);
         garage.AddComponent<Animator>();
         garage.AddComponent<AnimationTools>();
-        Fill(garage.AddComponent<GaragePanel>());
+        GaragePanel garagePanel = Fill(garage.AddComponent<GaragePanel>(), 3);
+        GameObject scroll = new GameObject("bike_Scroll");
+        scroll.transform.SetParent(garagePanel.bikePanel.transform);
+        scroll.AddComponent<ScrollRect>();
+        GameObject content = new GameObject("Content");
+        content.AddComponent<RectTransform>();
+        content.transform.SetParent(scroll.transform);
+        GameObject card = Resources.Load<GameObject>("Prefabs/UI/GarageItem");
+        if (card.GetComponent<GarageNode>() == null)
+        {
+            card.AddComponent<RectTransform>();
+            Fill(card.AddComponent<GarageNode>(), 12);
+        }
+        garagePanel.bikePanel.AddComponent<GarageInfos>().garageItem = card;
         GameObject controller = new GameObject("UIController");
         controller.SetActive(false);
         controller.transform.SetParent(canvas.transform);
@@ -113,6 +132,72 @@ public class MenuTests : GameTest
         controller.SetActive(true);
         EngineLoop.Frame(0.02f);
         return ui;
+    }
+
+    // A window prefab "Prefabs/GlobalUI/<name>" with its panel and the widgets it holds.
+    protected static T Window<T>(string name) where T : Component
+    {
+        T panel = WindowPrefab<T>(name);
+        if (panel.transform.childCount == 0)
+        {
+            Fill(panel);
+        }
+        return panel;
+    }
+
+    protected static T Shown<T>(string name) where T : Component
+    {
+        WPanelInterface window = UIManagerT.Singleton.GetWindow(name);
+        return window == null ? null : window.GetGameObject().GetComponent<T>();
+    }
+
+    // A node of the level page as the scene holds it: its button, image and, for numbered nodes,
+    // the name, mission, lock, rule and pass widgets.
+    protected static LevelNode Node(Transform parent, int group)
+    {
+        GameObject go = new GameObject("LevelNode");
+        go.SetActive(false);
+        go.transform.SetParent(parent);
+        go.AddComponent<Image>();
+        go.AddComponent<MultiImageButton>();
+        if (group == 0)
+        {
+            foreach (string child in new[] { "Text_Name", "Text_Misson", "Icon_Lock", "Rule", "Icon_Pass" })
+            {
+                GameObject widget = new GameObject(child);
+                widget.transform.SetParent(go.transform);
+                if (child.StartsWith("Text"))
+                {
+                    widget.AddComponent<Text>();
+                }
+                else
+                {
+                    widget.AddComponent<Image>().gameObject.SetActive(false);
+                }
+            }
+        }
+        LevelNode node = go.AddComponent<LevelNode>();
+        node.specailLevelGroup = group;
+        node.ruleSprite = new Sprite[9];
+        go.SetActive(true);
+        return node;
+    }
+
+    protected static void Tap(LevelNode node)
+    {
+        node.GetComponent<MultiImageButton>().onClick.Invoke();
+    }
+
+    // The level scene load that LevelManager.LoadLevel starts (the loading window is its prefab).
+    // The menu part must have run clean; what the level scene does once loaded is not the menu's.
+    protected static void AssertLoads(int group, string scene)
+    {
+        AssertNoErrors();
+        Assert.Equal(group, LevelManager.instance.curLevel.group);
+        Assert.NotNull(Shown<LevelLoding>("LoadingPanel"));
+        EngineLoop.Frame(0.02f);
+        Assert.Equal(scene, SceneManager.GetActiveScene().name);
+        EngineLoop.Errors.Clear();
     }
 
     [Fact]
@@ -135,6 +220,153 @@ public class MenuTests : GameTest
         Assert.Equal(2f, camera.y, 3);
         Assert.Equal(8f, new Vector2(camera.x, camera.z).magnitude, 3);
         Assert.NotEqual(0f, camera.x);
+        AssertNoErrors();
+    }
+
+    // Entry -> Main -> GameMode -> career Level -> Play loads the current level; Back walks the
+    // same way home and on the main menu asks for the exit ad.
+    [Fact]
+    public void PlayAndBackWalkTheMenuStates()
+    {
+        UIController ui = Menu();
+        Window<LevelLoding>("LoadingPanel");
+        PlayerData.instance.curLevel = 3;
+        PlayerData.instance.UnlockLevel(3);
+        ui.OnTouchStartBegin();
+        ui.OnTouchStartEnd();
+        Run(0.5f);
+
+        ui.OnClickPlay();
+        Assert.Equal(UIControlState.GameMode, UIController.controlState);
+        ui.OnClickBack();
+        Assert.Equal(UIControlState.Main, UIController.controlState);
+        ui.OnClickBack();
+        Assert.Equal(UIControlState.Main, UIController.controlState);
+        ui.OnClickPlay();
+        ui.OnClickPlay();
+        Run(0.5f);
+        Assert.Equal(UIControlState.Level, UIController.controlState);
+        Assert.True(ui.mainPanel.levelPanel.gameObject.activeSelf);
+        Assert.False(ui.mainPanel.gameModelPanel.gameObject.activeSelf);
+        ui.OnClickBack();
+        Assert.Equal(UIControlState.GameMode, UIController.controlState);
+        ui.OnClickPlay();
+        ui.OnClickPlay();
+        AssertLoads(3, "Grass_Noon");
+    }
+
+    // The garage opens over the menu with the camera close; Back returns to the main menu, and
+    // a mode panel opened from the garage goes back through the game modes to the garage.
+    [Fact]
+    public void GarageOpensAndBackReturnsWhereItCameFrom()
+    {
+        UIController ui = Menu();
+        ui.OnTouchStartBegin();
+        ui.OnTouchStartEnd();
+        Run(0.5f);
+
+        ui.OpenGaragePanel();
+        Run(1f);
+        Assert.Equal(UIControlState.Garage, UIController.controlState);
+        Assert.True(ui.garagePanel.activeSelf);
+        Assert.Equal("Bike 1", GaragePanel.instance.txtName.text);
+        Assert.Equal(1f, Camera.main.transform.position.y, 3);
+        Assert.Equal(4f, new Vector2(Camera.main.transform.position.x, Camera.main.transform.position.z).magnitude, 3);
+
+        ui.OnClickPlay();
+        Assert.Equal(UIControlState.GameMode, UIController.controlState);
+        Assert.True(ui.garagePanel.GetComponent<Animator>().GetBool("Hide"));
+        ui.OnClickPlay();
+        Assert.Equal(UIControlState.Level, UIController.controlState);
+        ui.OnClickBack();
+        Assert.Equal(UIControlState.GameMode, UIController.controlState);
+        ui.OnClickBack();
+        Assert.Equal(UIControlState.Garage, UIController.controlState);
+        ui.OnClickBack();
+        Run(0.5f);
+        Assert.Equal(UIControlState.Main, UIController.controlState);
+        Assert.Equal(2f, Camera.main.transform.position.y, 3);
+        AssertNoErrors();
+    }
+
+    // The header shows gold, diamonds, exp level and slider from PlayerData, and follows gold and
+    // diamond changes.
+    [Fact]
+    public void HeaderFollowsPlayerData()
+    {
+        UIController ui = Menu();
+        PlayerData.instance.playerExp = 2000;
+        PlayerData.instance.gold = 700;
+        PlayerData.instance.diamond = 3;
+        MainPanel main = ui.mainPanel;
+        main.gameObject.SetActive(false);
+        UnityEngine.Object.Destroy(main);
+        EngineLoop.Frame(0.02f);
+        main = Fill(main.gameObject.AddComponent<MainPanel>());
+        main.gameObject.SetActive(true);
+        EngineLoop.Frame(0.02f);
+
+        Assert.Equal("LV:2", main.txtPlayerLevel.text);
+        Assert.Equal(0.5f, main.expSlider.value, 3);
+        Assert.Equal("700", main.txtCoin.text);
+        PlayerData.instance.gold += 300;
+        PlayerData.instance.diamond += 2;
+        Assert.Equal("1000", main.txtCoin.text);
+        Assert.Equal("5", main.txtDiamond.text);
+        AssertNoErrors();
+    }
+
+    // Settings, player details, the daily prize and the lucky wheel open as windows over the
+    // dimmed menu.
+    [Fact]
+    public void SideWindowsOpenFromTheMenu()
+    {
+        UIController ui = Menu();
+        Window<UISetting>("OptionsWindowPanel");
+        Window<UIPlayerDetailPanel>("PlayerDetailPanel");
+        Window<UIDailyPanel>("DailyPanel");
+        Window<UILucky>("UILucky");
+        MainPanel main = ui.mainPanel;
+        Run(0.5f);
+
+        main.OpenSettingWnd();
+        main.OpenPlayerDetailPanel();
+        Assert.True(main.backGround.isActive);
+        Shown<UIPlayerDetailPanel>("PlayerDetailPanel").OnClose();
+        Assert.False(main.backGround.isActive);
+        main.OpenDailyPanel();
+        main.OpenLuckyPanel();
+        Run(0.5f);
+
+        Assert.True(UIManagerT.Singleton.GetWindowActive("OptionsWindowPanel"));
+        Assert.False(UIManagerT.Singleton.GetWindowActive("PlayerDetailPanel"));
+        Assert.True(UIManagerT.Singleton.GetWindowActive("DailyPanel"));
+        Assert.True(UIManagerT.Singleton.GetWindowActive("UILucky"));
+        Assert.False(PlayerData.instance.guideLuckyToMain);
+        Assert.True(main.backGround.isActive);
+        AssertNoErrors();
+    }
+
+    // The lucky task waits for level 4, then counts down to luckyTaskTime with the button off,
+    // then shows the button.
+    [Fact]
+    public void LuckyTaskCountsDownThenShowsTheButton()
+    {
+        UIController ui = Menu();
+        MainPanel main = ui.mainPanel;
+        PlayerData.instance.luckyTaskTime = DateTime.UtcNow.AddHours(2);
+        Run(0.1f);
+        Assert.False(main.luckyObj.activeSelf);
+
+        PlayerData.instance.UnlockLevel(4);
+        Run(0.1f);
+        Assert.Matches(@"^0[12] : \d\d : \d\d$", main.txtLuckyTime.text);
+        Assert.False(main.luckyObj.GetComponent<Button>().interactable);
+
+        PlayerData.instance.luckyTaskTime = DateTime.UtcNow.AddHours(-1);
+        Run(0.1f);
+        Assert.True(main.luckyObj.activeSelf);
+        Assert.False(main.txtLuckyTime.gameObject.activeSelf);
         AssertNoErrors();
     }
 }
