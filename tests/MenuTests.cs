@@ -369,4 +369,200 @@ public class MenuTests : GameTest
         Assert.False(main.txtLuckyTime.gameObject.activeSelf);
         AssertNoErrors();
     }
+
+    // Each mode node records its group in lastLevelType; back on the game modes the marker sits
+    // on that mode's button, and Play opens that same mode again.
+    [Fact]
+    public void ModeMarkerAndPlayLastModeAgreeForEveryMode()
+    {
+        UIController ui = Menu();
+        MainPanel main = ui.mainPanel;
+        PlayerData.instance.playerName = "Rider";
+        GameObject[] buttons = { main.careeGO, main.timeTrialGo, main.challengeGo, main.multiplayerGo };
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            buttons[i].transform.position = new Vector3(i + 1, 0, 0);
+        }
+        LevelNode[] nodes = { null, Node(main.gameModelPanel.transform, 1011), Node(main.gameModelPanel.transform, 1021), Node(main.gameModelPanel.transform, 1031) };
+        UIControlState[] states = { UIControlState.Level, UIControlState.SpecailLevel, UIControlState.SpecailLevel, UIControlState.MuiltPlayer };
+        int[] groups = { 0, 1011, 1021, 1031 };
+        ui.OnTouchStartBegin();
+        ui.OnTouchStartEnd();
+        Run(0.5f);
+        ui.OnClickPlay();
+
+        for (int i = 0; i < nodes.Length; i++)
+        {
+            if (nodes[i] == null)
+            {
+                ui.OnClickPlay();
+            }
+            else
+            {
+                Tap(nodes[i]);
+            }
+            Assert.Equal(states[i], UIController.controlState);
+            Assert.Equal(groups[i], PlayerData.instance.lastLevelType);
+            ui.OnClickBack();
+            Assert.Equal(UIControlState.GameMode, UIController.controlState);
+            Assert.Equal(i + 1f, main.selectGO.transform.position.x);
+            ui.OnClickPlay();
+            Run(0.5f);
+            Assert.Equal(states[i], UIController.controlState);
+            ui.OnClickBack();
+        }
+        Run(0.5f);
+        Assert.True(main.multiplayerPanel.gameObject.activeSelf == false);
+        AssertNoErrors();
+    }
+
+    // The career page: ten nodes from Cfg/CommonLevel with lock, pass and name; the page dots; a
+    // tap on the current level loads it, a tap on a locked one does nothing.
+    [Fact]
+    public void LevelPageShowsTenLevelsAndLoadsAnUnlockedOne()
+    {
+        UIController ui = Menu();
+        Window<LevelLoding>("LoadingPanel");
+        PlayerData.instance.UnlockLevel(2);
+        PlayerData.instance.UnlockLevel(3);
+        PlayerData.instance.curLevel = 3;
+        GameObject page = new GameObject("LevelGroup");
+        page.SetActive(false);
+        page.transform.SetParent(ui.mainPanel.levelPanel.transform);
+        LevelNode[] nodes = new LevelNode[10];
+        for (int i = 0; i < nodes.Length; i++)
+        {
+            nodes[i] = Node(page.transform, 0);
+        }
+        page.AddComponent<LevelGroup>();
+        page.SetActive(true);
+        UISlider dots = Fill(new GameObject("Dots").AddComponent<UISlider>());
+        dots.type = 1;
+        Run(0.1f);
+
+        for (int i = 0; i < nodes.Length; i++)
+        {
+            Transform node = nodes[i].transform;
+            Assert.Equal((i + 1).ToString(), node.Find("Text_Name").GetComponent<Text>().text);
+            Assert.Equal(i >= 3, node.Find("Icon_Lock").gameObject.activeSelf);
+            Assert.Equal(i < 2, node.Find("Icon_Pass").gameObject.activeSelf);
+        }
+        Assert.Equal(Color.white, nodes[2].GetComponent<Image>().color);
+        Assert.Equal(5, dots.imgPoints.Length);
+
+        Tap(nodes[4]);
+        Assert.Null(Shown<LevelLoding>("LoadingPanel"));
+        Tap(nodes[2]);
+        AssertLoads(3, "Grass_Noon");
+    }
+
+    // A bike too slow for the current level tints it red and warns before loading; a difficult
+    // level warns only while the warning is wanted.
+    [Fact]
+    public void DifficultyWindowWarnsBeforeImpossibleAndDifficultLevels()
+    {
+        UIController ui = Menu();
+        Window<LevelLoding>("LoadingPanel");
+        UILevelDifficlty prefab = Window<UILevelDifficlty>("LevelDifficultyWindowPanel");
+        prefab.selectToggle.isOn = false;
+        PlayerData.instance.UnlockLevel(16);
+        PlayerData.instance.UnlockLevel(17);
+        PlayerData.instance.curLevel = 17;
+        ui.OnTouchStartBegin();
+        ui.OnTouchStartEnd();
+        LevelNode impossible = Node(ui.mainPanel.levelPanel.transform, 0);
+        LevelNode difficult = Node(ui.mainPanel.levelPanel.transform, 0);
+        impossible.Init(17, LevelManager.instance.GetLevelFromGroup(17));
+        Run(0.5f);
+        Assert.Equal(Color.red, impossible.GetComponent<Image>().color);
+        Assert.Equal(Language.instance.GetText(145), impossible.transform.Find("Text_Misson").GetComponent<Text>().text);
+
+        Tap(impossible);
+        Run(0.1f);
+        UILevelDifficlty window = Shown<UILevelDifficlty>("LevelDifficultyWindowPanel");
+        Assert.True(window.impos.activeSelf);
+        Assert.False(window.diff.activeSelf);
+        window.OnGarage();
+        Run(0.5f);
+        Assert.Null(Shown<UILevelDifficlty>("LevelDifficultyWindowPanel"));
+        Assert.Equal(UIControlState.Garage, UIController.controlState);
+
+        PlayerData.instance.curLevel = 16;
+        difficult.Init(16, LevelManager.instance.GetLevelFromGroup(16));
+        Assert.Equal(Language.instance.GetText(146), difficult.transform.Find("Text_Misson").GetComponent<Text>().text);
+        Tap(difficult);
+        Run(0.1f);
+        window = Shown<UILevelDifficlty>("LevelDifficultyWindowPanel");
+        Assert.True(window.diff.activeSelf);
+        window.selectToggle.isOn = true;
+        window.OnToggleShow();
+        Assert.False(PlayerData.instance.showUIdiff);
+        window.OnClose();
+        Run(0.1f);
+        Assert.Null(Shown<UILevelDifficlty>("LevelDifficultyWindowPanel"));
+        Tap(difficult);
+        AssertLoads(16, "Grass_Night");
+    }
+
+    // The warning's Play Anyway loads the level it was opened for.
+    [Fact]
+    public void PlayAnywayLoadsTheWarnedLevel()
+    {
+        UIController ui = Menu();
+        Window<LevelLoding>("LoadingPanel");
+        Window<UILevelDifficlty>("LevelDifficultyWindowPanel");
+        PlayerData.instance.UnlockLevel(17);
+        PlayerData.instance.curLevel = 17;
+        LevelNode node = Node(ui.mainPanel.levelPanel.transform, 0);
+        node.Init(17, LevelManager.instance.GetLevelFromGroup(17));
+        Run(0.1f);
+
+        Tap(node);
+        Run(0.1f);
+        Shown<UILevelDifficlty>("LevelDifficultyWindowPanel").OnPlayAnyway();
+        AssertLoads(17, LevelManager.instance.GetLevelFromGroup(17).sceneName);
+    }
+
+    // The video level asks for a video and loads when the ad network reports it played; with ads
+    // removed it only says so.
+    [Fact]
+    public void VideoLevelLoadsAfterTheVideo()
+    {
+        UIController ui = Menu();
+        Window<LevelLoding>("LoadingPanel");
+        Window<UICommonWnd>("CommonWindowPanel");
+        LevelNode node = Node(ui.mainPanel.levelPanel.transform, 1001);
+        Run(0.1f);
+
+        PlayerData.instance.noAds = true;
+        Tap(node);
+        Assert.Equal(Language.instance.GetText(57), Shown<UICommonWnd>("CommonWindowPanel").txtContent.text);
+        Shown<UICommonWnd>("CommonWindowPanel").OnDoSth();
+        Run(0.1f);
+        Assert.Null(Shown<UICommonWnd>("CommonWindowPanel"));
+
+        PlayerData.instance.noAds = false;
+        Tap(node);
+        UICommonWnd window = Shown<UICommonWnd>("CommonWindowPanel");
+        Assert.Equal(Language.instance.GetText(48), window.txtContent.text);
+        window.OnDoSth();
+        Run(0.1f);
+        Assert.Null(LevelManager.instance.curLevel);
+        GameObject.Find("Global").SendMessage("VedioPlayedCallback", AdManager.ADDMONEY_TYPE.ToString(), SendMessageOptions.RequireReceiver);
+        AssertLoads(1001, "Grass_Noon");
+    }
+
+    // A new player's level-1 node (group -1) shows level 1 and loads it.
+    [Fact]
+    public void NewPlayersLevelOneNodeLoadsLevelOne()
+    {
+        UIController ui = Menu(false);
+        Window<LevelLoding>("LoadingPanel");
+        LevelNode node = Node(ui.mainPanel.transform, -1);
+        Run(0.1f);
+        AssertNoErrors();
+
+        Tap(node);
+        AssertLoads(1, "Grass_Sunset");
+    }
 }
