@@ -468,8 +468,6 @@ public class MenuTests : GameTest
         PlayerData.instance.UnlockLevel(16);
         PlayerData.instance.UnlockLevel(17);
         PlayerData.instance.curLevel = 17;
-        ui.OnTouchStartBegin();
-        ui.OnTouchStartEnd();
         LevelNode impossible = Node(ui.mainPanel.levelPanel.transform, 0);
         LevelNode difficult = Node(ui.mainPanel.levelPanel.transform, 0);
         impossible.Init(17, LevelManager.instance.GetLevelFromGroup(17));
@@ -564,5 +562,219 @@ public class MenuTests : GameTest
 
         Tap(node);
         AssertLoads(1, "Grass_Sunset");
+    }
+
+    // The time-trial panel: two-way and a scene/time are bought with gold at the player's level,
+    // lastSpecilLevel keeps the choice, and Play loads that track, scene and time.
+    [Fact]
+    public void SpecialModePlaysTheChosenTrackSceneAndTime()
+    {
+        UIController ui = Menu();
+        Window<LevelLoding>("LoadingPanel");
+        MainPanel main = ui.mainPanel;
+        ShowSpecailLevelModel model = Fill(main.specailLevelPanel.gameObject.AddComponent<ShowSpecailLevelModel>());
+        PlayerData.instance.playerExp = 15000;
+        PlayerData.instance.gold = 20000;
+        LevelNode node = Node(main.gameModelPanel.transform, 1011);
+        ui.OnTouchStartBegin();
+        ui.OnTouchStartEnd();
+        Run(0.5f);
+        ui.OnClickPlay();
+        Tap(node);
+        Run(0.5f);
+        Assert.Equal(111, PlayerData.instance.lastSpecilLevel);
+
+        model.SwichWayType(2);
+        model.SwichSceneType(2);
+        model.SwichTimeType(2);
+        Assert.Equal(10000, PlayerData.instance.gold);
+        Assert.True(PlayerData.instance.IsUnlockSpecilMark(2));
+        Assert.True(PlayerData.instance.IsUnlockSpecilMark(22));
+        Assert.Equal(222, PlayerData.instance.lastSpecilLevel);
+        Assert.False(model.imgLocks[2].gameObject.activeSelf);
+
+        ui.OnClickPlay();
+        // Way 2 plays as TrackType.Single, as LevelManager.ResetLevel decodes it too.
+        Assert.Equal(TrackType.Single, LevelManager.instance.curLevel.trackType);
+        AssertLoads(1011, "Grass_Noon");
+    }
+
+    // Below the mode's level a key (and the gold) unlocks it; without a key purchase 23 is
+    // started: unpaid nothing is unlocked, paid the mode is unlocked for its gold.
+    [Fact]
+    public void SpecialModeUnlocksBelowItsLevelWithAKeyOrAPurchase()
+    {
+        // The store's listeners are static: drop those of the IapManagers of earlier starts.
+        foreach (string name in new[] { "ActionBillingSetupFinished", "ActionProductPurchased", "ActionProductConsumed", "ActionRetrieveProducsFinished" })
+        {
+            typeof(AndroidInAppPurchaseManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        }
+        UIController ui = Menu();
+        ShowSpecailLevelModel model = Fill(ui.mainPanel.specailLevelPanel.gameObject.AddComponent<ShowSpecailLevelModel>());
+        PlayerData.instance.gold = 20000;
+        PlayerData.instance.unlockMotorKey = 1;
+        Run(0.1f);
+        Assert.Equal(Language.instance.GetText(154) + 2, model.txtneedLevels[2].text);
+
+        model.SwichTimeType(2);
+        Assert.True(PlayerData.instance.IsUnlockSpecilMark(12));
+        Assert.Equal(0, PlayerData.instance.unlockMotorKey);
+        Assert.Equal(18000, PlayerData.instance.gold);
+        Assert.Equal(112, PlayerData.instance.lastSpecilLevel);
+
+        Window<UICommonWnd>("PayBackWindowPanel");
+        model.SwichTimeType(3);
+        Assert.True(PlayerData.instance.lvModelIapGetkey);
+        Run(0.5f);
+        Assert.False(PlayerData.instance.lvModelIapGetkey);
+        Assert.False(PlayerData.instance.IsUnlockSpecilMark(13));
+        Assert.True(Shown<UICommonWnd>("PayBackWindowPanel").txtPayFail.gameObject.activeSelf);
+        Assert.Equal(18000, PlayerData.instance.gold);
+
+        IBillingClient store = AndroidInAppPurchaseManager.Client;
+        AndroidInAppPurchaseManager.Client = new PayingStore();
+        try
+        {
+            model.SwichTimeType(3);
+            Run(0.5f);
+        }
+        finally
+        {
+            AndroidInAppPurchaseManager.Client = store;
+        }
+        Assert.True(PlayerData.instance.IsUnlockSpecilMark(13));
+        Assert.Equal(14000, PlayerData.instance.gold);
+        Assert.Equal(113, PlayerData.instance.lastSpecilLevel);
+        AssertNoErrors();
+    }
+
+    // A store that answers paid (tests only).
+    class PayingStore : IBillingClient
+    {
+        public bool IsConnected { get { return true; } }
+        public void Connect() { }
+        public void Purchase(string sku)
+        {
+            AndroidInAppPurchaseManager.Report(BillingEvent.ProductPurchased, new BillingResult(BillingResult.OK, "Paid.", new GooglePurchaseTemplate { SKU = sku }));
+        }
+        public void Consume(string sku)
+        {
+            AndroidInAppPurchaseManager.Report(BillingEvent.ProductConsumed, new BillingResult(BillingResult.OK, "Consumed.", new GooglePurchaseTemplate { SKU = sku }));
+        }
+        public void RetrieveProducDetails() { }
+    }
+
+    // Settings show the controller chosen before and switch sound and music, which are kept.
+    [Fact]
+    public void SettingsKeepTheChosenControllerAndSwitchSoundAndMusic()
+    {
+        UIController ui = Menu();
+        UISetting prefab = Window<UISetting>("OptionsWindowPanel");
+        prefab.touch.isOn = true;
+        foreach (ControllerType chosen in new[] { ControllerType.GSensor, ControllerType.Touch })
+        {
+            GameStateManager.controllerType = chosen;
+            ui.mainPanel.OpenSettingWnd();
+            Run(0.1f);
+            UISetting window = Shown<UISetting>("OptionsWindowPanel");
+            Assert.Equal(chosen, GameStateManager.controllerType);
+            Assert.Equal(chosen == ControllerType.Touch, window.touch.isOn);
+            Assert.Equal(Language.instance.GetText(chosen == ControllerType.Touch ? 56 : 55), window.operationTxt.text);
+            window.OnExit();
+            Run(0.1f);
+        }
+
+        ui.mainPanel.OpenSettingWnd();
+        Run(0.1f);
+        UISetting settings = Shown<UISetting>("OptionsWindowPanel");
+        settings.OnToggleSound();
+        settings.OnToggleMusic();
+        Assert.Equal("OFF", settings.txtSound.text);
+        Assert.Equal("OFF", settings.txtMusic.text);
+        Assert.Equal(0, PlayerPrefs.GetInt("EnableSound"));
+        Assert.Equal(0, PlayerPrefs.GetInt("EnableMusic"));
+        settings.OnToggleMusic();
+        Assert.True(GameStateManager.enableMusic);
+        AssertNoErrors();
+    }
+
+    // The player's details show the stats PlayerData keeps.
+    [Fact]
+    public void PlayerDetailsShowTheStats()
+    {
+        UIController ui = Menu();
+        Window<UIPlayerDetailPanel>("PlayerDetailPanel");
+        PlayerData.instance.playerExp = 2000;
+        PlayerData.instance.totalGamePlayed = 7;
+        PlayerData.instance.totalTime = 3725;
+        PlayerData.instance.totalDistance = 12.5f;
+        PlayerData.instance.totalGold = 900;
+        ui.mainPanel.OpenPlayerDetailPanel();
+        Run(0.1f);
+
+        UIPlayerDetailPanel panel = Shown<UIPlayerDetailPanel>("PlayerDetailPanel");
+        Assert.Equal("2", panel.txtLevel.text);
+        Assert.Equal("7", panel.txtNumOfGamePlayed.text);
+        Assert.Equal("01 : 02 : 05", panel.txtTotalTime.text);
+        Assert.Equal("12.5 KM", panel.txtTotalDis.text);
+        Assert.Equal("900", panel.txtTotalGold.text);
+        AssertNoErrors();
+    }
+
+    // Multiplayer asks a nameless player for a name: 1 to 13 bytes are kept and the multiplayer
+    // panel opens; an empty or longer name shows the notice.
+    [Fact]
+    public void NameOfOneToThirteenBytesOpensMultiplayer()
+    {
+        UIController ui = Menu();
+        Window<ComeUpName>("ComeUpName");
+        LevelNode node = Node(ui.mainPanel.gameModelPanel.transform, 1031);
+        ui.OnTouchStartBegin();
+        ui.OnTouchStartEnd();
+        Run(0.5f);
+        ui.OnClickPlay();
+        Tap(node);
+        Run(0.1f);
+        ComeUpName window = Shown<ComeUpName>("ComeUpName");
+        Assert.Equal(UIControlState.GameMode, UIController.controlState);
+
+        foreach (string name in new[] { "", "FourteenLetter" })
+        {
+            window.nameInput.text = name;
+            window.OnClickOK();
+            Assert.True(window.notAllowObj.activeSelf);
+            Assert.Equal("", window.nameInput.text);
+            Assert.False(PlayerPrefs.HasKey("PlayerNameKey"));
+        }
+        window.nameInput.text = "ThirteenChars";
+        window.OnClickOK();
+        Run(0.5f);
+        Assert.Equal("ThirteenChars", PlayerPrefs.GetString("PlayerNameKey"));
+        Assert.Null(Shown<ComeUpName>("ComeUpName"));
+        Assert.Equal(UIControlState.MuiltPlayer, UIController.controlState);
+        Assert.True(ui.mainPanel.multiplayerPanel.gameObject.activeSelf);
+        Assert.False(ui.mainPanel.gameModelPanel.gameObject.activeSelf);
+        AssertNoErrors();
+    }
+
+    // After a race the menu scene loads again with its own interface root: the first root stays
+    // the windows' root and windows still open and close.
+    [Fact]
+    public void WindowsWorkAfterTheMenuSceneLoadsAgain()
+    {
+        WindowRoot first = WindowRoot();
+        new GameObject("HighLightCamera") { tag = "highLightCamera" }.AddComponent<Camera>();
+        WindowPrefab<UICommonWnd>("CommonWindowPanel");
+        StartGarage();
+        WindowRoot();
+        EngineLoop.Frame(0.02f);
+        Assert.Same(first, global::WindowRoot.current);
+
+        UIManagerT.Singleton.ShowWindow("CommonWindowPanel");
+        Run(0.5f);
+        Shown<UICommonWnd>("CommonWindowPanel").ToBack();
+        Run(0.5f);
+        Assert.False(UIManagerT.Singleton.GetWindowActive("CommonWindowPanel"));
+        AssertNoErrors();
     }
 }
