@@ -3,6 +3,7 @@
 // part only: the level scene's objects, the prefabs' components, the trigger between bike and car,
 // and the countdown clip's end event.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using PathologicalGames;
@@ -363,6 +364,64 @@ public class RideTests : GameTest
         Assert.Equal(GameState.Finished, GameStateManager.state);
         Assert.True(PlayerData.instance.IsUnlock(51));
         Assert.Equal(level.distance - 5, GameObject.Find("Destination(Clone)").transform.position.z);
+        AssertNoErrors();
+    }
+    // Rides at full gas until the bike is over 100 km/h, the speed an overtake needs.
+    protected static void UpToSpeed()
+    {
+        Controls().OnBikeGasPressed();
+        for (int i = 0; i < 1500 && BikeControlEx.instance.speedKmh < 110; i++)
+        {
+            EngineLoop.Frame(0.02f);
+        }
+    }
+
+    // A pooled traffic car the bike has just passed close by: the host puts one it has not passed
+    // yet beside the bike, just behind it.
+    protected static void PassACar(List<VehicleObject> passed)
+    {
+        BikeControlEx bike = BikeControlEx.instance;
+        VehicleObject car = null;
+        for (int i = 0; i < 500 && car == null; i++)
+        {
+            EngineLoop.Frame(0.02f);
+            passed.RemoveAll(v => !v.isActive);
+            car = UnityEngine.Object.FindObjectsOfType<VehicleObject>().FirstOrDefault(v => v.isActive && !passed.Contains(v) && v.posZ > bike.posZ + 50);
+        }
+        passed.Add(car);
+        car.transform.position = new Vector3(bike.posX + 3, car.transform.position.y, bike.posZ - 2.2f);
+        Run(0.1f);
+    }
+
+    // ComboOvertake (group 7, three in a row): passes more than 5 s apart break the combo; three
+    // within it pass the level.
+    [Fact]
+    public void ComboOvertakeNeedsThePassesInARow()
+    {
+        UnityEngine.Random.InitState(7);
+        Ride(7);
+        UpToSpeed();
+        HUD hud = UIManager.instance.hud;
+        hud.settlement.contentPanel.AddComponent<Animation>();
+        var passed = new List<VehicleObject>();
+        PassACar(passed);
+        PassACar(passed);
+        Assert.Equal(2, hud._overtakeCarCount);
+        Controls().OnBikeGasRelease();
+        Controls().OnBikeBrakePressed();
+        Run(5.5f);
+        Controls().OnBikeBrakeRelease();
+        Assert.Equal(0, hud._overtakeCarCount);
+        Assert.Equal(GameState.Running, GameStateManager.state);
+        UpToSpeed();
+        PassACar(passed);
+        PassACar(passed);
+        PassACar(passed);
+
+        Assert.Equal(GameState.Finished, GameStateManager.state);
+        Assert.Equal(5, hud._totalOverTakeNum);
+        Assert.Equal(5, PlayerData.instance.totalOvertake);
+        Assert.True(PlayerData.instance.IsUnlock(8));
         AssertNoErrors();
     }
 }
