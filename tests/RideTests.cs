@@ -424,4 +424,52 @@ public class RideTests : GameTest
         Assert.True(PlayerData.instance.IsUnlock(8));
         AssertNoErrors();
     }
+    // TimeTrial (group 1011): no distance to reach; the ride runs until the time, which overtakes
+    // add to, is up, then fails.
+    [Fact]
+    public void TimeTrialRunsUntilTheTimeIsUp()
+    {
+        LevelInfo level = Ride(1011);
+        Controls().OnBikeGasPressed();
+        RideOn(level.passTime - 1);
+        Assert.Equal(GameState.Running, GameStateManager.state);
+        RideOn(60);
+        Run(0.1f);
+
+        Assert.Equal(GameState.Finished, GameStateManager.state);
+        Assert.True(LevelManager.instance.time <= 0);
+        Assert.True(UIManager.instance.hud.gameOverPanel.gameObject.activeSelf);
+        Assert.False(PlayerData.instance.IsUnlock(1012));
+        AssertNoErrors();
+    }
+
+    // Endless (group 1021): the time running out ends nothing; a crash ends the ride at once, with
+    // no revive after the crash as other levels have.
+    [Fact]
+    public void EndlessRunsUntilACrash()
+    {
+        Action<string> build = scene =>
+        {
+            HUD prefab = WindowPrefab<HUD>("LevelCanvas");
+            if (prefab.distanceGO != null && prefab.distanceGO.GetComponent<RectTransform>() == null)
+            {
+                prefab.distanceGO.AddComponent<RectTransform>();
+                prefab.remainTimeGO.AddComponent<RectTransform>();
+            }
+        };
+        LevelInfo level = Ride(1021, false, build);
+        Controls().OnBikeGasPressed();
+        RideOn(level.passTime + 2);
+        Assert.Equal(GameState.Running, GameStateManager.state);
+        BikeControlEx bike = BikeControlEx.instance;
+        VehicleObject car = UnityEngine.Object.FindObjectsOfType<VehicleObject>().First(v => v.isActive);
+        car.transform.position = new Vector3(bike.posX, car.transform.position.y, bike.posZ + 6);
+        bike.gameObject.SendMessage("OnTriggerEnter", car.gameObject.AddComponent<Collider>(), SendMessageOptions.RequireReceiver);
+        Run(4f);
+
+        Assert.True(bike.crash);
+        Assert.Equal(GameState.Finished, GameStateManager.state);
+        Assert.True(UIManager.instance.hud.gameOverPanel.gameObject.activeSelf);
+        AssertNoErrors();
+    }
 }
