@@ -120,6 +120,8 @@ public class RideTests : GameTest
         hud.gameObject.AddComponent<OperationControl>();
         TouchOperationControl touch = hud.touchMode.AddComponent<TouchOperationControl>();
         FillFields(touch);
+        UnityEngine.Object.DestroyImmediate(touch.bikeControl.gameObject);
+        touch.bikeControl = null;
         touch.tagRTran = touch.tagRTran.gameObject.AddComponent<RectTransform>();
         touch.controlRTran = touch.controlRTran.gameObject.AddComponent<RectTransform>();
         touch.tagRTran.anchoredPosition = new Vector2(500, 0);
@@ -471,5 +473,57 @@ public class RideTests : GameTest
         Assert.Equal(GameState.Finished, GameStateManager.state);
         Assert.True(UIManager.instance.hud.gameOverPanel.gameObject.activeSelf);
         AssertNoErrors();
+    }
+    // The controls: in Touch mode a held touch right or left of the control steers the bike that
+    // way (TouchOperationControl, from its pointer down to its pointer up); switched to GSensor in
+    // the settings, the device's tilt steers it (OperationControl).
+    [Fact]
+    public void TouchAndTiltSteerTheBike()
+    {
+        GameStateManager.controllerType = ControllerType.Touch;
+        try
+        {
+            Ride(3);
+            BikeControlEx bike = BikeControlEx.instance;
+            TouchOperationControl touch = UnityEngine.Object.FindObjectOfType<TouchOperationControl>();
+            Assert.True(touch.gameObject.activeInHierarchy);
+            Controls().OnBikeGasPressed();
+            Run(1f);
+            float x = bike.posX;
+            touch.PlayerStartMove();
+            Input.SetTouches(new Touch { position = new Vector2(1000, 100), phase = TouchPhase.Began });
+            Run(0.2f);
+            Assert.Equal(1, bike.steerAmount, 2);
+            Assert.True(bike.posX > x + 0.5f);
+            touch.PlayerEndMove();
+            Run(0.5f);
+            Assert.Equal(0, bike.steerAmount, 2);
+            x = bike.posX;
+            touch.PlayerStartMove();
+            Input.SetTouches(new Touch { position = new Vector2(50, 100), phase = TouchPhase.Moved });
+            Run(0.2f);
+            Assert.True(bike.steerAmount < -0.5f);
+            Assert.True(bike.posX < x - 0.5f);
+            touch.PlayerEndMove();
+            Input.SetTouches();
+
+            GameStateManager.controllerType = ControllerType.GSensor;
+            Assert.False(touch.gameObject.activeInHierarchy);
+            Input.SetAcceleration(new Vector3(0.3f, 0, 0));
+            x = bike.posX;
+            Run(0.4f);
+            Assert.Equal(1, bike.steerAmount, 2);
+            Assert.True(bike.posX > x + 0.5f);
+            Input.SetAcceleration(Vector3.zero);
+            Run(0.3f);
+            Assert.Equal(0, bike.steerAmount, 2);
+            Assert.Equal(GameState.Running, GameStateManager.state);
+            AssertNoErrors();
+        }
+        finally
+        {
+            Input.ResetState();
+            GameStateManager.controllerType = ControllerType.GSensor;
+        }
     }
 }
