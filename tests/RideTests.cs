@@ -3,6 +3,7 @@
 // part only: the level scene's objects, the prefabs' components, the trigger between bike and car,
 // and the countdown clip's end event.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using PathologicalGames;
@@ -119,6 +120,8 @@ public class RideTests : GameTest
         hud.gameObject.AddComponent<OperationControl>();
         TouchOperationControl touch = hud.touchMode.AddComponent<TouchOperationControl>();
         FillFields(touch);
+        UnityEngine.Object.DestroyImmediate(touch.bikeControl.gameObject);
+        touch.bikeControl = null;
         touch.tagRTran = touch.tagRTran.gameObject.AddComponent<RectTransform>();
         touch.controlRTran = touch.controlRTran.gameObject.AddComponent<RectTransform>();
         touch.tagRTran.anchoredPosition = new Vector2(500, 0);
@@ -364,5 +367,163 @@ public class RideTests : GameTest
         Assert.True(PlayerData.instance.IsUnlock(51));
         Assert.Equal(level.distance - 5, GameObject.Find("Destination(Clone)").transform.position.z);
         AssertNoErrors();
+    }
+    // Rides at full gas until the bike is over 100 km/h, the speed an overtake needs.
+    protected static void UpToSpeed()
+    {
+        Controls().OnBikeGasPressed();
+        for (int i = 0; i < 1500 && BikeControlEx.instance.speedKmh < 110; i++)
+        {
+            EngineLoop.Frame(0.02f);
+        }
+    }
+
+    // A pooled traffic car the bike has just passed close by: the host puts one it has not passed
+    // yet beside the bike, just behind it.
+    protected static void PassACar(List<VehicleObject> passed)
+    {
+        BikeControlEx bike = BikeControlEx.instance;
+        VehicleObject car = null;
+        for (int i = 0; i < 500 && car == null; i++)
+        {
+            EngineLoop.Frame(0.02f);
+            passed.RemoveAll(v => !v.isActive);
+            car = UnityEngine.Object.FindObjectsOfType<VehicleObject>().FirstOrDefault(v => v.isActive && !passed.Contains(v) && v.posZ > bike.posZ + 50);
+        }
+        passed.Add(car);
+        car.transform.position = new Vector3(bike.posX + 3, car.transform.position.y, bike.posZ - 2.2f);
+        Run(0.1f);
+    }
+
+    // ComboOvertake (group 7, three in a row): passes more than 5 s apart break the combo; three
+    // within it pass the level.
+    [Fact]
+    public void ComboOvertakeNeedsThePassesInARow()
+    {
+        UnityEngine.Random.InitState(7);
+        Ride(7);
+        UpToSpeed();
+        HUD hud = UIManager.instance.hud;
+        hud.settlement.contentPanel.AddComponent<Animation>();
+        var passed = new List<VehicleObject>();
+        PassACar(passed);
+        PassACar(passed);
+        Assert.Equal(2, hud._overtakeCarCount);
+        Controls().OnBikeGasRelease();
+        Controls().OnBikeBrakePressed();
+        Run(5.5f);
+        Controls().OnBikeBrakeRelease();
+        Assert.Equal(0, hud._overtakeCarCount);
+        Assert.Equal(GameState.Running, GameStateManager.state);
+        UpToSpeed();
+        PassACar(passed);
+        PassACar(passed);
+        PassACar(passed);
+
+        Assert.Equal(GameState.Finished, GameStateManager.state);
+        Assert.Equal(5, hud._totalOverTakeNum);
+        Assert.Equal(5, PlayerData.instance.totalOvertake);
+        Assert.True(PlayerData.instance.IsUnlock(8));
+        AssertNoErrors();
+    }
+    // TimeTrial (group 1011): no distance to reach; the ride runs until the time, which overtakes
+    // add to, is up, then fails.
+    [Fact]
+    public void TimeTrialRunsUntilTheTimeIsUp()
+    {
+        LevelInfo level = Ride(1011);
+        Controls().OnBikeGasPressed();
+        RideOn(level.passTime - 1);
+        Assert.Equal(GameState.Running, GameStateManager.state);
+        RideOn(60);
+        Run(0.1f);
+
+        Assert.Equal(GameState.Finished, GameStateManager.state);
+        Assert.True(LevelManager.instance.time <= 0);
+        Assert.True(UIManager.instance.hud.gameOverPanel.gameObject.activeSelf);
+        Assert.False(PlayerData.instance.IsUnlock(1012));
+        AssertNoErrors();
+    }
+
+    // Endless (group 1021): the time running out ends nothing; a crash ends the ride at once, with
+    // no revive after the crash as other levels have.
+    [Fact]
+    public void EndlessRunsUntilACrash()
+    {
+        Action<string> build = scene =>
+        {
+            HUD prefab = WindowPrefab<HUD>("LevelCanvas");
+            if (prefab.distanceGO != null && prefab.distanceGO.GetComponent<RectTransform>() == null)
+            {
+                prefab.distanceGO.AddComponent<RectTransform>();
+                prefab.remainTimeGO.AddComponent<RectTransform>();
+            }
+        };
+        LevelInfo level = Ride(1021, false, build);
+        Controls().OnBikeGasPressed();
+        RideOn(level.passTime + 2);
+        Assert.Equal(GameState.Running, GameStateManager.state);
+        BikeControlEx bike = BikeControlEx.instance;
+        VehicleObject car = UnityEngine.Object.FindObjectsOfType<VehicleObject>().First(v => v.isActive);
+        car.transform.position = new Vector3(bike.posX, car.transform.position.y, bike.posZ + 6);
+        bike.gameObject.SendMessage("OnTriggerEnter", car.gameObject.AddComponent<Collider>(), SendMessageOptions.RequireReceiver);
+        Run(4f);
+
+        Assert.True(bike.crash);
+        Assert.Equal(GameState.Finished, GameStateManager.state);
+        Assert.True(UIManager.instance.hud.gameOverPanel.gameObject.activeSelf);
+        AssertNoErrors();
+    }
+    // The controls: in Touch mode a held touch right or left of the control steers the bike that
+    // way (TouchOperationControl, from its pointer down to its pointer up); switched to GSensor in
+    // the settings, the device's tilt steers it (OperationControl).
+    [Fact]
+    public void TouchAndTiltSteerTheBike()
+    {
+        GameStateManager.controllerType = ControllerType.Touch;
+        try
+        {
+            Ride(3);
+            BikeControlEx bike = BikeControlEx.instance;
+            TouchOperationControl touch = UnityEngine.Object.FindObjectOfType<TouchOperationControl>();
+            Assert.True(touch.gameObject.activeInHierarchy);
+            Controls().OnBikeGasPressed();
+            Run(1f);
+            float x = bike.posX;
+            touch.PlayerStartMove();
+            Input.SetTouches(new Touch { position = new Vector2(1000, 100), phase = TouchPhase.Began });
+            Run(0.2f);
+            Assert.Equal(1, bike.steerAmount, 2);
+            Assert.True(bike.posX > x + 0.5f);
+            touch.PlayerEndMove();
+            Run(0.5f);
+            Assert.Equal(0, bike.steerAmount, 2);
+            x = bike.posX;
+            touch.PlayerStartMove();
+            Input.SetTouches(new Touch { position = new Vector2(50, 100), phase = TouchPhase.Moved });
+            Run(0.2f);
+            Assert.True(bike.steerAmount < -0.5f);
+            Assert.True(bike.posX < x - 0.5f);
+            touch.PlayerEndMove();
+            Input.SetTouches();
+
+            GameStateManager.controllerType = ControllerType.GSensor;
+            Assert.False(touch.gameObject.activeInHierarchy);
+            Input.SetAcceleration(new Vector3(0.3f, 0, 0));
+            x = bike.posX;
+            Run(0.4f);
+            Assert.Equal(1, bike.steerAmount, 2);
+            Assert.True(bike.posX > x + 0.5f);
+            Input.SetAcceleration(Vector3.zero);
+            Run(0.3f);
+            Assert.Equal(0, bike.steerAmount, 2);
+            Assert.Equal(GameState.Running, GameStateManager.state);
+            AssertNoErrors();
+        }
+        finally
+        {
+            Input.ResetState();
+            GameStateManager.controllerType = ControllerType.GSensor;
+        }
     }
 }
