@@ -45,7 +45,8 @@ public abstract class GameTest
                 typeof(TSingleton<>).MakeGenericType(type).GetField("s_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             }
         }
-        GameStateManager.state = GameState.Finished;
+        typeof(GameStateManager).TypeInitializer.Invoke(null, null);
+        Input.ResetState();
     }
 
     // A new start of the game on the same data folder.
