@@ -1,13 +1,11 @@
 // Stand-in for Unity Standard Assets' UnityStandardAssets.ImageEffects.ImageEffectBase (the
-// Standard Assets are not on this machine): it holds the shader and the material; nothing renders.
+// Standard Assets are not on this machine): it holds the material; nothing renders.
 using UnityEngine;
 
 namespace UnityStandardAssets.ImageEffects
 {
     public class ImageEffectBase : MonoBehaviour
     {
-        public Shader shader;
-
         private Material m_Material;
 
         protected Material material
