@@ -14,10 +14,7 @@ namespace UnityEngine.UI
     {
         public enum BlockingObjects
         {
-            None,
-            TwoD,
-            ThreeD,
-            All
+            None
         }
 
         public BlockingObjects blockingObjects { get; set; } = BlockingObjects.None;

@@ -21,10 +21,7 @@ namespace UnityEngine.UI
     {
         public enum Transition
         {
-            None,
-            ColorTint,
-            SpriteSwap,
-            Animation
+            ColorTint
         }
 
         protected enum SelectionState
@@ -51,11 +48,6 @@ namespace UnityEngine.UI
             colorMultiplier = 1f,
             fadeDuration = 0.1f
         };
-
-        // Moves the event system's selection in Unity; there is no event system here.
-        public virtual void Select()
-        {
-        }
 
         // Tints the graphics in Unity; nothing here calls it, as nothing is drawn.
         protected virtual void DoStateTransition(SelectionState state, bool instant)
@@ -90,18 +82,6 @@ namespace UnityEngine.UI
         private float m_MinValue = 0f;
         private float m_MaxValue = 1f;
         private float m_Value;
-
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set { m_MinValue = value; this.value = m_Value; }
-        }
-
-        public float maxValue
-        {
-            get { return m_MaxValue; }
-            set { m_MaxValue = value; this.value = m_Value; }
-        }
 
         public float value
         {
