@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
         A = 97,
         C = 99,
@@ -24,9 +23,7 @@ namespace UnityEngine
     {
         Began,
         Moved,
-        Stationary,
         Ended,
-        Canceled,
     }
 
     public struct Touch
@@ -36,7 +33,7 @@ namespace UnityEngine
     }
 
     // The device: nothing is pressed and there are no touches until the host sets them through
-    // SetKey, SetMouseButton, SetMousePosition, SetTouches and SetAcceleration.
+    // SetKey, SetTouches and SetAcceleration.
     public static class Input
     {
         // A change is seen as Down/Up in one frame only: the first frame that asks for it,
@@ -86,7 +83,6 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => Key(key).held;
         public static bool GetKeyDown(KeyCode key) => Key(key).Changed(true);
-        public static bool GetKeyUp(KeyCode key) => Key(key).Changed(false);
 
         public static bool GetMouseButton(int button) => Mouse(button).held;
         public static bool GetMouseButtonDown(int button) => Mouse(button).Changed(true);
@@ -94,8 +90,6 @@ namespace UnityEngine
 
         // Host side.
         public static void SetKey(KeyCode key, bool pressed) => Key(key).Set(pressed);
-        public static void SetMouseButton(int button, bool pressed) => Mouse(button).Set(pressed);
-        public static void SetMousePosition(Vector3 position) => mousePosition = position;
         public static void SetAcceleration(Vector3 value) => acceleration = value;
 
         public static void SetTouches(params Touch[] current)

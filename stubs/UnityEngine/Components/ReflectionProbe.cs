@@ -11,22 +11,15 @@ namespace UnityEngine.Rendering
 
     public enum ReflectionProbeRefreshMode
     {
-        OnAwake = 0,
-        EveryFrame = 1,
-        ViaScripting = 2,
     }
 
     public enum ReflectionProbeTimeSlicingMode
     {
-        AllFacesAtOnce = 0,
-        IndividualFaces = 1,
-        NoTimeSlicing = 2,
     }
 
     public enum ReflectionProbeClearFlags
     {
         Skybox = 1,
-        SolidColor = 2,
     }
 }
 

@@ -76,27 +76,17 @@ namespace UnityEngine
         {
         }
 
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-        }
-
         public Shader shader { get; set; }
 
         public void SetColor(string name, Color value) => _colors[name] = value;
-        public Color GetColor(string name) => _colors.TryGetValue(name, out Color c) ? c : default(Color);
 
         public void SetTexture(string name, Texture value) => _textures[name] = value;
-        public Texture GetTexture(string name) => _textures.TryGetValue(name, out Texture t) ? t : null;
 
         public void SetTextureOffset(string name, Vector2 value) => _offsets[name] = value;
-        public Vector2 GetTextureOffset(string name) => _offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero;
 
         public void SetVector(string name, Vector4 value) => _vectors[name] = value;
-        public Vector4 GetVector(string name) => _vectors.TryGetValue(name, out Vector4 v) ? v : default(Vector4);
 
         public void SetFloat(string name, float value) => _floats[name] = value;
-        public float GetFloat(string name) => _floats.TryGetValue(name, out float f) ? f : 0f;
     }
 
     public class Texture : Object
