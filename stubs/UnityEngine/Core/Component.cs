@@ -24,9 +24,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => m_gameObject.GetComponentInChildren<T>();
 
         public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>(false);
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
-
     }
 
     public class Behaviour : Component

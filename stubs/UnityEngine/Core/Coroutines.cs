@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's coroutine types: YieldInstruction, Coroutine, WaitForSeconds,
-// WaitForSecondsRealtime, WaitForEndOfFrame and AsyncOperation (Unity engine is not on this machine).
+// WaitForEndOfFrame and AsyncOperation (Unity engine is not on this machine).
 using System.Collections;
 
 namespace UnityEngine
@@ -26,13 +26,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) => m_seconds = seconds;
     }
 
-    public class WaitForSecondsRealtime
-    {
-        internal float m_seconds;
-
-        public WaitForSecondsRealtime(float time) => m_seconds = time;
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction
     {
     }
@@ -42,8 +35,6 @@ namespace UnityEngine
         internal bool m_done;
         internal string m_scene;
         internal int m_frame;
-
-        public bool isDone => m_done;
 
         public float progress => m_done ? 1f : 0f;
     }

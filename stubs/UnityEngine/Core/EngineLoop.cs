@@ -479,10 +479,6 @@ namespace UnityEngine
             {
                 co.m_until = Time.time + ((WaitForSeconds)cur).m_seconds;
             }
-            else if (cur is WaitForSecondsRealtime)
-            {
-                co.m_until = Time.realtimeSinceStartup + ((WaitForSecondsRealtime)cur).m_seconds;
-            }
             co.m_wait = cur;
         }
 
@@ -500,10 +496,6 @@ namespace UnityEngine
             if (w is WaitForSeconds)
             {
                 return Time.time >= co.m_until;
-            }
-            if (w is WaitForSecondsRealtime)
-            {
-                return Time.realtimeSinceStartup >= co.m_until;
             }
             if (w is Coroutine)
             {

@@ -112,8 +112,6 @@ namespace UnityEngine
             return (T)FindObjectOfType(typeof(T), includeInactive);
         }
 
-        public static Object FindObjectOfType(Type type) => FindObjectOfType(type, false);
-
         static Object FindObjectOfType(Type type, bool includeInactive)
         {
             foreach (Object o in EngineLoop.LiveObjects(type, includeInactive))

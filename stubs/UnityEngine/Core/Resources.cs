@@ -18,8 +18,6 @@ namespace UnityEngine
         internal TextAsset(string file) => m_path = file;
 
         public string text => m_path == null ? "" : File.ReadAllText(m_path);
-
-        public byte[] bytes => m_path == null ? new byte[0] : File.ReadAllBytes(m_path);
     }
 
     public static class Resources
