@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's rendering types: Renderer, MeshRenderer, SkinnedMeshRenderer, Material,
-// Shader, Texture, Texture2D, TextureFormat, RenderTexture, Cubemap, Sprite, Graphics and Gizmos
+// Texture, Texture2D, TextureFormat, RenderTexture, Cubemap, Sprite, Graphics and Gizmos
 // (Unity engine is not on this machine). Nothing is drawn: the values set are stored.
 using System.Collections.Generic;
 
@@ -60,10 +60,6 @@ namespace UnityEngine
     {
     }
 
-    public class Shader : Object
-    {
-    }
-
     public class Material : Object
     {
         private readonly Dictionary<string, Color> _colors = new Dictionary<string, Color>();
@@ -71,12 +67,6 @@ namespace UnityEngine
         private readonly Dictionary<string, Vector2> _offsets = new Dictionary<string, Vector2>();
         private readonly Dictionary<string, Vector4> _vectors = new Dictionary<string, Vector4>();
         private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
-
-        public Material()
-        {
-        }
-
-        public Shader shader { get; set; }
 
         public void SetColor(string name, Color value) => _colors[name] = value;
 
