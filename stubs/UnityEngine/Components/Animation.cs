@@ -23,12 +23,8 @@ namespace UnityEngine
 
     public class Animation : Behaviour
     {
-        // The name of the last clip asked for.
-        public string lastPlayed { get; private set; }
-
         public bool Play(string animation)
         {
-            lastPlayed = animation;
             return true;
         }
     }

@@ -100,10 +100,7 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-            format = textureFormat;
         }
-
-        public TextureFormat format { get; private set; }
 
         // No screen exists: nothing is read.
         public void ReadPixels(Rect source, int destX, int destY)

@@ -11,10 +11,6 @@ namespace UnityEngine
     {
         private string m_path;
 
-        public TextAsset()
-        {
-        }
-
         internal TextAsset(string file) => m_path = file;
 
         public string text => m_path == null ? "" : File.ReadAllText(m_path);
