@@ -93,7 +93,7 @@ public static class PhotonNetwork
     {
         PhotonHandler.Post(state =>
         {
-            state.SetRoom(new Room(roomName ?? System.Guid.NewGuid().ToString()));
+            state.SetRoom(new Room());
             PhotonHandler.Broadcast("OnCreatedRoom");
             PhotonHandler.Broadcast("OnJoinedRoom");
         });
@@ -147,12 +147,6 @@ public static class PhotonNetwork
 
 public class Room
 {
-    public Room(string name)
-    {
-        Name = name;
-    }
-
-    public string Name { get; private set; }
 }
 
 public class RoomOptions
