@@ -30,11 +30,8 @@ namespace Facebook.Unity
 
     public static class FB
     {
-        public static bool IsInitialized { get; private set; }
-
         public static void Init(InitDelegate onInitComplete = null)
         {
-            IsInitialized = true;
             onInitComplete?.Invoke();
         }
 
