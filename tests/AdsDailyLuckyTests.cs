@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using ClientCore;
 using Quabetec;
 using UnityEngine;
@@ -9,34 +8,6 @@ using Xunit;
 
 public class AdsDailyLuckyTests : GameTest
 {
-    // Gives every unset public GameObject or component field (arrays: three of them) of a scene or
-    // prefab component objects of its own, and the game's components made so their own, as the
-    // scene or prefab wires them.
-    protected static void Fill(Component owner, int depth = 2)
-    {
-        foreach (FieldInfo field in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
-            if (field.GetValue(owner) != null && (!field.FieldType.IsArray || ((Array)field.GetValue(owner)).Length > 0)
-                || (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) || type.IsAbstract)
-            {
-                continue;
-            }
-            Array made = Array.CreateInstance(type, field.FieldType.IsArray ? 3 : 1);
-            for (int i = 0; i < made.Length; i++)
-            {
-                GameObject child = new GameObject(field.Name + i);
-                child.transform.SetParent(owner.transform);
-                made.SetValue(type == typeof(GameObject) ? (object)child : type == typeof(Transform) ? child.transform : child.AddComponent(type), i);
-                if (depth > 0 && type.Assembly == typeof(PlayerData).Assembly)
-                {
-                    Fill((Component)made.GetValue(i), depth - 1);
-                }
-            }
-            field.SetValue(owner, field.FieldType.IsArray ? made : made.GetValue(0));
-        }
-    }
-
     // The StartGarage menu: Global, the window root, the effect camera and the main panel.
     protected static MainPanel Menu()
     {

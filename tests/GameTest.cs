@@ -91,6 +91,68 @@ public abstract class GameTest
         return panel != null ? panel : prefab.AddComponent<T>();
     }
 
+    // A prefab's serialized references: every unset public GameObject or component field of the
+    // component gets a child object carrying it (arrays get count of them), sprite arrays blank
+    // sprites, an AnimationCurve a new curve; the game's own components are filled the same way.
+    protected static T Fill<T>(T component, int count = 3) where T : Component
+    {
+        Fill(component, count, 2);
+        return component;
+    }
+
+    static void Fill(Component component, int count, int depth)
+    {
+        foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            object value = field.GetValue(component);
+            if (value is Array array ? array.Length > 0 : value is UnityEngine.Object set ? set != null : value != null)
+            {
+                continue;
+            }
+            Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
+            if (type == typeof(AnimationCurve))
+            {
+                field.SetValue(component, new AnimationCurve());
+                continue;
+            }
+            if (type != typeof(Sprite) && type != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract))
+            {
+                continue;
+            }
+            if (!field.FieldType.IsArray)
+            {
+                field.SetValue(component, Reference(component, field.Name, type, count, depth));
+                continue;
+            }
+            Array items = Array.CreateInstance(type, type == typeof(Sprite) ? 16 : count);
+            for (int i = 0; i < items.Length; i++)
+            {
+                items.SetValue(Reference(component, field.Name + i, type, count, depth), i);
+            }
+            field.SetValue(component, items);
+        }
+    }
+
+    static object Reference(Component owner, string name, Type type, int count, int depth)
+    {
+        if (type == typeof(Sprite))
+        {
+            return new Sprite();
+        }
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(owner.transform);
+        if (type == typeof(GameObject) || type == typeof(Transform))
+        {
+            return type == typeof(GameObject) ? child : child.transform;
+        }
+        Component made = child.AddComponent(type);
+        if (depth > 0 && type.Assembly == typeof(PlayerData).Assembly)
+        {
+            Fill(made, count, depth - 1);
+        }
+        return made;
+    }
+
     protected static void AssertNoErrors()
     {
         Assert.True(EngineLoop.Errors.Count == 0, string.Join("\n", EngineLoop.Errors));
