@@ -54,52 +54,6 @@ public class GarageTests : GameTest, IDisposable
         AndroidInAppPurchaseManager.Client = new UnpaidClient();
     }
 
-    // Sets each public reference field of a scene or prefab component, as the prefab holds it: a child
-    // object per GameObject/component (filled the same way when it is a class of the game), three per
-    // array (or count), twelve blank sprites per sprite array.
-    protected static T Fill<T>(T component, int count = 3) where T : Component
-    {
-        foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-        {
-            object value = Make(field.FieldType, field.Name, component.transform, count);
-            if (value != null)
-            {
-                field.SetValue(component, value);
-            }
-        }
-        return component;
-    }
-
-    static object Make(Type type, string name, Transform parent, int count = 3)
-    {
-        if (type.IsArray)
-        {
-            Type element = type.GetElementType();
-            Array array = Array.CreateInstance(element, element == typeof(Sprite) ? 12 : count);
-            for (int i = 0; i < array.Length; i++)
-            {
-                array.SetValue(Make(element, name + i, parent), i);
-            }
-            return array;
-        }
-        if (type == typeof(Sprite))
-        {
-            return new Sprite();
-        }
-        if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))
-        {
-            return null;
-        }
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        if (type == typeof(GameObject) || type == typeof(Transform))
-        {
-            return type == typeof(GameObject) ? go : go.transform;
-        }
-        Component component = go.AddComponent(type);
-        return type.Assembly == typeof(GaragePanel).Assembly ? Fill(component) : component;
-    }
-
     // A player who owns the given bikes (bike 1 is the newbie purchase), rides the first, has the
     // given gold and is at player level 2.
     protected static void Player(int gold, params int[] bikes)
