@@ -94,13 +94,15 @@ public abstract class GameTest
     // A prefab's serialized references: every unset public GameObject or component field of the
     // component gets a child object carrying it (arrays get count of them), sprite arrays blank
     // sprites, an AnimationCurve a new curve; the game's own components are filled the same way.
-    protected static T Fill<T>(T component, int count = 3) where T : Component
+    // With widgets, as in a UI prefab, each child also carries an Image (a GameObject also a Button
+    // and an Animator).
+    protected static T Fill<T>(T component, int count = 3, bool widgets = false) where T : Component
     {
-        Fill(component, count, 2);
+        Fill(component, count, widgets, 2);
         return component;
     }
 
-    static void Fill(Component component, int count, int depth)
+    static void Fill(Component component, int count, bool widgets, int depth)
     {
         foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
@@ -121,19 +123,19 @@ public abstract class GameTest
             }
             if (!field.FieldType.IsArray)
             {
-                field.SetValue(component, Reference(component, field.Name, type, count, depth));
+                field.SetValue(component, Reference(component, field.Name, type, count, widgets, depth));
                 continue;
             }
             Array items = Array.CreateInstance(type, type == typeof(Sprite) ? 16 : count);
             for (int i = 0; i < items.Length; i++)
             {
-                items.SetValue(Reference(component, field.Name + i, type, count, depth), i);
+                items.SetValue(Reference(component, field.Name + i, type, count, widgets, depth), i);
             }
             field.SetValue(component, items);
         }
     }
 
-    static object Reference(Component owner, string name, Type type, int count, int depth)
+    static object Reference(Component owner, string name, Type type, int count, bool widgets, int depth)
     {
         if (type == typeof(Sprite))
         {
@@ -141,14 +143,27 @@ public abstract class GameTest
         }
         GameObject child = new GameObject(name);
         child.transform.SetParent(owner.transform);
-        if (type == typeof(GameObject) || type == typeof(Transform))
+        if (type == typeof(Transform))
         {
-            return type == typeof(GameObject) ? child : child.transform;
+            return child.transform;
+        }
+        if (widgets && !typeof(UnityEngine.UI.Graphic).IsAssignableFrom(type))
+        {
+            child.AddComponent<UnityEngine.UI.Image>();
+        }
+        if (type == typeof(GameObject))
+        {
+            if (widgets)
+            {
+                child.AddComponent<UnityEngine.UI.Button>();
+                child.AddComponent<Animator>();
+            }
+            return child;
         }
         Component made = child.AddComponent(type);
         if (depth > 0 && type.Assembly == typeof(PlayerData).Assembly)
         {
-            Fill(made, count, depth - 1);
+            Fill(made, count, widgets, depth - 1);
         }
         return made;
     }

@@ -9,70 +9,6 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-    // The widgets a scene or prefab gives a component: every public object field left empty gets a
-    // child holding that component on an Image (a GameObject gets an Image, a button and an Animator), arrays get
-    // count of them, and game components get their own widgets the same way.
-    protected static T Fill<T>(T c, int count = 4) where T : Component
-    {
-        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            object value = f.GetValue(c);
-            Type type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-            if (!(type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || type == typeof(Sprite)))
-            {
-                continue;
-            }
-            if (f.FieldType.IsArray)
-            {
-                if (((Array)value).Length == 0)
-                {
-                    Array items = Array.CreateInstance(type, count);
-                    for (int i = 0; i < count; i++)
-                    {
-                        items.SetValue(Widget(c, f.Name + i, type), i);
-                    }
-                    f.SetValue(c, items);
-                }
-            }
-            else if (value == null || (value is UnityEngine.Object && (UnityEngine.Object)value == null))
-            {
-                f.SetValue(c, Widget(c, f.Name, type));
-            }
-        }
-        return c;
-    }
-
-    static object Widget(Component owner, string name, Type type)
-    {
-        if (type == typeof(Sprite))
-        {
-            return null;
-        }
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(owner.transform);
-        if (type == typeof(GameObject))
-        {
-            go.AddComponent<Image>();
-            go.AddComponent<MultiImageButton>();
-            go.AddComponent<Animator>();
-            return go;
-        }
-        if (type == typeof(Transform))
-        {
-            return go.transform;
-        }
-        if (!typeof(Graphic).IsAssignableFrom(type))
-        {
-            go.AddComponent<Image>();
-        }
-        Component widget = go.AddComponent(type);
-        if (type.Assembly == typeof(PlayerData).Assembly && type != typeof(MainPanel))
-        {
-            Fill(widget);
-        }
-        return widget;
-    }
-
     // The StartGarage menu scene: Global, the interface root, the cameras, the menu canvas with its
     // main panel, the garage panel and the UIController, as the scene holds them.
     protected static UIController Menu(bool returning = true)
@@ -102,13 +38,13 @@ public class MenuTests : GameTest
         canvas.AddComponent<Canvas>();
         GameObject main = new GameObject("MainPanel");
         main.transform.SetParent(canvas.transform);
-        MainPanel mainPanel = Fill(main.AddComponent<MainPanel>());
+        MainPanel mainPanel = Fill(main.AddComponent<MainPanel>(), widgets: true);
         GameObject garage = new GameObject("GaragePanel");
         garage.SetActive(false);
         garage.transform.SetParent(canvas.transform);
         garage.AddComponent<Animator>();
         garage.AddComponent<AnimationTools>();
-        GaragePanel garagePanel = Fill(garage.AddComponent<GaragePanel>(), 3);
+        GaragePanel garagePanel = Fill(garage.AddComponent<GaragePanel>(), widgets: true);
         GameObject scroll = new GameObject("bike_Scroll");
         scroll.transform.SetParent(garagePanel.bikePanel.transform);
         scroll.AddComponent<ScrollRect>();
@@ -119,7 +55,7 @@ public class MenuTests : GameTest
         if (card.GetComponent<GarageNode>() == null)
         {
             card.AddComponent<RectTransform>();
-            Fill(card.AddComponent<GarageNode>(), 12);
+            Fill(card.AddComponent<GarageNode>(), 12, true);
         }
         garagePanel.bikePanel.AddComponent<GarageInfos>().garageItem = card;
         GameObject controller = new GameObject("UIController");
@@ -128,7 +64,7 @@ public class MenuTests : GameTest
         UIController ui = controller.AddComponent<UIController>();
         ui.mainPanel = mainPanel;
         ui.garagePanel = garage;
-        Fill(ui);
+        Fill(ui, widgets: true);
         controller.SetActive(true);
         EngineLoop.Frame(0.02f);
         return ui;
@@ -140,7 +76,7 @@ public class MenuTests : GameTest
         T panel = WindowPrefab<T>(name);
         if (panel.transform.childCount == 0)
         {
-            Fill(panel);
+            Fill(panel, widgets: true);
         }
         return panel;
     }
@@ -302,7 +238,7 @@ public class MenuTests : GameTest
         main.gameObject.SetActive(false);
         UnityEngine.Object.Destroy(main);
         EngineLoop.Frame(0.02f);
-        main = Fill(main.gameObject.AddComponent<MainPanel>());
+        main = Fill(main.gameObject.AddComponent<MainPanel>(), widgets: true);
         main.gameObject.SetActive(true);
         EngineLoop.Frame(0.02f);
 
@@ -436,7 +372,7 @@ public class MenuTests : GameTest
         }
         page.AddComponent<LevelGroup>();
         page.SetActive(true);
-        UISlider dots = Fill(new GameObject("Dots").AddComponent<UISlider>());
+        UISlider dots = Fill(new GameObject("Dots").AddComponent<UISlider>(), widgets: true);
         dots.type = 1;
         Run(0.1f);
 
@@ -572,7 +508,7 @@ public class MenuTests : GameTest
         UIController ui = Menu();
         Window<LevelLoding>("LoadingPanel");
         MainPanel main = ui.mainPanel;
-        ShowSpecailLevelModel model = Fill(main.specailLevelPanel.gameObject.AddComponent<ShowSpecailLevelModel>());
+        ShowSpecailLevelModel model = Fill(main.specailLevelPanel.gameObject.AddComponent<ShowSpecailLevelModel>(), 4, true);
         PlayerData.instance.playerExp = 15000;
         PlayerData.instance.gold = 20000;
         LevelNode node = Node(main.gameModelPanel.transform, 1011);
@@ -610,7 +546,7 @@ public class MenuTests : GameTest
             typeof(AndroidInAppPurchaseManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }
         UIController ui = Menu();
-        ShowSpecailLevelModel model = Fill(ui.mainPanel.specailLevelPanel.gameObject.AddComponent<ShowSpecailLevelModel>());
+        ShowSpecailLevelModel model = Fill(ui.mainPanel.specailLevelPanel.gameObject.AddComponent<ShowSpecailLevelModel>(), 4, true);
         PlayerData.instance.gold = 20000;
         PlayerData.instance.unlockMotorKey = 1;
         Run(0.1f);
