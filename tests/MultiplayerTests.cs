@@ -1,7 +1,5 @@
 // The two-player online race: mode picker, Play in the multiplayer state, matchmaking on the Photon
 // stand-in, the level scene, the wait window, the countdown, the bike sync and the results.
-using System;
-using System.Reflection;
 using ExitGames.Client.Photon;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -10,44 +8,6 @@ using Xunit;
 
 public class MultiplayerTests : GameTest
 {
-    // Prefab contents: every empty public engine-typed field of the component gets a child object
-    // carrying it (arrays get four), as the prefab holds them.
-    protected static T Filled<T>(GameObject holder) where T : Component
-    {
-        T component = holder.GetComponent<T>();
-        if (component == null)
-        {
-            component = holder.AddComponent<T>();
-        }
-        foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-        {
-            Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
-            object value = field.GetValue(component);
-            if (value != null && !(value is Array && ((Array)value).Length == 0) || type.Namespace == null || !type.Namespace.StartsWith("UnityEngine"))
-            {
-                continue;
-            }
-            Array items = Array.CreateInstance(type, 4);
-            for (int i = 0; i < items.Length; i++)
-            {
-                GameObject child = new GameObject(field.Name + i);
-                child.transform.SetParent(holder.transform);
-                object item = type == typeof(GameObject) ? child : type == typeof(Transform) ? child.transform
-                    : typeof(Component).IsAssignableFrom(type) ? child.AddComponent(type)
-                    : type == typeof(AnimationCurve) ? new AnimationCurve()
-                    : type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : null;
-                items.SetValue(item, i);
-            }
-            field.SetValue(component, field.FieldType.IsArray ? items : items.GetValue(0));
-        }
-        return component;
-    }
-
-    protected static T Filled<T>(string prefabPath) where T : Component
-    {
-        return Filled<T>(Resources.Load<GameObject>(prefabPath));
-    }
-
     // A player past the tutorial, owning the first bike; and what the menu scene, the level scene
     // and their prefabs hold for the race.
     protected static void RaceScene()
@@ -55,9 +15,9 @@ public class MultiplayerTests : GameTest
         PlayerData.instance.newBie = false;
         PlayerData.instance.Buy(VehicleManager.instance.GetVehicleInfo(1));
         WindowRoot();
-        Filled<LevelLoding>("Prefabs/GlobalUI/LoadingPanel");
-        Filled<HUD>("Prefabs/GlobalUI/LevelCanvas");
-        Filled<WaitOtherUsers>("Prefabs/GlobalUI/WaitOtherPlayer");
+        Fill(WindowPrefab<LevelLoding>("LoadingPanel"));
+        Fill(WindowPrefab<HUD>("LevelCanvas"), widgets: true);
+        Fill(WindowPrefab<WaitOtherUsers>("WaitOtherPlayer"));
         GameObject camera = Resources.Load<GameObject>("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
@@ -65,7 +25,7 @@ public class MultiplayerTests : GameTest
         Resources.Load<GameObject>("TrafficManager").AddComponent<TrafficManager>();
         new GameObject("Count").AddComponent<AnimationTools>().transform.SetParent(Resources.Load<GameObject>("StartAnimationParent").transform);
         string bike = "Model/Vehicle/" + PlayerData.instance.curVehicle.cfg.prefab;
-        BikeControlEx bikeControl = Filled<BikeControlEx>(bike);
+        BikeControlEx bikeControl = Fill(Resources.Load<GameObject>(bike).AddComponent<BikeControlEx>());
         bikeControl.bikeSteer.gameObject.AddComponent<MeshRenderer>();
         GameObject hand = new GameObject("Hand");
         hand.transform.SetParent(bikeControl.transform);
@@ -73,7 +33,7 @@ public class MultiplayerTests : GameTest
         hand.AddComponent<SkinnedMeshRenderer>();
         GameObject engine = new GameObject("i4_german");
         engine.transform.SetParent(bikeControl.transform);
-        Filled<RealisticEngineSound>(engine);
+        Fill(engine.AddComponent<RealisticEngineSound>());
         Resources.Load<GameObject>(bike + "_preview").AddComponent<NetworkMotor>();
         EngineLoop.SceneBuilder = scene =>
         {
@@ -95,14 +55,14 @@ public class MultiplayerTests : GameTest
 
     protected static MuiltPlayerLevelModel ModePicker()
     {
-        MuiltPlayerLevelModel model = Filled<MuiltPlayerLevelModel>(new GameObject("MuiltPlayerLevelModel"));
+        MuiltPlayerLevelModel model = Fill(new GameObject("MuiltPlayerLevelModel").AddComponent<MuiltPlayerLevelModel>(), 4);
         EngineLoop.Frame(0.02f);
         return model;
     }
 
     protected static MultiSettlement Results()
     {
-        MultiSettlement results = Filled<MultiSettlement>(new GameObject("MultiContent"));
+        MultiSettlement results = Fill(new GameObject("MultiContent").AddComponent<MultiSettlement>());
         results.completeImg = new GameObject("Complete").AddComponent<UIScaler>();
         return results;
     }
@@ -171,7 +131,7 @@ public class MultiplayerTests : GameTest
     {
         StartGarage();
         WindowRoot();
-        Filled<UICommonWnd>("Prefabs/GlobalUI/PayBackWindowPanel");
+        Fill(WindowPrefab<UICommonWnd>("PayBackWindowPanel"));
         PlayerData.instance.unlockMotorKey = 1;
         MuiltPlayerLevelModel picker = ModePicker();
         Assert.True(PlayerData.instance.IsUnlockSpecilMark(101));
