@@ -57,46 +57,11 @@ public class PurchaseTests : GameTest, IDisposable
         }
     }
 
-    // Gives every unset object field the class itself declares an object of its own under the
-    // component, holding what the prefab would have put there.
-    protected static void Fill(Component owner)
-    {
-        foreach (FieldInfo field in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-        {
-            object value = field.GetValue(owner);
-            if (field.FieldType == typeof(Sprite[]) && (value == null || ((Sprite[])value).Length == 0))
-            {
-                field.SetValue(owner, new Sprite[12]);
-                continue;
-            }
-            if ((value != null && (!(value is UnityEngine.Object o) || o != null)) || (field.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(field.FieldType)))
-            {
-                continue;
-            }
-            GameObject child = new GameObject(field.Name);
-            child.transform.SetParent(owner.transform);
-            if (!typeof(Graphic).IsAssignableFrom(field.FieldType))
-            {
-                child.AddComponent<Image>();
-            }
-            if (field.FieldType == typeof(GameObject))
-            {
-                child.AddComponent<Button>();
-                child.AddComponent<Animator>();
-                field.SetValue(owner, child);
-            }
-            else
-            {
-                field.SetValue(owner, child.AddComponent(field.FieldType));
-            }
-        }
-    }
-
     // The window prefab with its panel and the panel's parts.
     protected static T Window<T>(string name) where T : Component
     {
         T panel = WindowPrefab<T>(name);
-        Fill(panel);
+        Fill(panel, widgets: true);
         return panel;
     }
 
@@ -104,7 +69,7 @@ public class PurchaseTests : GameTest, IDisposable
     protected static void ShopPrefab()
     {
         IapInfos shop = Window<IapInfos>("IapWindowPanel");
-        if (shop.transform.childCount > 2)
+        if (shop.transform.Find("IapContent") != null)
         {
             return;
         }
@@ -120,14 +85,14 @@ public class PurchaseTests : GameTest, IDisposable
             }
             else if (name != "IapContent")
             {
-                Fill(part.AddComponent<IapNode>());
+                Fill(part.AddComponent<IapNode>(), widgets: true);
             }
         }
         for (int i = 1; i <= 10; i++)
         {
             GameObject node = new GameObject("Iap" + i);
             node.transform.SetParent(mid.transform);
-            Fill(node.AddComponent<IapNode>());
+            Fill(node.AddComponent<IapNode>(), widgets: true);
         }
     }
 
@@ -162,7 +127,7 @@ public class PurchaseTests : GameTest, IDisposable
         GameObject go = new GameObject("MainPanel");
         go.SetActive(false);
         MainPanel panel = go.AddComponent<MainPanel>();
-        Fill(panel);
+        Fill(panel, widgets: true);
         go.SetActive(true);
         return panel;
     }
