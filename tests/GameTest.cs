@@ -94,8 +94,8 @@ public abstract class GameTest
     // A prefab's serialized references: every unset public GameObject or component field of the
     // component gets a child object carrying it (arrays get count of them), sprite arrays blank
     // sprites, an AnimationCurve a new curve; the game's own components are filled the same way.
-    // With widgets, as in a UI prefab, each child also carries an Image (a GameObject also a Button
-    // and an Animator).
+    // With widgets, as in a UI prefab, each child also carries an Image and an Animator (a GameObject
+    // also a Button).
     protected static T Fill<T>(T component, int count = 3, bool widgets = false) where T : Component
     {
         Fill(component, count, widgets, 2);
@@ -147,16 +147,22 @@ public abstract class GameTest
         {
             return child.transform;
         }
-        if (widgets && !typeof(UnityEngine.UI.Graphic).IsAssignableFrom(type))
+        if (widgets)
         {
-            child.AddComponent<UnityEngine.UI.Image>();
+            if (!typeof(UnityEngine.UI.Graphic).IsAssignableFrom(type))
+            {
+                child.AddComponent<UnityEngine.UI.Image>();
+            }
+            if (type != typeof(Animator))
+            {
+                child.AddComponent<Animator>();
+            }
         }
         if (type == typeof(GameObject))
         {
             if (widgets)
             {
                 child.AddComponent<UnityEngine.UI.Button>();
-                child.AddComponent<Animator>();
             }
             return child;
         }

@@ -13,51 +13,6 @@ using Xunit;
 
 public class RideTests : GameTest
 {
-    // A prefab's serialized references: every unset public reference field of the component gets a
-    // child object carrying what the field's type names (as the prefab would hold them).
-    protected static void FillFields(Component c, int depth = 0)
-    {
-        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            Type t = f.FieldType;
-            if (f.GetValue(c) != null && !(f.GetValue(c) is Array))
-            {
-                continue;
-            }
-            bool own = t.Namespace == null && typeof(MonoBehaviour).IsAssignableFrom(t) && !typeof(WPanel).IsAssignableFrom(t) && depth < 2;
-            if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && (own || t.Namespace != null && t.Namespace.StartsWith("UnityEngine")))
-            {
-                GameObject child = new GameObject(f.Name);
-                child.transform.SetParent(c.transform);
-                if (t == typeof(GameObject))
-                {
-                    f.SetValue(c, child);
-                }
-                else
-                {
-                    if (own)
-                    {
-                        child.AddComponent<Image>();
-                        child.AddComponent<Animator>();
-                    }
-                    f.SetValue(c, t == typeof(Transform) ? child.transform : child.AddComponent(t));
-                    if (own)
-                    {
-                        FillFields((Component)f.GetValue(c), depth + 1);
-                    }
-                }
-            }
-            else if (t == typeof(AnimationCurve))
-            {
-                f.SetValue(c, new AnimationCurve());
-            }
-            else if (t == typeof(Sprite[]) && ((Array)f.GetValue(c) == null || ((Array)f.GetValue(c)).Length == 0))
-            {
-                f.SetValue(c, new Sprite[16]);
-            }
-        }
-    }
-
     // The level's prefabs as the game's assets hold them.
     protected static void LevelPrefabs()
     {
@@ -71,18 +26,18 @@ public class RideTests : GameTest
             new GameObject("glove").AddComponent<SkinnedMeshRenderer>().transform.SetParent(hand.transform);
             GameObject sound = new GameObject("i4_german");
             sound.transform.SetParent(bike.transform);
-            FillFields(sound.AddComponent<RealisticEngineSound>());
+            Fill(sound.AddComponent<RealisticEngineSound>());
             GameObject head = new GameObject("Head") { tag = "Head" };
             head.transform.SetParent(bike.transform);
             head.AddComponent<Rigidbody>();
             BikeControlEx control = bike.AddComponent<BikeControlEx>();
             control.handAnimation = hand.AddComponent<AnimationTools>();
             control.GearRatio = new float[0];
-            FillFields(control);
+            Fill(control);
             control.bikeSteer.gameObject.AddComponent<MeshRenderer>();
             control.analogRpmIndicator = null;
             control.analogSpeedIndicator = null;
-            FillFields(bike.AddComponent<CameraControl>());
+            Fill(bike.AddComponent<CameraControl>());
         }
         GameObject camera = Resources.Load<GameObject>("Main Camera");
         camera.tag = "MainCamera";
@@ -105,28 +60,28 @@ public class RideTests : GameTest
         countDown.transform.SetParent(Resources.Load<GameObject>("StartAnimationParent").transform);
         countDown.AddComponent<Animator>();
         countDown.AddComponent<AnimationTools>();
-        FillFields(WindowPrefab<LevelLoding>("LoadingPanel"));
+        Fill(WindowPrefab<LevelLoding>("LoadingPanel"));
         HUD hud = WindowPrefab<HUD>("LevelCanvas");
-        FillFields(hud);
+        Fill(hud, widgets: true);
         hud.progressFlag.gameObject.AddComponent<Image>();
         hud.progressFlag = hud.progressFlag.gameObject.AddComponent<RectTransform>();
         hud.spawnPool = hud.gameObject.AddComponent<SpawnPool>();
         hud.questTipGo.AddComponent<Animator>();
         hud.questTipGo.AddComponent<AnimationTools>();
         GameObject floatText = Resources.Load<GameObject>("FloatText");
-        FillFields(floatText.AddComponent<UIFloatNumber>());
+        Fill(floatText.AddComponent<UIFloatNumber>());
         hud.settlement.nextWin.gameObject.AddComponent<MultiImageButton>();
         hud.settlement.restartFail.gameObject.AddComponent<MultiImageButton>();
         hud.gameObject.AddComponent<OperationControl>();
         TouchOperationControl touch = hud.touchMode.AddComponent<TouchOperationControl>();
-        FillFields(touch);
+        Fill(touch);
         UnityEngine.Object.DestroyImmediate(touch.bikeControl.gameObject);
         touch.bikeControl = null;
         touch.tagRTran = touch.tagRTran.gameObject.AddComponent<RectTransform>();
         touch.controlRTran = touch.controlRTran.gameObject.AddComponent<RectTransform>();
         touch.tagRTran.anchoredPosition = new Vector2(500, 0);
         touch.controlRTran.anchoredPosition = new Vector2(300, 0);
-        FillFields(WindowPrefab<UINewBie>("NewBie_UI"));
+        Fill(WindowPrefab<UINewBie>("NewBie_UI"), widgets: true);
     }
 
     protected static GameObject CarPrefab(string path)
