@@ -12,44 +12,6 @@ using Xunit;
 
 public class SettlementTests : GameTest
 {
-    // Gives each public field a component's prefab would hold wired a child object carrying it.
-    protected static void Fill(Component owner)
-    {
-        foreach (FieldInfo field in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            Type type = field.FieldType;
-            object value = null;
-            if (type == typeof(GameObject))
-            {
-                value = Child(owner, field.Name);
-            }
-            else if (type == typeof(Sprite[]))
-            {
-                value = new Sprite[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
-            }
-            else if (type == typeof(AnimationCurve))
-            {
-                value = new AnimationCurve();
-            }
-            else if (typeof(Component).IsAssignableFrom(type) && (type.Namespace == "UnityEngine" || type.Namespace == "UnityEngine.UI"
-                || type == typeof(UITweener) || type == typeof(UIScaler)))
-            {
-                value = Child(owner, field.Name).AddComponent(type);
-            }
-            else if (type == typeof(UIBackground))
-            {
-                GameObject background = Child(owner, field.Name);
-                background.AddComponent<Image>();
-                value = background.AddComponent<UIBackground>();
-            }
-            object old = field.GetValue(owner);
-            if (value != null && (old == null || old is Array && ((Array)old).Length == 0))
-            {
-                field.SetValue(owner, value);
-            }
-        }
-    }
-
     protected static GameObject Child(Component owner, string name)
     {
         GameObject child = new GameObject(name);
@@ -110,7 +72,7 @@ public class SettlementTests : GameTest
 
         // The LevelCanvas window with the HUD and its hidden results panel, and the countdown window.
         HUD prefab = WindowPrefab<HUD>("LevelCanvas");
-        Fill(prefab);
+        Fill(prefab, widgets: true);
         foreach (Transform panel in new[] { prefab.pausePanel, prefab.gameOverPanel, prefab.questTipGo.transform })
         {
             panel.gameObject.AddComponent<Animator>();
@@ -120,7 +82,7 @@ public class SettlementTests : GameTest
         GameObject results = Child(prefab, "Settlement");
         results.SetActive(false);
         prefab.settlement = results.AddComponent<UISettlement>();
-        Fill(prefab.settlement);
+        Fill(prefab.settlement, widgets: true);
         prefab.settlement.nextWin.gameObject.AddComponent<MultiImageButton>();
         prefab.settlement.restartFail.gameObject.AddComponent<MultiImageButton>();
         prefab.settlement.contentPanel.AddComponent<Animation>();
