@@ -6,6 +6,7 @@ using System.IO;
 using System.Reflection;
 using ClientCore;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -22,6 +23,15 @@ public abstract class GameTest
         EngineLoop.Errors.Clear();
         EngineLoop.SceneBuilder = Host.BuildScene;
         ClearStatics();
+        // The billing plugin anew: the unpaid store, no static listeners of earlier tests' IapManagers.
+        foreach (FieldInfo field in typeof(AndroidInAppPurchaseManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+        {
+            if (typeof(Delegate).IsAssignableFrom(field.FieldType))
+            {
+                field.SetValue(null, null);
+            }
+        }
+        AndroidInAppPurchaseManager.Client = new UnpaidClient();
     }
 
     // A new start of the game: plain singletons and ClientCore.TSingleton instances are dropped.
@@ -149,9 +159,9 @@ public abstract class GameTest
         }
         if (widgets)
         {
-            if (!typeof(UnityEngine.UI.Graphic).IsAssignableFrom(type))
+            if (!typeof(Graphic).IsAssignableFrom(type))
             {
-                child.AddComponent<UnityEngine.UI.Image>();
+                child.AddComponent<Image>();
             }
             if (type != typeof(Animator))
             {
@@ -162,7 +172,7 @@ public abstract class GameTest
         {
             if (widgets)
             {
-                child.AddComponent<UnityEngine.UI.Button>();
+                child.AddComponent<Button>();
             }
             return child;
         }

@@ -4,14 +4,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using ClientCore;
 using Quabetec;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class GarageTests : GameTest, IDisposable
+public class GarageTests : GameTest
 {
     // The store as the stand-in answers it (unpaid), keeping the product names the game asked for.
     protected class RecordingClient : IBillingClient
@@ -38,20 +37,7 @@ public class GarageTests : GameTest, IDisposable
 
     public GarageTests()
     {
-        // The store's listeners are static: drop those of managers from earlier tests.
-        foreach (FieldInfo field in typeof(AndroidInAppPurchaseManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-        {
-            if (typeof(Delegate).IsAssignableFrom(field.FieldType))
-            {
-                field.SetValue(null, null);
-            }
-        }
         AndroidInAppPurchaseManager.Client = store;
-    }
-
-    public void Dispose()
-    {
-        AndroidInAppPurchaseManager.Client = new UnpaidClient();
     }
 
     // A player who owns the given bikes (bike 1 is the newbie purchase), rides the first, has the

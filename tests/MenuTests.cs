@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using ClientCore;
 using Quabetec;
 using UnityEngine;
@@ -540,11 +539,6 @@ public class MenuTests : GameTest
     [Fact]
     public void SpecialModeUnlocksBelowItsLevelWithAKeyOrAPurchase()
     {
-        // The store's listeners are static: drop those of the IapManagers of earlier starts.
-        foreach (string name in new[] { "ActionBillingSetupFinished", "ActionProductPurchased", "ActionProductConsumed", "ActionRetrieveProducsFinished" })
-        {
-            typeof(AndroidInAppPurchaseManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-        }
         UIController ui = Menu();
         ShowSpecailLevelModel model = Fill(ui.mainPanel.specailLevelPanel.gameObject.AddComponent<ShowSpecailLevelModel>(), 4, true);
         PlayerData.instance.gold = 20000;
@@ -567,17 +561,9 @@ public class MenuTests : GameTest
         Assert.True(Shown<UICommonWnd>("PayBackWindowPanel").txtPayFail.gameObject.activeSelf);
         Assert.Equal(18000, PlayerData.instance.gold);
 
-        IBillingClient store = AndroidInAppPurchaseManager.Client;
         AndroidInAppPurchaseManager.Client = new PayingStore();
-        try
-        {
-            model.SwichTimeType(3);
-            Run(0.5f);
-        }
-        finally
-        {
-            AndroidInAppPurchaseManager.Client = store;
-        }
+        model.SwichTimeType(3);
+        Run(0.5f);
         Assert.True(PlayerData.instance.IsUnlockSpecilMark(13));
         Assert.Equal(14000, PlayerData.instance.gold);
         Assert.Equal(113, PlayerData.instance.lastSpecilLevel);

@@ -2,13 +2,11 @@
 // buttons and MainPanel's start to PlayerData, PlayerPrefs and the windows shown.
 using System;
 using System.IO;
-using System.Reflection;
 using ClientCore;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-public class PurchaseTests : GameTest, IDisposable
+public class PurchaseTests : GameTest
 {
     // A store that takes the money: every purchase succeeds and is consumed (tests only).
     class PayingClient : IBillingClient
@@ -34,26 +32,6 @@ public class PurchaseTests : GameTest, IDisposable
         public void RetrieveProducDetails()
         {
             AndroidInAppPurchaseManager.Report(BillingEvent.RetrieveProducsFinished, new BillingResult(BillingResult.OK, "No purchases.", null));
-        }
-    }
-
-    public PurchaseTests()
-    {
-        ResetStore();
-    }
-
-    public void Dispose()
-    {
-        ResetStore();
-    }
-
-    // A new start of the store plugin: the unpaid store, no listeners left by earlier worlds.
-    protected static void ResetStore()
-    {
-        AndroidInAppPurchaseManager.Client = new UnpaidClient();
-        foreach (string name in new[] { "ActionBillingSetupFinished", "ActionProductPurchased", "ActionProductConsumed", "ActionRetrieveProducsFinished" })
-        {
-            typeof(AndroidInAppPurchaseManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }
     }
 

@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using PathologicalGames;
 using UnityEngine;
 using UnityEngine.UI;

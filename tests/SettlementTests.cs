@@ -3,7 +3,6 @@
 // LevelManager, the level scene entered (LevelManager.OnEnterLevel spawns the bike, camera and traffic
 // prefabs), the LevelCanvas window (HUD with its results panel) shown, and the countdown over.
 using System;
-using System.Reflection;
 using ClientCore;
 using UnityEngine;
 using UnityEngine.SceneManagement;
