@@ -6,6 +6,7 @@ using System.IO;
 using System.Reflection;
 using ClientCore;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -22,6 +23,15 @@ public abstract class GameTest
         EngineLoop.Errors.Clear();
         EngineLoop.SceneBuilder = Host.BuildScene;
         ClearStatics();
+        // The billing plugin anew: the unpaid store, no static listeners of earlier tests' IapManagers.
+        foreach (FieldInfo field in typeof(AndroidInAppPurchaseManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+        {
+            if (typeof(Delegate).IsAssignableFrom(field.FieldType))
+            {
+                field.SetValue(null, null);
+            }
+        }
+        AndroidInAppPurchaseManager.Client = new UnpaidClient();
     }
 
     // A new start of the game: plain singletons and ClientCore.TSingleton instances are dropped.
@@ -89,6 +99,89 @@ public abstract class GameTest
         GameObject prefab = Resources.Load<GameObject>("Prefabs/GlobalUI/" + name);
         T panel = prefab.GetComponent<T>();
         return panel != null ? panel : prefab.AddComponent<T>();
+    }
+
+    // A prefab's serialized references: every unset public GameObject or component field of the
+    // component gets a child object carrying it (arrays get count of them), sprite arrays blank
+    // sprites, an AnimationCurve a new curve; the game's own components are filled the same way.
+    // With widgets, as in a UI prefab, each child also carries an Image and an Animator (a GameObject
+    // also a Button).
+    protected static T Fill<T>(T component, int count = 3, bool widgets = false) where T : Component
+    {
+        Fill(component, count, widgets, 2);
+        return component;
+    }
+
+    static void Fill(Component component, int count, bool widgets, int depth)
+    {
+        foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            object value = field.GetValue(component);
+            if (value is Array array ? array.Length > 0 : value is UnityEngine.Object set ? set != null : value != null)
+            {
+                continue;
+            }
+            Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
+            if (type == typeof(AnimationCurve))
+            {
+                field.SetValue(component, new AnimationCurve());
+                continue;
+            }
+            if (type != typeof(Sprite) && type != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract))
+            {
+                continue;
+            }
+            if (!field.FieldType.IsArray)
+            {
+                field.SetValue(component, Reference(component, field.Name, type, count, widgets, depth));
+                continue;
+            }
+            Array items = Array.CreateInstance(type, type == typeof(Sprite) ? 16 : count);
+            for (int i = 0; i < items.Length; i++)
+            {
+                items.SetValue(Reference(component, field.Name + i, type, count, widgets, depth), i);
+            }
+            field.SetValue(component, items);
+        }
+    }
+
+    static object Reference(Component owner, string name, Type type, int count, bool widgets, int depth)
+    {
+        if (type == typeof(Sprite))
+        {
+            return new Sprite();
+        }
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(owner.transform);
+        if (type == typeof(Transform))
+        {
+            return child.transform;
+        }
+        if (widgets)
+        {
+            if (!typeof(Graphic).IsAssignableFrom(type))
+            {
+                child.AddComponent<Image>();
+            }
+            if (type != typeof(Animator))
+            {
+                child.AddComponent<Animator>();
+            }
+        }
+        if (type == typeof(GameObject))
+        {
+            if (widgets)
+            {
+                child.AddComponent<Button>();
+            }
+            return child;
+        }
+        Component made = child.AddComponent(type);
+        if (depth > 0 && type.Assembly == typeof(PlayerData).Assembly)
+        {
+            Fill(made, count, widgets, depth - 1);
+        }
+        return made;
     }
 
     protected static void AssertNoErrors()
