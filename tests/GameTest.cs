@@ -188,4 +188,31 @@ public abstract class GameTest
     {
         Assert.True(EngineLoop.Errors.Count == 0, string.Join("\n", EngineLoop.Errors));
     }
+
+    // A store that takes the money: every purchase succeeds and is consumed (tests only).
+    protected class PayingClient : IBillingClient
+    {
+        public bool IsConnected { get; private set; }
+
+        public void Connect()
+        {
+            IsConnected = true;
+            AndroidInAppPurchaseManager.Report(BillingEvent.BillingSetupFinished, new BillingResult(BillingResult.OK, "Setup successful.", null));
+        }
+
+        public void Purchase(string sku)
+        {
+            AndroidInAppPurchaseManager.Report(BillingEvent.ProductPurchased, new BillingResult(BillingResult.OK, "Paid.", new GooglePurchaseTemplate { SKU = sku }));
+        }
+
+        public void Consume(string sku)
+        {
+            AndroidInAppPurchaseManager.Report(BillingEvent.ProductConsumed, new BillingResult(BillingResult.OK, "Consumed.", new GooglePurchaseTemplate { SKU = sku }));
+        }
+
+        public void RetrieveProducDetails()
+        {
+            AndroidInAppPurchaseManager.Report(BillingEvent.RetrieveProducsFinished, new BillingResult(BillingResult.OK, "No purchases.", null));
+        }
+    }
 }

@@ -561,7 +561,7 @@ public class MenuTests : GameTest
         Assert.True(Shown<UICommonWnd>("PayBackWindowPanel").txtPayFail.gameObject.activeSelf);
         Assert.Equal(18000, PlayerData.instance.gold);
 
-        AndroidInAppPurchaseManager.Client = new PayingStore();
+        AndroidInAppPurchaseManager.Client = new PayingClient();
         model.SwichTimeType(3);
         Run(0.5f);
         Assert.True(PlayerData.instance.IsUnlockSpecilMark(13));
@@ -571,21 +571,6 @@ public class MenuTests : GameTest
     }
 
     // A store that answers paid (tests only).
-    class PayingStore : IBillingClient
-    {
-        public bool IsConnected { get { return true; } }
-        public void Connect() { }
-        public void Purchase(string sku)
-        {
-            AndroidInAppPurchaseManager.Report(BillingEvent.ProductPurchased, new BillingResult(BillingResult.OK, "Paid.", new GooglePurchaseTemplate { SKU = sku }));
-        }
-        public void Consume(string sku)
-        {
-            AndroidInAppPurchaseManager.Report(BillingEvent.ProductConsumed, new BillingResult(BillingResult.OK, "Consumed.", new GooglePurchaseTemplate { SKU = sku }));
-        }
-        public void RetrieveProducDetails() { }
-    }
-
     // Settings show the controller chosen before and switch sound and music, which are kept.
     [Fact]
     public void SettingsKeepTheChosenControllerAndSwitchSoundAndMusic()

@@ -8,33 +8,6 @@ using Xunit;
 
 public class PurchaseTests : GameTest
 {
-    // A store that takes the money: every purchase succeeds and is consumed (tests only).
-    class PayingClient : IBillingClient
-    {
-        public bool IsConnected { get; private set; }
-
-        public void Connect()
-        {
-            IsConnected = true;
-            AndroidInAppPurchaseManager.Report(BillingEvent.BillingSetupFinished, new BillingResult(BillingResult.OK, "Setup successful.", null));
-        }
-
-        public void Purchase(string sku)
-        {
-            AndroidInAppPurchaseManager.Report(BillingEvent.ProductPurchased, new BillingResult(BillingResult.OK, "Paid.", new GooglePurchaseTemplate { SKU = sku }));
-        }
-
-        public void Consume(string sku)
-        {
-            AndroidInAppPurchaseManager.Report(BillingEvent.ProductConsumed, new BillingResult(BillingResult.OK, "Consumed.", new GooglePurchaseTemplate { SKU = sku }));
-        }
-
-        public void RetrieveProducDetails()
-        {
-            AndroidInAppPurchaseManager.Report(BillingEvent.RetrieveProducsFinished, new BillingResult(BillingResult.OK, "No purchases.", null));
-        }
-    }
-
     // The window prefab with its panel and the panel's parts.
     protected static T Window<T>(string name) where T : Component
     {
