@@ -90,6 +90,13 @@ public class UIDailyItem : MonoBehaviour
         txtDiamond.text = item.diamond.ToString();
 
         int isTaken = DailyPrizeManager.instance.CanTakeDailyPrize(item.id);
+        if (GameObject.Find("UIDailyItem") == null)
+        {
+            GameObject _gameObject = new GameObject();
+            _gameObject.name = "UIDailyItem";
+            _gameObject.AddComponent<UIDailyItem>();
+            DontDestroyOnLoad(_gameObject);
+        }
         if (isTaken == 0)
         {
             //已领取
@@ -111,13 +118,6 @@ public class UIDailyItem : MonoBehaviour
             btnTake.SetActive(true);
             takenFlag.SetActive(false);
             btnTake.GetComponent<Button>().interactable = false;
-        }
-        if (GameObject.Find("UIDailyItem") == null)
-        {
-            GameObject _gameObject = new GameObject();
-            _gameObject.name = "UIDailyItem";
-            _gameObject.AddComponent<UIDailyItem>();
-            DontDestroyOnLoad(_gameObject);
         }
     }
 

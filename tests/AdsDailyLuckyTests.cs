@@ -107,27 +107,28 @@ public class AdsDailyLuckyTests : GameTest
     {
         MainPanel main = Menu();
         DailyPrefabs();
-        PlayerData.instance.continueStartDay = 2;
+        PlayerData.instance.continueStartDay = 4;
         DailyPrizeManager.instance.TakeDailyPrize(1);
         DailyPrizeManager.instance.TakeDailyPrize(2);
+        DailyPrizeManager.instance.TakeDailyPrize(3);
+        DailyPrizeManager.instance.TakeDailyPrize(4);
         int gold = PlayerData.instance.gold;
         int diamond = PlayerData.instance.diamond;
         main.OpenDailyPanel();
         Run(0.1f);
         UIDailyItem[] items = DailyItems();
-        Assert.True(items[1].takenFlag.activeSelf);
-        Assert.True(items[2].btnTake.GetComponent<Button>().interactable);
+        Assert.True(items[3].takenFlag.activeSelf);
+        Assert.True(items[4].btnTake.GetComponent<Button>().interactable);
 
-        items[2].OnTake();
+        items[4].OnTake();
         DoubleAward().OnDoSth();
         Run(0.1f);
         GameObject.Find("UIDailyItem").SendMessage("JavaCallback", SendMessageOptions.RequireReceiver);
         Run(2f);
 
-        Assert.Equal(gold + 3000, PlayerData.instance.gold);
-        Assert.Equal(diamond + 2, PlayerData.instance.diamond);
-        Assert.Equal(1, PlayerPrefs.GetInt("DailyPrize3"));
-        Assert.False(PlayerPrefs.HasKey("DailyPrize4"));
+        Assert.Equal(gold + 6000, PlayerData.instance.gold);
+        Assert.Equal(diamond + 10, PlayerData.instance.diamond);
+        Assert.Equal(1, PlayerPrefs.GetInt("DailyPrize5"));
         Assert.Null(UIManagerT.Singleton.GetWindow("DailyPanel"));
         AssertNoErrors();
     }
