@@ -607,6 +607,7 @@ public class MainPanel : MonoBehaviour {
             } else {
                 txtLuckyTime.gameObject.SetActive(false);
                 luckyObj.SetActive(true);
+                luckyObj.GetComponent<Button>().interactable = true;
                 if (DateTime.UtcNow.Second%10==0) {
                     luckyAnimator.enabled = false;
                 }else if (luckyAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.0f)

@@ -302,6 +302,7 @@ public class MenuTests : GameTest
         Run(0.1f);
         Assert.True(main.luckyObj.activeSelf);
         Assert.False(main.txtLuckyTime.gameObject.activeSelf);
+        Assert.True(main.luckyObj.GetComponent<Button>().interactable);
         AssertNoErrors();
     }
 
