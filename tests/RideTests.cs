@@ -480,4 +480,57 @@ public class RideTests : GameTest
             GameStateManager.controllerType = ControllerType.GSensor;
         }
     }
+
+    // An active traffic car of the given direction, put by the host (the trigger's position) at dz
+    // from the bike, 2 to its right.
+    protected static VehicleObject CarAt(bool oncoming, float dz)
+    {
+        BikeControlEx bike = BikeControlEx.instance;
+        VehicleObject car = null;
+        for (int i = 0; i < 1500 && car == null; i++)
+        {
+            EngineLoop.Frame(0.02f);
+            car = UnityEngine.Object.FindObjectsOfType<VehicleObject>().FirstOrDefault(v => v.isActive && v.isOnOppositeLane == oncoming);
+        }
+        car.transform.position = new Vector3(bike.posX + 2, car.transform.position.y, bike.posZ + dz);
+        return car;
+    }
+
+    protected static void Touch(VehicleObject car)
+    {
+        Collider collider = car.GetComponent<Collider>() ?? car.gameObject.AddComponent<Collider>();
+        BikeControlEx.instance.gameObject.SendMessage("OnTriggerEnter", collider, SendMessageOptions.RequireReceiver);
+    }
+
+    // The bike's contacts with traffic on a two-way level (group 8), at the coasting speed: a car
+    // alongside is a bump (the bike drops to its speed less 4 km/h), a car already behind is taken
+    // off the road, and an oncoming car is a crash whatever the speed.
+    [Fact]
+    public void CarContactsBumpPassOrCrash()
+    {
+        Ride(8);
+        BikeControlEx bike = BikeControlEx.instance;
+        VehicleObject car = CarAt(false, 1);
+        float speed = car.curSpeed;
+        Touch(car);
+        Assert.Equal(speed - 4 * GlobalConfig.oneOverMsToKmhFactor, bike.moveSpeed, 3);
+        Assert.True(car.hasBeenHit);
+        Run(0.6f);
+        Assert.False(bike.crash);
+        Assert.Equal(GameState.Running, GameStateManager.state);
+
+        car = CarAt(false, -5);
+        speed = bike.moveSpeed;
+        Touch(car);
+        Assert.False(car.isActive);
+        Assert.Equal(speed, bike.moveSpeed);
+        Assert.False(bike.crash);
+
+        Touch(CarAt(true, 5));
+        Run(0.1f);
+        Assert.True(bike.crash);
+        Assert.Equal(GameState.Finished, GameStateManager.state);
+        Assert.Equal(1, PlayerData.instance.totalCrash);
+        AssertNoErrors();
+    }
 }
