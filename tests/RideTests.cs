@@ -533,4 +533,42 @@ public class RideTests : GameTest
         Assert.Equal(1, PlayerData.instance.totalCrash);
         AssertNoErrors();
     }
+
+    // The road border (GlobalConfig's): steered hard into it below the crash speed, the bike scrapes
+    // along it, held inside, and rides on; above the crash speed, reaching it is a crash.
+    [Fact]
+    public void RoadBorderHoldsTheBikeOrCrashesIt()
+    {
+        try
+        {
+            Ride(3);
+            BikeControlEx bike = BikeControlEx.instance;
+            Input.SetAcceleration(new Vector3(0.3f, 0, 0));
+            float maxX = float.MinValue;
+            for (int i = 0; i < 150; i++)
+            {
+                EngineLoop.Frame(0.02f);
+                maxX = Math.Max(maxX, bike.posX);
+            }
+            Assert.True(bike.posX > GlobalConfig.RIGHT_BORDER_TERRAIN - 0.5f);
+            Assert.True(maxX < GlobalConfig.RIGHT_BORDER_TERRAIN + 0.5f);
+            Assert.False(bike.crash);
+            Assert.Equal(GameState.Running, GameStateManager.state);
+
+            Input.SetAcceleration(new Vector3(-0.3f, 0, 0));
+            Run(0.5f);
+            Input.SetAcceleration(Vector3.zero);
+            UpToSpeed();
+            Assert.False(bike.crash);
+            Input.SetAcceleration(new Vector3(-0.3f, 0, 0));
+            Run(3f);
+            Assert.True(bike.crash);
+            Assert.Equal(GameState.Finished, GameStateManager.state);
+            AssertNoErrors();
+        }
+        finally
+        {
+            Input.ResetState();
+        }
+    }
 }
