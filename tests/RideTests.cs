@@ -571,4 +571,61 @@ public class RideTests : GameTest
             Input.ResetState();
         }
     }
+
+    // The HUD's counters on a two-way level (group 8): the time above 100 km/h, the time in the
+    // oncoming lanes (x < 0; the HUD shows the current stay, the total keeps them all), the score
+    // and the progress cursor; at the pass the results show the totals they pay from.
+    [Fact]
+    public void HudCountsSpeedAndOppositeLaneTime()
+    {
+        try
+        {
+            LevelInfo level = Ride(8);
+            BikeControlEx bike = BikeControlEx.instance;
+            LevelManager manager = LevelManager.instance;
+            HUD hud = UIManager.instance.hud;
+            hud.endFlag.anchoredPosition = new Vector2(349, 0);
+            UpToSpeed();
+            float speedTime = manager._totalSpeedTime;
+            Run(1f);
+            Assert.Equal(1, manager._totalSpeedTime - speedTime, 1);
+            Assert.True(float.Parse(hud.txtSpeedTime.text) >= 1);
+            Assert.Equal(0, manager._totalOppositeDirectionTime);
+            Assert.Equal("0", hud.txtOpposingTime.text);
+
+            Input.SetAcceleration(new Vector3(-0.3f, 0, 0));
+            for (int i = 0; i < 500 && bike.posX > -2; i++)
+            {
+                EngineLoop.Frame(0.02f);
+            }
+            Input.SetAcceleration(Vector3.zero);
+            float opposite = manager._totalOppositeDirectionTime;
+            Run(1f);
+            Assert.Equal(1, manager._totalOppositeDirectionTime - opposite, 1);
+            Assert.Equal(Math.Round(manager._totalOppositeDirectionTime, 1) + "", hud.txtOpposingTime.text);
+            opposite = manager._totalOppositeDirectionTime;
+            Input.SetAcceleration(new Vector3(0.3f, 0, 0));
+            for (int i = 0; i < 500 && bike.posX < 1; i++)
+            {
+                EngineLoop.Frame(0.02f);
+            }
+            Input.SetAcceleration(Vector3.zero);
+            Run(0.1f);
+            Assert.Equal("0", hud.txtOpposingTime.text);
+            Assert.True(manager._totalOppositeDirectionTime >= opposite);
+            float cursor = -349 + bike.posZ / level.distance * 698;
+            Assert.InRange(hud.cursor.anchoredPosition.x, cursor - 1, cursor + 1);
+
+            RideOn(level.passTime);
+            Assert.Equal(GameState.Finished, GameStateManager.state);
+            Assert.Equal(Math.Round(manager._totalSpeedTime, 1) + " s", hud.settlement.txtHighSpeed.text);
+            Assert.Equal(Math.Round(manager._totalOppositeDirectionTime, 1) + " s", hud.settlement.txtOpposite.text);
+            Assert.Equal((int)manager.totalScore + "", hud.settlement.txtScore.text);
+            AssertNoErrors();
+        }
+        finally
+        {
+            Input.ResetState();
+        }
+    }
 }
