@@ -34,7 +34,8 @@ public abstract class GameTest
         AndroidInAppPurchaseManager.Client = new UnpaidClient();
     }
 
-    // A new start of the game: plain singletons and ClientCore.TSingleton instances are dropped.
+    // A new start of the game: plain singletons, static events and ClientCore.TSingleton instances are
+    // dropped, and the static state the menu and the controls read starts over.
     protected static void ClearStatics()
     {
         foreach (Type type in typeof(PlayerData).Assembly.GetTypes())
@@ -45,7 +46,7 @@ public abstract class GameTest
             }
             foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
             {
-                if (field.FieldType == type && !field.IsInitOnly && !field.IsLiteral)
+                if ((field.FieldType == type || typeof(Delegate).IsAssignableFrom(field.FieldType)) && !field.IsInitOnly && !field.IsLiteral)
                 {
                     field.SetValue(null, null);
                 }
@@ -55,8 +56,11 @@ public abstract class GameTest
                 typeof(TSingleton<>).MakeGenericType(type).GetField("s_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             }
         }
-        typeof(GameStateManager).TypeInitializer.Invoke(null, null);
+        GameStateManager.state = GameState.Finished;
+        GameStateManager.controllerType = ControllerType.GSensor;
+        UIController.controlState = UIControlState.Entry;
         Input.ResetState();
+        UnityEngine.Random.InitState(1);
     }
 
     // A new start of the game on the same data folder.
