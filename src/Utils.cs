@@ -2,8 +2,7 @@
  * Loads an XML table from Resources into records. The file holds one root element with one child
  * per record, e.g. <root><item id="1" name="a"/></root>. Each attribute is set on the record's
  * public field or settable property of the same name, converted to its type (int, float, bool,
- * string, an enum by name or number, or a type with an implicit conversion from one of these);
- * other attributes are skipped and absent ones keep their defaults.
+ * string, an enum by name or number); other attributes are skipped and absent ones keep their defaults.
  */
 using System;
 using System.Collections.Generic;
@@ -74,21 +73,6 @@ public static class Utils
         {
             return bool.Parse(text);
         }
-        if (type.IsEnum)
-        {
-            return Enum.Parse(type, text);
-        }
-
-        // Wrapper types such as ObscuredInt: convert through their implicit conversion from the
-        // plain type.
-        foreach (MethodInfo method in type.GetMethods(BindingFlags.Public | BindingFlags.Static))
-        {
-            if (method.Name == "op_Implicit" && method.ReturnType == type)
-            {
-                Type plain = method.GetParameters()[0].ParameterType;
-                return method.Invoke(null, new object[] { ConvertValue(text, plain) });
-            }
-        }
-        throw new NotSupportedException("Utils.LoadXML cannot set a member of type " + type.Name);
+        return Enum.Parse(type, text);
     }
 }
