@@ -131,8 +131,8 @@ public class GarageNode : MonoBehaviour
                 else
                 {
                     // Buying needs gold at least equal to the price. The glove is recorded as
-                    // bought and equipped, the cards are rebuilt, then the price is taken from
-                    // gold and PlayerData is saved.
+                    // bought and equipped, the price is taken from gold, the cards are rebuilt
+                    // and PlayerData is saved.
                     if (PlayerData.instance.gold >= info.price)
                     {
                         GaragePanel.instance.PlayUnLockSound();
@@ -140,9 +140,9 @@ public class GarageNode : MonoBehaviour
 
                         PlayerData.instance.BuyGlove(info);
                         PlayerData.instance.curUseGlove = info.id;
+                        PlayerData.instance.gold -= info.price;
                         GarageInfos.instance.RefreshGarageInfos();
 
-                        PlayerData.instance.gold -= info.price;
                         PlayerData.instance.Save();
                     }
                     else

@@ -367,8 +367,8 @@ public class GaragePanel : MonoBehaviour
                     PlayUnLockSound();
                     Umeng.GA.Buy(_curVehicleCfg.name, 1, (double)_curVehicleCfg.gold);
                     PlayerData.instance.Buy(_curVehicleCfg);
-                    Refresh(_curId);
                     PlayerData.instance.gold -= _curVehicleCfg.gold;
+                    Refresh(_curId);
                     PlayerData.instance.Save();
                 }
                 else
@@ -390,8 +390,8 @@ public class GaragePanel : MonoBehaviour
                         PlayUnLockSound();
                         Umeng.GA.Buy(_curVehicleCfg.name, 1, (double)_curVehicleCfg.gold);
                         PlayerData.instance.Buy(_curVehicleCfg);
-                        Refresh(_curId);
                         PlayerData.instance.gold -= _curVehicleCfg.gold;
+                        Refresh(_curId);
 
                         //用掉了一个解锁摩托车的钥匙
                         PlayerData.instance.unlockMotorKey--;
@@ -430,8 +430,8 @@ public class GaragePanel : MonoBehaviour
     {
         PlayUnLockSound();
         PlayerData.instance.Buy(_curVehicleCfg);
-        Refresh(_curId);
         PlayerData.instance.gold -= _curVehicleCfg.gold;
+        Refresh(_curId);
         PlayerData.instance.Save();
         Umeng.GA.Buy(_curVehicleCfg.name, 1, (double)_curVehicleCfg.gold);
 

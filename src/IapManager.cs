@@ -532,6 +532,7 @@ public class IapManager : MonoBehaviour
             {
                 if (PlayerData.instance.BuyFreeBike)
                 {
+                    PlayerData.instance.BuyFreeBike = false;
                     VehicleCfgInfo tmpInfo = VehicleManager.instance.GetFreeVehicleInfo();
                     UIManagerT.Singleton.ShowWindow("TryBikeFreeWindowPanel").GetGameObject().GetComponent<UITryBikeFreeWnd>().ShowCar(Language.instance.GetText(96), Language.instance.GetText(99), Language.instance.GetText(101), tmpInfo.id, TryFreeBkeState.Buy);
                 }

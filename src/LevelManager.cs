@@ -358,6 +358,7 @@ public class LevelManager : MonoBehaviour
 		this._car2 = Instantiate (car2);
 		this._car3 = Instantiate (car3);
 		this._car4 = Instantiate (car4);
+		TrafficManager.Instance.activeTrafficVehicleCount += 4;
 
 		this._car1.GetComponent<VehicleObject> ()._targetSpeed = 12;
 		this._car2.GetComponent<VehicleObject> ()._targetSpeed = 12;

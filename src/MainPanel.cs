@@ -94,7 +94,7 @@ public class MainPanel : MonoBehaviour {
 
     void Start () {
 		mydebug ();
-        VehicleManager.instance.IsShowGlodPackage();
+        PlayerData.instance.goldPackageIap = VehicleManager.instance.IsShowGlodPackage();
         
         if (PlayerData.instance.newBie)
         {

@@ -166,6 +166,10 @@ public class UISettlement : MonoBehaviour
                     high_gold = high_gold * 2;
                     opposite_gold = opposite_gold * 2;
                 }
+                else
+                {
+                    mission_gold = gold;
+                }
                 txtMission.text = "-";
                 if (levelType == LevelType.Endless)
                 {

@@ -50,9 +50,9 @@ public class UIShowBikeWnd : WWindow {
         }
         else
         {
+            GaragePanel.instance.Refresh(_curVehicleCfg.id);
             PlayerData.instance.curUseVehicle = _curVehicleCfg.id;
 
-            GaragePanel.instance.Refresh(PlayerData.instance.curUseVehicle);
             VehicleCfgInfo vehicleInfo = VehicleManager.instance.GetVehicleInfo(PlayerData.instance.curUseVehicle);
             GaragePanel.instance.LoadMotor(vehicleInfo);
         }

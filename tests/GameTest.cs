@@ -23,15 +23,6 @@ public abstract class GameTest
         EngineLoop.Errors.Clear();
         EngineLoop.SceneBuilder = Host.BuildScene;
         ClearStatics();
-        // The billing plugin anew: the unpaid store, no static listeners of earlier tests' IapManagers.
-        foreach (FieldInfo field in typeof(AndroidInAppPurchaseManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-        {
-            if (typeof(Delegate).IsAssignableFrom(field.FieldType))
-            {
-                field.SetValue(null, null);
-            }
-        }
-        AndroidInAppPurchaseManager.Client = new UnpaidClient();
     }
 
     // A new start of the game: plain singletons, static events and ClientCore.TSingleton instances are
@@ -61,6 +52,15 @@ public abstract class GameTest
         UIController.controlState = UIControlState.Entry;
         Input.ResetState();
         UnityEngine.Random.InitState(1);
+        // The billing plugin anew: the unpaid store, no static listeners of an earlier start's IapManagers.
+        foreach (FieldInfo field in typeof(AndroidInAppPurchaseManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+        {
+            if (typeof(Delegate).IsAssignableFrom(field.FieldType))
+            {
+                field.SetValue(null, null);
+            }
+        }
+        AndroidInAppPurchaseManager.Client = new UnpaidClient();
     }
 
     // A new start of the game on the same data folder.

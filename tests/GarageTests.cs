@@ -171,6 +171,7 @@ public class GarageTests : GameTest
         Assert.Equal(1000, PlayerPrefs.GetInt("GoldKey"));
         Assert.Equal(2, PlayerData.instance.curUseVehicle);
         Assert.False(garage.lockPanel.activeSelf);
+        Assert.DoesNotContain(garage.upgradeItems, item => item.levelUpTip.activeSelf);
         Assert.NotNull(Saved().GetBoughtVehicle(2));
         Assert.Empty(store.Purchases);
         AssertNoErrors();
@@ -305,14 +306,15 @@ public class GarageTests : GameTest
     [Fact]
     public void GlovesAreSelectedWhenOwnedAndBoughtWithEnoughGold()
     {
-        GaragePanel garage = Garage(5000);
+        GaragePanel garage = Garage(12000);
         garage.ChangeGaragePanelType((int)GaragePanelType.Glove);
         Cards()[1].Btn.onClick.Invoke();
-        Assert.Equal(2000, PlayerData.instance.gold);
+        Assert.Equal(9000, PlayerData.instance.gold);
         Assert.Equal(2, PlayerData.instance.curUseGlove);
         Assert.NotNull(Saved().GetBoughtGlove(2));
 
         Run(0.1f);
+        Assert.False(Cards()[2].redDot.activeSelf);
         Cards()[0].Btn.onClick.Invoke();
         Assert.Equal(1, PlayerPrefs.GetInt("UseGlove"));
         Run(0.1f);
@@ -352,6 +354,7 @@ public class GarageTests : GameTest
         Run(0.1f);
         Assert.Equal(2, garage._curId);
         Assert.Equal(2, PlayerData.instance.curUseVehicle);
+        Assert.True(MainPanel.instance.changebike);
         Assert.Equal("Moto02_preview(Clone)", Preview());
         Assert.False(UIManagerT.Singleton.GetWindowActive("ShowBike"));
 

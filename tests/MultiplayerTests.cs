@@ -16,7 +16,7 @@ public class MultiplayerTests : GameTest
         PlayerData.instance.Buy(VehicleManager.instance.GetVehicleInfo(1));
         WindowRoot();
         Fill(WindowPrefab<LevelLoding>("LoadingPanel"));
-        Fill(WindowPrefab<HUD>("LevelCanvas"), widgets: true);
+        UnityEngine.Object.DestroyImmediate(Fill(WindowPrefab<HUD>("LevelCanvas"), widgets: true).uiNewBiew.gameObject);
         Fill(WindowPrefab<WaitOtherUsers>("WaitOtherPlayer"));
         GameObject camera = Resources.Load<GameObject>("Main Camera");
         camera.tag = "MainCamera";

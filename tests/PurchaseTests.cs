@@ -74,7 +74,8 @@ public class PurchaseTests : GameTest
     protected static MainPanel MenuPanel()
     {
         PlayerData.instance.newBie = false;
-        PlayerData.instance.curUseVehicle = PlayerData.instance.Buy(VehicleManager.instance.GetNewBieVehicleInfo()).id;
+        PlayerData.instance.Buy(VehicleManager.instance.GetNewBieVehicleInfo());
+        PlayerData.instance.curUseVehicle = VehicleManager.instance.GetNewBieVehicleInfo().id;
         GameObject go = new GameObject("MainPanel");
         go.SetActive(false);
         MainPanel panel = go.AddComponent<MainPanel>();
@@ -187,16 +188,23 @@ public class PurchaseTests : GameTest
     }
 
     [Fact]
-    public void GoldPackageOfferForTheLastBikeIsBoughtAndRetiredAndClosedWithoutCountingAFailure()
+    public void GoldPackageOfferForAStuckPlayerIsChosenAtStartThenBoughtRetiredAndClosedWithoutCountingAFailure()
     {
         PlayerPrefs.SetInt(PlayerData.NOVICE_IAP_KEY, 0);
-        PlayerPrefs.SetInt(PlayerData.GOLD_PACKAGE_Iap_KEY, 1);
+        Garage();
+        // Stuck: the last bike's speed under level 40's minimum, and gold short of its upgrade.
+        PlayerData.instance.curLevel = 40;
+        PlayerData.instance.Buy(VehicleManager.instance.GetVehicleInfo(VehicleManager.instance._vehicleInfos.Count));
+        MenuPanel();
+        Run(0.1f);
+        Assert.True(PlayerData.instance.goldPackageIap);
+        PlayerData.instance.Save();
+
+        // The next start offers the package.
+        Restart();
         Garage();
         AndroidInAppPurchaseManager.Client = new PayingClient();
         PlayerData data = PlayerData.instance;
-        data.curLevel = 6;
-        data.Buy(VehicleManager.instance.GetVehicleInfo(VehicleManager.instance._vehicleInfos.Count));
-
         MenuPanel();
         Run(0.1f);
         IapGoldPackage offer = Shown<IapGoldPackage>("GoldPackagePanel");
@@ -321,7 +329,7 @@ public class PurchaseTests : GameTest
     }
 
     [Fact]
-    public void RefusedBikeFromTheTryBikeWindowReopensItToBuy()
+    public void RefusedBikeFromTheTryBikeWindowReopensItToBuyOnceAndALaterRefusalIsCounted()
     {
         Garage();
         UITryBikeFreeWnd tryBike = UIManagerT.Singleton.ShowWindow("TryBikeFreeWindowPanel").GetGameObject().GetComponent<UITryBikeFreeWnd>();
@@ -339,6 +347,14 @@ public class PurchaseTests : GameTest
         Assert.Equal("$ " + IapManager.instance.GetIapInfoFromID(bike.id + 30).price, reopened.txtprice.text);
         Assert.Null(PlayerData.instance.GetBoughtVehicle(bike.id));
         Assert.Equal(0, PlayerData.instance.totalCancelPayKey);
+
+        reopened.OnClose();
+        IapManager.instance.InPurchasing(IapManager.instance.GetIapInfoFromID(17));
+        Run(0.2f);
+        Shown<UICommonWnd>("PayBackWindowPanel").OnDoSth();
+        Run(0.1f);
+        Assert.Equal(1, PlayerData.instance.totalCancelPayKey);
+        Assert.False(UIManagerT.Singleton.GetWindowActive("TryBikeFreeWindowPanel"));
         AssertNoErrors();
     }
 }

@@ -62,6 +62,7 @@ public class RideTests : GameTest
         Fill(WindowPrefab<LevelLoding>("LoadingPanel"));
         HUD hud = WindowPrefab<HUD>("LevelCanvas");
         Fill(hud, widgets: true);
+        UnityEngine.Object.DestroyImmediate(hud.uiNewBiew.gameObject);
         hud.progressFlag.gameObject.AddComponent<Image>();
         hud.progressFlag = hud.progressFlag.gameObject.AddComponent<RectTransform>();
         hud.spawnPool = hud.gameObject.AddComponent<SpawnPool>();
@@ -228,6 +229,10 @@ public class RideTests : GameTest
         Assert.False(PlayerData.instance.newBie);
         Assert.True(PlayerData.instance.newBieBuyMotor);
         Assert.Equal(20, GameObject.FindObjectsOfType<VehicleObject>().Max(v => v._targetSpeed));
+        // The traffic count is that of the cars on the road, the tutorial's among them.
+        Controls().OnBikeGasPressed();
+        RideOn(30f);
+        Assert.Equal(GameObject.FindObjectsOfType<VehicleObject>().Count(v => v.enabled && v.gameObject.activeInHierarchy), TrafficManager.Instance.activeTrafficVehicleCount);
         AssertNoErrors();
     }
 
@@ -268,6 +273,7 @@ public class RideTests : GameTest
         RideOn(level.passTime);
         Assert.Equal(GameState.Finished, GameStateManager.state);
         Assert.Equal(1, PlayerData.instance.comboWinCount);
+        Assert.Equal("1", UIManager.instance.hud.settlement.txtMissionGold.text);
         AssertNoErrors();
     }
 

@@ -72,6 +72,7 @@ public class SettlementTests : GameTest
         // The LevelCanvas window with the HUD and its hidden results panel, and the countdown window.
         HUD prefab = WindowPrefab<HUD>("LevelCanvas");
         Fill(prefab, widgets: true);
+        UnityEngine.Object.DestroyImmediate(prefab.uiNewBiew.gameObject);
         foreach (Transform panel in new[] { prefab.pausePanel, prefab.gameOverPanel, prefab.questTipGo.transform })
         {
             panel.gameObject.AddComponent<Animator>();
