@@ -554,6 +554,7 @@ public class LevelManager : MonoBehaviour
 			break;
 		case LevelType.Sub:
 		case LevelType.Gold:
+		case LevelType.MultiPlayer:
 			UIManager.instance.hud.UpdateCursor (distance / _totalDistance);
 			if (_time <= 0) {
 				if (distance < _subDistance) {

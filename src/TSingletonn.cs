@@ -1,7 +1,7 @@
 /*
  * Gives the one live component of type T. A cached instance is kept while its object lives; once
  * it is destroyed, the instance is looked up again among the live objects, inactive ones
- * included. Only when none exists is one created, on a new object kept across scene loads.
+ * included. Only when none exists is one created, on a new object of the current scene.
  */
 using UnityEngine;
 
@@ -19,7 +19,6 @@ public class TSingletonn<T> where T : MonoBehaviour
                 if (s_Instance == null)
                 {
                     GameObject go = new GameObject(typeof(T).Name);
-                    Object.DontDestroyOnLoad(go);
                     s_Instance = go.AddComponent<T>();
                 }
             }

@@ -1,5 +1,6 @@
 // The two-player online race: mode picker, Play in the multiplayer state, matchmaking on the Photon
 // stand-in, the level scene, the wait window, the countdown, the bike sync and the results.
+using System.Linq;
 using ExitGames.Client.Photon;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -16,7 +17,13 @@ public class MultiplayerTests : GameTest
         PlayerData.instance.Buy(VehicleManager.instance.GetVehicleInfo(1));
         WindowRoot();
         Fill(WindowPrefab<LevelLoding>("LoadingPanel"));
-        UnityEngine.Object.DestroyImmediate(Fill(WindowPrefab<HUD>("LevelCanvas"), widgets: true).uiNewBiew.gameObject);
+        HUD hud = Fill(WindowPrefab<HUD>("LevelCanvas"), widgets: true);
+        UnityEngine.Object.DestroyImmediate(hud.uiNewBiew.gameObject);
+        hud.gameObject.AddComponent<OperationControl>();
+        hud.progressFlag.gameObject.AddComponent<Image>();
+        hud.progressFlag = hud.progressFlag.gameObject.AddComponent<RectTransform>();
+        MultiSettlement results = Fill(hud.settlement.multiContent.AddComponent<MultiSettlement>());
+        results.completeImg = hud.settlement.multiContent.AddComponent<UIScaler>();
         Fill(WindowPrefab<WaitOtherUsers>("WaitOtherPlayer"));
         GameObject camera = Resources.Load<GameObject>("Main Camera");
         camera.tag = "MainCamera";
@@ -31,6 +38,11 @@ public class MultiplayerTests : GameTest
         hand.transform.SetParent(bikeControl.transform);
         bikeControl.handAnimation = hand.AddComponent<AnimationTools>();
         hand.AddComponent<SkinnedMeshRenderer>();
+        hand.AddComponent<Animator>();
+        Fill(bikeControl.gameObject.AddComponent<CameraControl>());
+        GameObject head = new GameObject("Head") { tag = "Head" };
+        head.transform.SetParent(bikeControl.transform);
+        head.AddComponent<Rigidbody>();
         GameObject engine = new GameObject("i4_german");
         engine.transform.SetParent(bikeControl.transform);
         Fill(engine.AddComponent<RealisticEngineSound>());
@@ -60,6 +72,22 @@ public class MultiplayerTests : GameTest
         return model;
     }
 
+    // Mode 103 from the picker, then Play in the multiplayer state: matchmaking and the level scene.
+    protected static void Play()
+    {
+        ModePicker().SwichLevelType(103);
+        UIController.controlState = UIControlState.MuiltPlayer;
+        GameObject menu = new GameObject("UIController");
+        menu.SetActive(false);
+        menu.AddComponent<UIController>().OnClickPlay();
+        Run(0.2f);
+    }
+
+    protected static int LocalBikes()
+    {
+        return UnityEngine.Object.FindObjectsOfType<NetworkMotor>().Count(motor => motor.photonView.isMine);
+    }
+
     protected static MultiSettlement Results()
     {
         MultiSettlement results = Fill(new GameObject("MultiContent").AddComponent<MultiSettlement>());
@@ -75,12 +103,7 @@ public class MultiplayerTests : GameTest
         PlayerData.instance.playerName = "Me";
         PlayerData.instance.lastLevelType = (int)LevelType.MUILTPLAYER;
         PlayerData.instance.unlockMotorKey = 1;
-        ModePicker().SwichLevelType(103);
-        UIController.controlState = UIControlState.MuiltPlayer;
-        GameObject menu = new GameObject("UIController");
-        menu.SetActive(false);
-        menu.AddComponent<UIController>().OnClickPlay();
-        Run(0.2f);
+        Play();
 
         // Connected, the random join failed, a room for two was made and the level scene loaded.
         Assert.Equal("Grass_Noon", SceneManager.GetActiveScene().name);
@@ -123,6 +146,55 @@ public class MultiplayerTests : GameTest
         Assert.Equal(gold + int.Parse(results.totalgold.text), PlayerData.instance.gold);
         Assert.Equal(new[] { "Rival", "Me" }, new[] { results.nametxts[0].text, results.nametxts[1].text });
         Assert.Equal("70s", results.scoretxts[1].text);
+        AssertNoErrors();
+    }
+
+    // Race 1 is ridden to its finish and left from the results; race 2 is left from the wait window;
+    // race 3 starts. Each race has its own local bike in the race scene.
+    [Fact]
+    public void ARaceEndsAtItsFinishAndEveryLaterRaceHasItsOwnBike()
+    {
+        StartGarage();
+        RaceScene();
+        PlayerData.instance.lastLevelType = (int)LevelType.MUILTPLAYER;
+        PlayerData.instance.unlockMotorKey = 1;
+        Play();
+        Assert.Equal(1, LocalBikes());
+        Run(2.5f);
+        PhotonNetwork.AddRemotePlayer("Rival", Props(2, 1, "Rival", 3, 0f));
+        Run(4.5f);
+        GameObject.Find("StartAnimationParent(Clone)").GetComponentInChildren<AnimationTools>().OnAnimationEnd();
+        UnityEngine.Object.FindObjectOfType<OperationControl>().OnBikeGasPressed();
+        LevelInfo level = LevelManager.instance.curLevel;
+        int gold = PlayerData.instance.gold;
+        for (int i = 0; i < level.passTime / 0.02f && GameStateManager.state != GameState.Finished; i++)
+        {
+            EngineLoop.Frame(0.02f);
+        }
+
+        Assert.True(BikeControlEx.instance.posZ >= level.distance);
+        MultiSettlement results = UnityEngine.Object.FindObjectOfType<MultiSettlement>();
+        Assert.Equal(1, PhotonNetwork.player.CustomProperties["rank"]);
+        Assert.Equal("5000", results.rankgold.text);
+        Assert.Equal(gold + int.Parse(results.totalgold.text), PlayerData.instance.gold);
+        UIManager.instance.hud.BackToEntryScene();
+        Run(0.1f);
+
+        Play();
+        Assert.Equal("Grass_Noon", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, LocalBikes());
+        Run(2.5f);
+        UnityEngine.Object.FindObjectOfType<WaitOtherUsers>().OnClickBack();
+        Run(0.1f);
+        Assert.Equal("StartGarage", SceneManager.GetActiveScene().name);
+
+        Play();
+        Assert.Equal(1, LocalBikes());
+        Run(2.5f);
+        PhotonNetwork.AddRemotePlayer("Rival", Props(2, 1, "Rival", 3, 0f));
+        Run(4.5f);
+        Assert.True(LevelManager.instance.localMotor.activeSelf);
+        Assert.Equal(GameState.Running, GameStateManager.state);
         AssertNoErrors();
     }
 
