@@ -1,8 +1,9 @@
 /*
  * Spawns the local player's networked bike and starts the race once both players are present. The
- * master client spawns in Start. A joining client spawns through the onRoomJoined callback, and
- * the null check stops a second spawn. CreateMotor places the bike on the lane stored in the
- * player's properties and resets the poll timer. While the level scene is active and loaded,
+ * master client and a joining client both spawn in Start, as the race scene comes up after they
+ * joined; the onRoomJoined callback spawns only while no bike is spawned yet. CreateMotor places
+ * the bike on the lane stored in the player's properties and resets the poll timer. While the
+ * level scene is active and loaded,
  * Update calls CheckReady at most once per MAX_CHECK_READY_TIME seconds of Photon time. When two
  * players are in the room it stops polling and runs DoTime, which waits three seconds, closes the
  * waiting window, activates the local motor and starts the countdown.
@@ -64,8 +65,7 @@ public class MultiplayGameManager : Photon.PunBehaviour
         TSingletonn<NetworkManager>.Instance.onRoomJoined = () =>
         {
             Debug.Log("onRoomJoined");
-            // This guards against spawning a second bike when the master client already spawned
-            // one in Start.
+            // This guards against spawning a second bike when Start already spawned one.
             if(_localPlayer == null)
             {
                 CreateMotor();
@@ -73,7 +73,7 @@ public class MultiplayGameManager : Photon.PunBehaviour
         };
 
         Debug.Log("OnStart");
-        if (PhotonNetwork.isMasterClient)
+        if (PhotonNetwork.room != null)
         {
             CreateMotor();
         }

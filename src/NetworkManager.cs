@@ -2,8 +2,9 @@
  * Handles matchmaking for two-player rooms. Connect joins at once if already connected; otherwise
  * it connects and waits for OnConnectedToMaster. JoinRoom tries a random room for the level that
  * LevelManager.LoadMultiplayLevel set, and if that fails a new room for two players is created. On
- * joining, the player's vehicle, lane, name, rank and time are stored as properties. The level is then loaded and onRoomJoined is
- * invoked, which MultiplayGameManager uses to spawn the bike.
+ * joining, the player's vehicle, lane, name, rank and time are stored as properties. The level is then loaded (a joining client
+ * follows the master client's load) and onRoomJoined is invoked; MultiplayGameManager spawns the
+ * bike in the race scene's Start, and through this callback only while it has none.
  */
 using ClientCore;
 using System;

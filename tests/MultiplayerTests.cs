@@ -88,6 +88,20 @@ public class MultiplayerTests : GameTest
         return UnityEngine.Object.FindObjectsOfType<NetworkMotor>().Count(motor => motor.photonView.isMine);
     }
 
+    // The countdown ends, the gas is held and the race is ridden to its distance; the results show.
+    protected static MultiSettlement RideToTheFinish()
+    {
+        GameObject.Find("StartAnimationParent(Clone)").GetComponentInChildren<AnimationTools>().OnAnimationEnd();
+        UnityEngine.Object.FindObjectOfType<OperationControl>().OnBikeGasPressed();
+        LevelInfo level = LevelManager.instance.curLevel;
+        for (int i = 0; i < level.passTime / 0.02f && GameStateManager.state != GameState.Finished; i++)
+        {
+            EngineLoop.Frame(0.02f);
+        }
+        Assert.True(BikeControlEx.instance.posZ >= level.distance);
+        return UnityEngine.Object.FindObjectOfType<MultiSettlement>();
+    }
+
     protected static MultiSettlement Results()
     {
         MultiSettlement results = Fill(new GameObject("MultiContent").AddComponent<MultiSettlement>());
@@ -163,17 +177,8 @@ public class MultiplayerTests : GameTest
         Run(2.5f);
         PhotonNetwork.AddRemotePlayer("Rival", Props(2, 1, "Rival", 3, 0f));
         Run(4.5f);
-        GameObject.Find("StartAnimationParent(Clone)").GetComponentInChildren<AnimationTools>().OnAnimationEnd();
-        UnityEngine.Object.FindObjectOfType<OperationControl>().OnBikeGasPressed();
-        LevelInfo level = LevelManager.instance.curLevel;
         int gold = PlayerData.instance.gold;
-        for (int i = 0; i < level.passTime / 0.02f && GameStateManager.state != GameState.Finished; i++)
-        {
-            EngineLoop.Frame(0.02f);
-        }
-
-        Assert.True(BikeControlEx.instance.posZ >= level.distance);
-        MultiSettlement results = UnityEngine.Object.FindObjectOfType<MultiSettlement>();
+        MultiSettlement results = RideToTheFinish();
         Assert.Equal(1, PhotonNetwork.player.CustomProperties["rank"]);
         Assert.Equal("5000", results.rankgold.text);
         Assert.Equal(gold + int.Parse(results.totalgold.text), PlayerData.instance.gold);
@@ -195,6 +200,43 @@ public class MultiplayerTests : GameTest
         Run(4.5f);
         Assert.True(LevelManager.instance.localMotor.activeSelf);
         Assert.Equal(GameState.Running, GameStateManager.state);
+        AssertNoErrors();
+    }
+
+    // The other client's room is open when Play is pressed: this client joins it as the second
+    // player, follows its level, races on lane 1 and is ranked after the other client's finish.
+    [Fact]
+    public void ASecondPlayerJoinsTheOpenRoomRacesOnLaneOneAndIsRankedAfterTheFirstFinisher()
+    {
+        StartGarage();
+        RaceScene();
+        PlayerData.instance.playerName = "Me";
+        PlayerData.instance.lastLevelType = (int)LevelType.MUILTPLAYER;
+        PlayerData.instance.unlockMotorKey = 1;
+        PhotonPlayer rival = PhotonNetwork.OpenRemoteRoom("Rival", Props(2, 0, "Rival", 3, 0f), "Grass_Noon");
+        Play();
+
+        Assert.Equal("Grass_Noon", SceneManager.GetActiveScene().name);
+        Assert.False(PhotonNetwork.isMasterClient);
+        Assert.Equal(new[] { "Rival", "Me" }, PhotonNetwork.playerList.Select(p => (string)p.CustomProperties["playerName"]));
+        Assert.Equal(1, PhotonNetwork.player.CustomProperties["lane"]);
+        Assert.Equal(1, LocalBikes());
+        Assert.Equal(5.43f, UnityEngine.Object.FindObjectOfType<NetworkMotor>().transform.position.x);
+
+        Run(2.5f);
+        WaitOtherUsers wait = UnityEngine.Object.FindObjectOfType<WaitOtherUsers>();
+        Run(4.5f);
+        Assert.True(wait == null);
+        Assert.True(LevelManager.instance.localMotor.activeSelf);
+        Assert.Equal(GameState.Running, GameStateManager.state);
+
+        rival.SetCustomProperties(new Hashtable { { "rank", 1 }, { "time", 61.2f } });
+        MultiSettlement results = RideToTheFinish();
+        Assert.Equal(2, PhotonNetwork.player.CustomProperties["rank"]);
+        Assert.Equal("3000", results.rankgold.text);
+        Assert.Equal(new[] { "Rival", "Me" }, new[] { results.nametxts[0].text, results.nametxts[1].text });
+        Assert.Equal("61.2s", results.scoretxts[0].text);
+        Assert.Equal(1, LocalBikes());
         AssertNoErrors();
     }
 

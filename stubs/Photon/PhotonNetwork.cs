@@ -1,10 +1,13 @@
 // Stand-in for Photon PUN classic's PhotonNetwork, Room, RoomOptions and TypedLobby (the Photon
 // game server and library are not on this machine). A plain in-process stand-in with one client:
-// ConnectUsingSettings -> OnConnectedToMaster on the next frame; JoinRandomRoom finds no room ->
+// ConnectUsingSettings -> OnConnectedToMaster on the next frame; JoinRandomRoom joins the other
+// client's open room, if there is one, -> OnJoinedRoom with the other client as master, both
+// players listed and (with automaticallySyncScene) the room's level loaded; with no open room ->
 // OnPhotonRandomJoinFailed; CreateRoom -> OnCreatedRoom, then OnJoinedRoom with the local player
 // as master client. Callbacks go, as PUN sends them, to every live MonoBehaviour by SendMessage.
-// AddRemotePlayer (stand-in only) lets a test or the host bring in the other client. The client's
-// state lives with the hidden runner, so it starts over after the engine is reset.
+// Stand-in only: OpenRemoteRoom lets a test or the host give the other client an open room, and
+// AddRemotePlayer brings the other client into this client's room. The client's state lives with
+// the hidden runner, so it starts over after the engine is reset.
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using UnityEngine;
@@ -19,6 +22,9 @@ public static class PhotonNetwork
         public Room room;
         public readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
         public PhotonPlayer[] playerList;
+        public PhotonPlayer master;
+        public PhotonPlayer openRoomMaster;
+        public string openRoomLevel;
         public double time;
 
         public ClientState()
@@ -26,10 +32,15 @@ public static class PhotonNetwork
             SetRoom(null);
         }
 
-        public void SetRoom(Room newRoom)
+        public void SetRoom(Room newRoom, PhotonPlayer roomMaster = null)
         {
             room = newRoom;
+            master = roomMaster ?? player;
             players.Clear();
+            if (master != player)
+            {
+                players.Add(master);
+            }
             players.Add(player);
             playerList = players.ToArray();
         }
@@ -60,10 +71,10 @@ public static class PhotonNetwork
         get { return PhotonHandler.State.playerList; }
     }
 
-    // The local player creates every room here, so it is the master client while in one.
+    // The local player is the master client in a room it created, not in one it joined.
     public static bool isMasterClient
     {
-        get { return PhotonHandler.State.room != null; }
+        get { return PhotonHandler.State.room != null && PhotonHandler.State.master == PhotonHandler.State.player; }
     }
 
     // Server time in seconds: here a clock that advances with the frames (unscaled).
@@ -84,8 +95,23 @@ public static class PhotonNetwork
 
     public static bool JoinRandomRoom()
     {
-        // No other client has an open room, so the random join fails (PUN's NoRandomMatchFound).
-        PhotonHandler.Post(state => PhotonHandler.Broadcast("OnPhotonRandomJoinFailed", new object[] { (short)32760, "No match found" }));
+        PhotonHandler.Post(state =>
+        {
+            if (state.openRoomMaster == null)
+            {
+                // No other client has an open room, so the random join fails (PUN's NoRandomMatchFound).
+                PhotonHandler.Broadcast("OnPhotonRandomJoinFailed", new object[] { (short)32760, "No match found" });
+                return;
+            }
+            // The room is full once joined, so it is open no more.
+            state.SetRoom(new Room(), state.openRoomMaster);
+            state.openRoomMaster = null;
+            PhotonHandler.Broadcast("OnJoinedRoom");
+            if (automaticallySyncScene)
+            {
+                LoadLevel(state.openRoomLevel);
+            }
+        });
         return true;
     }
 
@@ -124,6 +150,16 @@ public static class PhotonNetwork
         SceneManager.LoadScene(levelName);
     }
 
+    // Stand-in only: the other client has created a room and loaded levelName in it, and the next
+    // JoinRandomRoom joins that room.
+    public static PhotonPlayer OpenRemoteRoom(string name, Hashtable props, string levelName)
+    {
+        ClientState state = PhotonHandler.State;
+        state.openRoomMaster = NewPlayer(name, props);
+        state.openRoomLevel = levelName;
+        return state.openRoomMaster;
+    }
+
     // Stand-in only: the other client joins the current room with these properties; the room's
     // players change at once and OnPhotonPlayerConnected follows on the next frame.
     public static PhotonPlayer AddRemotePlayer(string name, Hashtable props)
@@ -133,14 +169,20 @@ public static class PhotonNetwork
         {
             throw new System.InvalidOperationException("AddRemotePlayer needs a joined room.");
         }
+        PhotonPlayer other = NewPlayer(name, props);
+        state.players.Add(other);
+        state.playerList = state.players.ToArray();
+        PhotonHandler.Post(s => PhotonHandler.Broadcast("OnPhotonPlayerConnected", other));
+        return other;
+    }
+
+    private static PhotonPlayer NewPlayer(string name, Hashtable props)
+    {
         PhotonPlayer other = new PhotonPlayer(name);
         if (props != null)
         {
             other.SetCustomProperties(props);
         }
-        state.players.Add(other);
-        state.playerList = state.players.ToArray();
-        PhotonHandler.Post(s => PhotonHandler.Broadcast("OnPhotonPlayerConnected", other));
         return other;
     }
 }
