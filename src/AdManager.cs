@@ -157,8 +157,8 @@ public class AdManager
 	/// The first request for a custom value always shows. Later ones need more than 90 s since that
 	/// value's last show during the first 240 s after Init, and more than 120 s after that.
 	/// Example: Init at 0 and shown at 50; a request at 130 has an 80 s gap, so it is skipped and
-	/// onClosed runs at once, while a request at 150 shows. When noAds is set, onClosed is never
-	/// called.
+	/// onClosed runs at once, while a request at 150 shows. When noAds is set, nothing shows and
+	/// onClosed runs at once.
 	/// </summary>
 	public void ShowInterstitial( string pageType , int customVal , System.Action<int> onClosed)
 	{
@@ -207,6 +207,8 @@ public class AdManager
 			}
 
 		}
+		else if( onClosed!= null)
+			onClosed(customVal);
 
 
 	} 

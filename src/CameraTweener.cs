@@ -46,8 +46,6 @@ public class CameraTweener : MonoBehaviour
         }
         else
         {
-            // Unlike GetCommonTweenArgs, this hash has no "islocal" or "time" entry, so
-            // farPosition is not marked as local here.
             iTween.MoveTo(base.gameObject, iTween.Hash(new object[]
             {
                 "position",
@@ -55,7 +53,11 @@ public class CameraTweener : MonoBehaviour
                 "delay",
                 delay,
                 "easetype",
-                "easeInOutSine"
+                "easeInOutSine",
+                "islocal",
+                true,
+                "time",
+                this.animationDuration
             }));
         }
     }

@@ -605,13 +605,13 @@ public class GaragePanel : MonoBehaviour
         Destroy(levelUpeffect);
         levelUpeffect = TSingleton<PrefabPoolManager>.Singleton.SpawnObject("levelUPeffectParent", PREFAB_TYPE.EFFECT);
         levelUpeffect.transform.SetParent(null);
-        StartCoroutine(DestroyLevelupeffect());
+        StartCoroutine(DestroyLevelupeffect(levelUpeffect));
     }
 
-    IEnumerator DestroyLevelupeffect()
+    IEnumerator DestroyLevelupeffect(GameObject effect)
     {
         yield return new WaitForSeconds(5f);
-        Destroy(levelUpeffect);
+        Destroy(effect);
     }
 
     [ComBind]

@@ -1,8 +1,8 @@
 /*
  * Turns Unity touch and mouse input into the static events on Gesture. Every frame it first relays
- * down, held and up events for each touch and for the left mouse button. It then builds a single
- * GestureEvent and runs drag tracking on it. The fields _lastPos, _dragged and _dragging carry
- * that drag state from one frame to the next.
+ * down, held and up events for each touch, or for the left mouse button when there is no touch. It
+ * then builds a single GestureEvent and runs drag tracking on it. The fields _lastPos, _dragged and
+ * _dragging carry that drag state from one frame to the next.
  */
 using UnityEngine;
 
@@ -25,8 +25,8 @@ public class GestureDetection : MonoBehaviour
         //touch input detect
         if (Input.touchCount > 0)
         {
-            // This pass relays every touch plus the left mouse button, so on a device that reports
-            // both, one press can raise two down events in the same frame.
+            // This pass relays every touch; the left mouse button is relayed only when there is no
+            // touch, so a device that reports a touch as both raises one event per press.
             foreach (Touch tc in Input.touches)
             {
                 if (tc.phase == TouchPhase.Began)
@@ -43,8 +43,7 @@ public class GestureDetection : MonoBehaviour
                 }
             }
         }
-
-        if (Input.GetMouseButtonDown(0))
+        else if (Input.GetMouseButtonDown(0))
         {
             Gesture.OnTouchDown(Input.mousePosition);
         }

@@ -52,7 +52,7 @@ public class Gradient : BaseMeshEffect
         }
 
 
-        // topY rises on each new high. Otherwise bottomY falls on each new low.
+        // topY rises on each new high and bottomY falls on each new low.
         float bottomY = float.MaxValue;
         float topY = float.MinValue;
 
@@ -66,7 +66,7 @@ public class Gradient : BaseMeshEffect
             {
                 topY = pos_Y;
             }
-            else if (pos_Y < bottomY)
+            if (pos_Y < bottomY)
             {
                 bottomY = pos_Y;
             }

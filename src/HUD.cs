@@ -711,23 +711,23 @@ public class  HUD:WWindow
         int lefeNum = 0;
         if (PlayerData.instance.newBie || PlayerData.instance.newBieBuyMotor)
         {
-            lefeNum = VehicleManager.instance.GetNewBieVehicleInfo().life + PlayerData.instance.addMotorLife - PlayerData.instance.diamodReviveCount;
+            lefeNum = VehicleManager.instance.GetNewBieVehicleInfo().life + PlayerData.instance.addMotorLife - PlayerData.instance.reviveCount;
         }
         else
         {
             if (PlayerData.instance.UseFreeBike)
             {
-                lefeNum = VehicleManager.instance.GetFreeVehicleInfo().life + PlayerData.instance.addMotorLife - PlayerData.instance.diamodReviveCount;
+                lefeNum = VehicleManager.instance.GetFreeVehicleInfo().life + PlayerData.instance.addMotorLife - PlayerData.instance.reviveCount;
             }
             else
             {
                 if (PlayerData.instance.onLuckyTask)
                 {
-                    lefeNum = VehicleManager.instance.GetVehicleInfo(PlayerData.instance.luckyMotorId).life + PlayerData.instance.addMotorLife - PlayerData.instance.diamodReviveCount;
+                    lefeNum = VehicleManager.instance.GetVehicleInfo(PlayerData.instance.luckyMotorId).life + PlayerData.instance.addMotorLife - PlayerData.instance.reviveCount;
                 }
                 else
                 {
-                    lefeNum = BikeControlEx.instance._curVehicleCfg.life + PlayerData.instance.addMotorLife - PlayerData.instance.diamodReviveCount;
+                    lefeNum = BikeControlEx.instance._curVehicleCfg.life + PlayerData.instance.addMotorLife - PlayerData.instance.reviveCount;
                 }
             }
         }

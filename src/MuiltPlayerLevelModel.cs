@@ -53,10 +53,9 @@ public class MuiltPlayerLevelModel : MonoBehaviour {
             roadblocks[i].gameObject.SetActive(modelInfo.roadblock == 1);
             locks[i].gameObject.SetActive(!PlayerData.instance.IsUnlockSpecilMark(type));
 
-            // The required-level label hides only when the player level is strictly above the
-            // requirement or the mode is unlocked. Unlocking in SwichLevelType accepts an equal
-            // level.
-            if (playerLevel > modelInfo.level || PlayerData.instance.IsUnlockSpecilMark(type))
+            // The required-level label hides once the player level reaches the requirement, as
+            // unlocking in SwichLevelType does, or when the mode is unlocked.
+            if (playerLevel >= modelInfo.level || PlayerData.instance.IsUnlockSpecilMark(type))
             {
                 needlvs[i].gameObject.SetActive(false);
             }

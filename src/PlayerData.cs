@@ -337,7 +337,7 @@ public class PlayerData
 	public DateTime firstStartTime{
 		get{
 			if(PlayerPrefs.HasKey(FIRST_START_TIME_KEY)){
-				float time = PlayerPrefs.GetFloat(FIRST_START_TIME_KEY);
+				long time; long.TryParse(PlayerPrefs.GetString(FIRST_START_TIME_KEY), out time);
 				return DateTime.FromFileTimeUtc((long)time);
 				
 			}else{
@@ -352,8 +352,8 @@ public class PlayerData
 				instance.freeCoinTime=System.DateTime.Now.AddHours(-24);
 				instance.freeCoinIntervalTime = System.DateTime.Now;
 				instance.luckyTaskTime=DateTime.UtcNow;
-				PlayerPrefs.SetFloat(FIRST_START_TIME_KEY,value.ToFileTimeUtc());
-				PlayerPrefs.SetFloat(LAST_START_TIME_KEY,value.ToFileTimeUtc());
+				PlayerPrefs.SetString(FIRST_START_TIME_KEY,value.ToFileTimeUtc().ToString());
+				PlayerPrefs.SetString(LAST_START_TIME_KEY,value.ToFileTimeUtc().ToString());
 			}
 		}
 	}
@@ -361,7 +361,7 @@ public class PlayerData
 	public DateTime lastPlayDay{
 		get{
 			if(PlayerPrefs.HasKey(LAST_START_TIME_KEY)){
-				float time = PlayerPrefs.GetFloat(LAST_START_TIME_KEY);
+				long time; long.TryParse(PlayerPrefs.GetString(LAST_START_TIME_KEY), out time);
 				return DateTime.FromFileTimeUtc((long)time);
 				
 			}else{
@@ -371,7 +371,7 @@ public class PlayerData
 		set{
 			int daySpace=(value-lastPlayDay).Days;
 			if(daySpace>0){
-				PlayerPrefs.SetFloat(LAST_START_TIME_KEY,value.ToFileTimeUtc());	
+				PlayerPrefs.SetString(LAST_START_TIME_KEY,value.ToFileTimeUtc().ToString());	
 			}
 		}
 	}
@@ -379,7 +379,7 @@ public class PlayerData
 	public DateTime specailPackageTime{
 		get{
 			if(PlayerPrefs.HasKey(SPECAIL_PACKAGE_TIME_KEY)){
-				float time = PlayerPrefs.GetFloat(SPECAIL_PACKAGE_TIME_KEY);
+				long time; long.TryParse(PlayerPrefs.GetString(SPECAIL_PACKAGE_TIME_KEY), out time);
 				return DateTime.FromFileTimeUtc((long)time);
 				
 			}else{
@@ -387,7 +387,7 @@ public class PlayerData
 			}
 		}
 		set{
-			PlayerPrefs.SetFloat(SPECAIL_PACKAGE_TIME_KEY,value.ToFileTimeUtc());
+			PlayerPrefs.SetString(SPECAIL_PACKAGE_TIME_KEY,value.ToFileTimeUtc().ToString());
 			
 		}
 	}
@@ -395,7 +395,7 @@ public class PlayerData
 	public DateTime luckyTaskTime{
 		get{
 			if(PlayerPrefs.HasKey(LUCKY_TASK_TIME_KEY)){
-				float time = PlayerPrefs.GetFloat(LUCKY_TASK_TIME_KEY);
+				long time; long.TryParse(PlayerPrefs.GetString(LUCKY_TASK_TIME_KEY), out time);
 				return DateTime.FromFileTimeUtc((long)time);
 				
 			}else{
@@ -403,7 +403,7 @@ public class PlayerData
 			}
 		}
 		set{
-			PlayerPrefs.SetFloat(LUCKY_TASK_TIME_KEY,value.ToFileTimeUtc());
+			PlayerPrefs.SetString(LUCKY_TASK_TIME_KEY,value.ToFileTimeUtc().ToString());
 			
 		}
 	}
@@ -412,7 +412,7 @@ public class PlayerData
 	{
 		if(totalFreeCoin<5)
 		{
-			System.DateTime curTime = DateTime.Now;
+			System.DateTime curTime = DateTime.UtcNow;
 			
 			TimeSpan ts=curTime-freeCoinTime;
 			
@@ -430,7 +430,7 @@ public class PlayerData
 	public DateTime freeCoinTime{
 		get{
 			if(PlayerPrefs.HasKey(FREE_COIN_TIME_KEY)){
-				float time = PlayerPrefs.GetFloat(FREE_COIN_TIME_KEY);
+				long time; long.TryParse(PlayerPrefs.GetString(FREE_COIN_TIME_KEY), out time);
 				return DateTime.FromFileTimeUtc((long)time);
 				
 			}else{
@@ -438,7 +438,7 @@ public class PlayerData
 			}
 		}
 		set{
-			PlayerPrefs.SetFloat(FREE_COIN_TIME_KEY,value.ToFileTimeUtc());
+			PlayerPrefs.SetString(FREE_COIN_TIME_KEY,value.ToFileTimeUtc().ToString());
 			
 		}
 	}
@@ -446,7 +446,7 @@ public class PlayerData
 	public DateTime freeCoinIntervalTime{
 		get{
 			if(PlayerPrefs.HasKey(FREE_COIN_INTERVAL_TIME_KEY)){
-				float time = PlayerPrefs.GetFloat(FREE_COIN_INTERVAL_TIME_KEY);
+				long time; long.TryParse(PlayerPrefs.GetString(FREE_COIN_INTERVAL_TIME_KEY), out time);
 				return DateTime.FromFileTimeUtc((long)time);
 				
 			}else{
@@ -454,7 +454,7 @@ public class PlayerData
 			}
 		}
 		set{
-			PlayerPrefs.SetFloat(FREE_COIN_INTERVAL_TIME_KEY,value.ToFileTimeUtc());
+			PlayerPrefs.SetString(FREE_COIN_INTERVAL_TIME_KEY,value.ToFileTimeUtc().ToString());
 			
 		}
 	}
@@ -1430,7 +1430,7 @@ public class PlayerData
 	public DateTime goldPackageTime{
 		get{
 			if(PlayerPrefs.HasKey(Gold_PACKAGE_TIME_KEY)){
-				float time = PlayerPrefs.GetFloat(Gold_PACKAGE_TIME_KEY);
+				long time; long.TryParse(PlayerPrefs.GetString(Gold_PACKAGE_TIME_KEY), out time);
 				return DateTime.FromFileTimeUtc((long)time);
 				
 			}else{
@@ -1438,7 +1438,7 @@ public class PlayerData
 			}
 		}
 		set{
-			PlayerPrefs.SetFloat(Gold_PACKAGE_TIME_KEY,value.ToFileTimeUtc());
+			PlayerPrefs.SetString(Gold_PACKAGE_TIME_KEY,value.ToFileTimeUtc().ToString());
 			
 		}
 	}

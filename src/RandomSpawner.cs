@@ -28,6 +28,8 @@ public class RandomSpawner : MonoBehaviour {
         }
         int index = RandomHelper.RandomIndexByProb(probs.ToList());
 
-        nodes[index].SetActive(true);
+        // -1: no node to pick (no nodes, or every probability is zero), so all stay hidden.
+        if (index >= 0)
+            nodes[index].SetActive(true);
     }
 }

@@ -304,7 +304,7 @@ public class RealisticEngineSound : MonoBehaviour
                 medOff.volume = medVolCurve.Evaluate(clipsValue);
                 medOff.pitch = medPitchCurve.Evaluate(clipsValue);
 
-                if (!highOff.isPlaying)
+                if (!medOff.isPlaying)
                 {
                     medOff.Play();
                     medOff.loop = true;
@@ -381,7 +381,7 @@ public class RealisticEngineSound : MonoBehaviour
                     medOff.volume = medVolCurve.Evaluate(clipsValue);
                     medOff.pitch = medPitchCurve.Evaluate(clipsValue);
 
-                    if (!highOff.isPlaying)
+                    if (!medOff.isPlaying)
                     {
                         medOff.Play();
                         medOff.loop = true;
@@ -428,7 +428,7 @@ public class RealisticEngineSound : MonoBehaviour
                     medOff.volume = medVolCurve.Evaluate(clipsValue);
                     medOff.pitch = medPitchCurve.Evaluate(clipsValue);
 
-                    if (!highOff.isPlaying)
+                    if (!medOff.isPlaying)
                     {
                         medOff.Play();
                         medOff.loop = true;

@@ -33,7 +33,7 @@ public class SceneLoader : WWindow
     IEnumerator LoadScne()
     {
         sldProgress.value = 0;
-        txtTip.text = txtRedTips.text = string.Empty;
+        txtRedTips.text = string.Empty;
         _async = SceneManager.LoadSceneAsync(sceneToBeLoaded);
         yield return _async;
     }

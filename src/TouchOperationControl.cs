@@ -62,7 +62,8 @@ public class TouchOperationControl : MonoBehaviour {
 
 	void Update () {
 
-		if (isMove) {
+		// Without a touch down nothing steers, as before PlayerStartMove.
+		if (isMove && Input.touchCount > 0) {
 			// With several touches, only those on the left half of the screen steer, and the last
 			// such touch wins.
 			if (Input.touchCount > 1) {

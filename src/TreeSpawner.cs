@@ -94,6 +94,9 @@ public class TreeSpawner : MonoBehaviour {
 	GameObject Spawn(bool isRight, Transform prefab, float y)
     {
 		Vector3 p = isRight ? RandomRightPosition(y) : RandomLeftPosition(y);
+		// A side whose slots are all taken gets nothing more.
+		if ((isRight ? _rightPositionTable.Count : _leftPositionTable.Count) == 0)
+			return null;
 		Transform go = Instantiate(prefab) as Transform;
 		go.parent = transform;
 		// The y from the table is discarded in favour of the y argument.

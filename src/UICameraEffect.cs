@@ -333,7 +333,7 @@ public class UICameraEffect : MonoBehaviour
         if (nextFrameHideBlur)
         {
             ActiveBlur(false);
-            ShowEffect(true);
+            ShowEffect(false);
             nextFrameHideBlur = false;
         }
     }

@@ -34,8 +34,8 @@ public class UIDailyPanel : WWindow {
 	
 	// Update is called once per frame
 	void Update () {
-	    //test code
-        if (Input.GetKeyDown(KeyCode.A))
+	    //test code, for the editor only
+        if (Application.isEditor && Input.GetKeyDown(KeyCode.A))
         {
             PlayerPrefs.DeleteAll();
         }

@@ -21,7 +21,7 @@ public class UIManager : MonoBehaviour
         _instance = this;
     }
 
-    void Destroy() {
+    void OnDestroy() {
         Debug.LogError("Destroy UIMnager");
     }
 }

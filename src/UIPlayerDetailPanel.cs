@@ -22,7 +22,7 @@ public class UIPlayerDetailPanel : WWindow
         System.TimeSpan ts = new System.TimeSpan(0,0,PlayerData.instance.totalTime);            
         txtTotalTime.text = ((int)ts.TotalHours).ToString().PadLeft(2, '0') + " : " + ts.Minutes.ToString ().PadLeft (2, '0') + " : " + ts.Seconds.ToString ().PadLeft(2, '0');
         txtMaxSpeed.text = PlayerData.instance.maxSpeed + " KM/H";
-        txtAveSpeed.text = System.Math.Round(PlayerData.instance.totalDistance/ PlayerData.instance.totalTime * 2500, 2) + " KM/H";
+        txtAveSpeed.text = System.Math.Round(PlayerData.instance.totalTime > 0 ? PlayerData.instance.totalDistance/ PlayerData.instance.totalTime * 3600 : 0, 2) + " KM/H";
         txtTotalOvertake.text = PlayerData.instance.totalOvertake + "";
         txtNumOfCrashes.text = PlayerData.instance.totalCrash + "";
         txtNumOfContinue.text = PlayerData.instance.totalContinues + "";

@@ -24,7 +24,7 @@ public class UIShaker : MonoBehaviour
     {
         if (_shakeVal > 0)
         {
-            _shakeVal -= shakeDecay * Time.deltaTime;
+            _shakeVal = Mathf.Max(0, _shakeVal - shakeDecay * Time.deltaTime);
             _trans.position = _originPosition + Random.insideUnitSphere*_shakeVal;
         }
     }

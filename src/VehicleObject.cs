@@ -386,14 +386,15 @@ public class VehicleObject : MonoBehaviour {
 			else if (distance < slowDownDistance)
 			{
 				// Braking rises as the gap shrinks: 40 gives 0, 20 gives 0.65 and any gap under
-				// about 9.2 gives full brake; speed never falls below the speed ahead minus 1.2.
-				brakeVal = Mathf.Clamp(1.3f - 0.0325f * distance, 0, 1);
+				// about 9.2 gives full brake (a hit car keeps its full brake); speed never falls
+				// below the speed ahead minus 1.2.
+				brakeVal = Mathf.Max(brakeVal, Mathf.Clamp(1.3f - 0.0325f * distance, 0, 1));
 
 				curSpeed = Mathf.Max(0,
 					Mathf.Max(Mathf.Abs(speed) - 1.2f,
 						Mathf.Abs(curSpeed) - brakeVal * brakePower * Time.deltaTime));
 			}
-			else
+			else if (!hasBeenHit)
 			{
 				throttleVal = Mathf.Min(1, throttleVal + throttleDamping * Time.deltaTime);
 

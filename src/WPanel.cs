@@ -172,6 +172,12 @@ public class WPanel : WObject, WPanelInterface
             }
 
             PlayTweeners(this.showTweeners, false);
+
+            // Without a Once tweener nothing reports the end, so it ends at once.
+            if (maxTimeTweener == null)
+            {
+                TweenEndHide();
+            }
         }
         else
             TweenEndHide();
@@ -265,7 +271,7 @@ public class WPanel : WObject, WPanelInterface
 
     /// <summary>
     /// Each tweener is played in the given direction, then ResetToBeginning is called on it, in
-    /// that order.
+    /// that order. Empty slots are skipped.
     /// </summary>
     public static void PlayTweeners(UITweenerT[] tweeners, bool forward = true)
     {
@@ -273,8 +279,11 @@ public class WPanel : WObject, WPanelInterface
         {
             for (int num = 0; num < tweeners.Length; num++)
             {
-                tweeners[num].Play(forward);
-                tweeners[num].ResetToBeginning();
+                if (tweeners[num] != null)
+                {
+                    tweeners[num].Play(forward);
+                    tweeners[num].ResetToBeginning();
+                }
             }
         }
     }
@@ -412,6 +421,12 @@ public class WPanel : WObject, WPanelInterface
             }
 
             PlayTweeners(this.showTweeners, true);
+
+            // Without a Once tweener nothing reports the end, so it ends at once.
+            if (maxTimeTweener == null)
+            {
+                TweenEndShow();
+            }
         }
         else
             TweenEndShow();

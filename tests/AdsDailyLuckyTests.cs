@@ -79,6 +79,11 @@ public class AdsDailyLuckyTests : GameTest
         Assert.Equal("Day 1", items[0].txtHeader.text);
         Assert.True(items[0].btnTake.activeSelf && items[0].btnTake.GetComponent<Button>().interactable);
         Assert.True(items[1].btnTake.activeSelf && !items[1].btnTake.GetComponent<Button>().interactable);
+        // The A key erases saved data in the editor only, never on the device.
+        Input.SetKey(KeyCode.A, true);
+        Run(0.1f);
+        Input.SetKey(KeyCode.A, false);
+        Assert.True(PlayerPrefs.HasKey(PlayerData.FIRST_START_TIME_KEY));
 
         items[0].OnTake();
         DoubleAward().OnExit();
@@ -195,7 +200,7 @@ public class AdsDailyLuckyTests : GameTest
         EngineLoop.Run(200f, 1f);
         ads.ShowInterstitial("fail", AdManager.INTERSECT_CUSTOM_PAUSE, onClosed);
         ads.ShowInterstitial("fail", AdManager.INTERSECT_CUSTOM_PAUSE, onClosed);
-        Assert.Equal(3, closed);
+        Assert.Equal(5, closed);
         Assert.False(Application.quitRequested);
 
         AdAnswer("ExitCallback", "0");

@@ -38,6 +38,8 @@ public class BootTests : GameTest
 
         Run(1.2f);
         Assert.Equal("StartGarage", SceneLoader.sceneToBeLoaded);
+        // The loading panel shows a tip from the start.
+        Assert.NotEqual("", Object.FindObjectOfType<SceneLoader>().txtTip.text);
         Run(0.1f);
         Assert.Equal("StartGarage", SceneManager.GetActiveScene().name);
         Assert.NotNull(GameObject.Find("Global"));

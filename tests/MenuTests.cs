@@ -267,6 +267,8 @@ public class MenuTests : GameTest
         main.OpenSettingWnd();
         main.OpenPlayerDetailPanel();
         Assert.True(main.backGround.isActive);
+        Run(0.1f);
+        Assert.Equal("0 KM/H", Shown<UIPlayerDetailPanel>("PlayerDetailPanel").txtAveSpeed.text);
         Shown<UIPlayerDetailPanel>("PlayerDetailPanel").OnClose();
         Assert.False(main.backGround.isActive);
         main.OpenDailyPanel();
@@ -295,7 +297,7 @@ public class MenuTests : GameTest
 
         PlayerData.instance.UnlockLevel(4);
         Run(0.1f);
-        Assert.Matches(@"^0[12] : \d\d : \d\d$", main.txtLuckyTime.text);
+        Assert.Matches(@"^01 : 59 : [45]\d$", main.txtLuckyTime.text);
         Assert.False(main.luckyObj.GetComponent<Button>().interactable);
 
         PlayerData.instance.luckyTaskTime = DateTime.UtcNow.AddHours(-1);
@@ -625,6 +627,7 @@ public class MenuTests : GameTest
         Assert.Equal("7", panel.txtNumOfGamePlayed.text);
         Assert.Equal("01 : 02 : 05", panel.txtTotalTime.text);
         Assert.Equal("12.5 KM", panel.txtTotalDis.text);
+        Assert.Equal("12.08 KM/H", panel.txtAveSpeed.text);
         Assert.Equal("900", panel.txtTotalGold.text);
         AssertNoErrors();
     }

@@ -268,7 +268,9 @@ public class MultiplayerTests : GameTest
 
         // At player level 10 the mode opens for free (the picker reads the level when it opens).
         PlayerData.instance.playerExp = 45000;
-        ModePicker().SwichLevelType(103);
+        picker = ModePicker();
+        Assert.False(picker.needlvs[2].gameObject.activeSelf);
+        picker.SwichLevelType(103);
         Assert.True(PlayerData.instance.IsUnlockSpecilMark(103));
         Assert.Equal(103, PlayerData.instance.lastMuiltPlayerlevel);
         Assert.False(PlayerData.instance.IsUnlockSpecilMark(104));

@@ -464,8 +464,11 @@ public class RideTests : GameTest
             Run(0.2f);
             Assert.True(bike.steerAmount < -0.5f);
             Assert.True(bike.posX < x - 0.5f);
-            touch.PlayerEndMove();
+            // The finger lifts before the pointer-up: the steering eases back to zero.
             Input.SetTouches();
+            Run(0.5f);
+            Assert.Equal(0, bike.steerAmount, 2);
+            touch.PlayerEndMove();
 
             GameStateManager.controllerType = ControllerType.GSensor;
             Assert.False(touch.gameObject.activeInHierarchy);

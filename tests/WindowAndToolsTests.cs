@@ -112,7 +112,7 @@ public class WindowAndToolsTests : GameTest
         prefab.gameObject.layer = 5;
         UITweenerT tween = prefab.gameObject.AddComponent<UITweenerT>();
         tween.duration = 0.5f;
-        prefab.showTweeners = new[] { tween };
+        prefab.showTweeners = new[] { tween, null };
         prefab.showBlur = true;
         prefab.clickToBack = true;
         prefab.destroyCondition = WWindow.DestroyCondition.Immediate;
@@ -156,6 +156,7 @@ public class WindowAndToolsTests : GameTest
         WindowRoot();
         WWindowDestroy prefab = WindowPrefab<WWindowDestroy>("CountDown");
         prefab.clickToBack = true;
+        prefab.showTweeners = new UITweenerT[] { null };
         GameObject child = new GameObject("Label");
         child.transform.SetParent(prefab.transform);
 
@@ -167,7 +168,7 @@ public class WindowAndToolsTests : GameTest
         window.OnPointerClick(new PointerEventData { pointerEnter = window.gameObject });
         Assert.True(window.gameObject.activeSelf);
 
-        // Destroy condition Dont: back hides the window at once (no tweeners) and keeps it registered.
+        // Destroy condition Dont: back hides the window at once (no Once tweener) and keeps it registered.
         window.clickToBack = true;
         window.OnPointerClick(new PointerEventData { pointerEnter = window.gameObject });
         EngineLoop.Frame(0.02f);
@@ -356,6 +357,17 @@ public class WindowAndToolsTests : GameTest
         Assert.Equal(new Color32(0, 0, 0, 255), tinted[0].color);
         Assert.Equal(white, tinted[1].color);
         Assert.Equal(new Color32(0, 0, 0, 128), tinted[4].color);
+        // A stream whose only lowest vertex is the first one still starts at the bottom colour.
+        VertexHelper rising = new VertexHelper();
+        rising.AddUIVertexTriangleStream(new List<UIVertex>
+        {
+            new UIVertex { position = new Vector3(0f, 0f, 0f), color = white },
+            new UIVertex { position = new Vector3(0f, 5f, 0f), color = white },
+            new UIVertex { position = new Vector3(5f, 10f, 0f), color = white },
+        });
+        gradient.ModifyMesh(rising);
+        rising.GetUIVertexStream(tinted);
+        Assert.Equal(new Color32(0, 0, 0, 255), tinted[0].color);
         AssertNoErrors();
     }
 

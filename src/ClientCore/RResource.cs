@@ -53,7 +53,7 @@ namespace ClientCore
 
         public UnityEngine.Object Load(string path, Type systemTypeInstance)
         {
-            return Resources.Load(path);
+            return Resources.Load(path, systemTypeInstance);
         }
     }
 }

@@ -306,6 +306,7 @@ namespace Phoenix
         public void SafeDestroy()
         {
             Object.Destroy( root );
+            _cachePool.Clear();
         }
 
         public GameObject Fetch(KeyType key)

@@ -34,6 +34,9 @@ namespace UnityEngine
 
         public static bool isPlaying => true;
 
+        // The game runs as a player on the device, never inside the editor.
+        public static bool isEditor => false;
+
         public static int targetFrameRate { get; set; } = -1;
 
         public static void Quit() => quitRequested = true;
