@@ -635,7 +635,7 @@ public class MainPanel : MonoBehaviour {
     }
 
     int PushAddSeconds() {
-        TimeSpan span = PlayerData.instance.specailPackageTime - DateTime.Now;
+        TimeSpan span = PlayerData.instance.specailPackageTime - DateTime.UtcNow;
         int time;
         if (span.TotalSeconds > 0) {
             

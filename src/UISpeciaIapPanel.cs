@@ -22,7 +22,7 @@ public class UISpeciaIapPanel : WWindow
         PlayerData.instance.showSpecailPackage = false;
         PlayerData.instance.firstShowSpecialIapKey = false;
 
-        if ((PlayerData.instance.specailPackageTime - System.DateTime.Now).TotalSeconds < 0)
+        if ((PlayerData.instance.specailPackageTime - System.DateTime.UtcNow).TotalSeconds < 0)
         {
             PlayerData.instance.specailPackageTime = System.DateTime.Now.AddHours(24);
         }
@@ -46,7 +46,7 @@ public class UISpeciaIapPanel : WWindow
     }
     void FixedUpdate() //固定帧
     {
-        TimeSpan span = PlayerData.instance.specailPackageTime - DateTime.Now;
+        TimeSpan span = PlayerData.instance.specailPackageTime - DateTime.UtcNow;
         if (span.TotalSeconds > 0)
         {
             txtTime.text = ((int)span.TotalHours).ToString().PadLeft(2, '0') + " : " + span.Minutes.ToString().PadLeft(2, '0') + " : " + span.Seconds.ToString().PadLeft(2, '0');
