@@ -46,19 +46,7 @@ public class CameraTweener : MonoBehaviour
         }
         else
         {
-            iTween.MoveTo(base.gameObject, iTween.Hash(new object[]
-            {
-                "position",
-                this.farPosition,
-                "delay",
-                delay,
-                "easetype",
-                "easeInOutSine",
-                "islocal",
-                true,
-                "time",
-                this.animationDuration
-            }));
+            iTween.MoveTo(base.gameObject, this.GetCommonTweenArgs(this.farPosition, delay));
         }
     }
 
