@@ -41,8 +41,8 @@ public class UIDailyItem : MonoBehaviour
         DailyItemId = _prizeItem.id;
         Debug.Log("OnTake======" + DailyItemId);
         var window = TSingleton<UIManagerT>.Singleton.ShowWindow("DoubleAwardWindowPanel");
-        var UICommonWndT = window.GetGameObject().GetComponent<UICommonWnd>();
-        UICommonWndT.ShowDoubleRewards(() =>
+        var doubleAwardWnd = window.GetGameObject().GetComponent<UICommonWnd>();
+        doubleAwardWnd.ShowDoubleRewards(() =>
         {
             //播放视频
             new AndroidJavaClass("com.privivia.ads.RewardActivity").CallStatic("DoubleReward", "DoubleReward");
@@ -71,8 +71,8 @@ public class UIDailyItem : MonoBehaviour
         goldFlyeffect = TSingleton<PrefabPoolManager>.Singleton.SpawnObject("EffectCanvas", PREFAB_TYPE.EFFECT);
         goldFlyeffect.transform.position = startPoint;
         goldFlyeffect.transform.SetParent(TSingleton<UIManagerT>.Singleton.GetWindow("DailyPanel").GetGameObject().transform);
-        Vector3[] vector3s = new[] { startPoint, new Vector3(UnityEngine.Random.Range(startPoint.x, endPoint.x), UnityEngine.Random.Range(startPoint.y, endPoint.y), startPoint.z), endPoint };
-        iTween.MoveTo(goldFlyeffect, iTween.Hash("path", vector3s, "time", 1.5f, "easeType", iTween.EaseType.linear, "oncomplete", "AnimationEnd", "oncompletetarget", gameObject));
+        Vector3[] path = new[] { startPoint, new Vector3(UnityEngine.Random.Range(startPoint.x, endPoint.x), UnityEngine.Random.Range(startPoint.y, endPoint.y), startPoint.z), endPoint };
+        iTween.MoveTo(goldFlyeffect, iTween.Hash("path", path, "time", 1.5f, "easeType", iTween.EaseType.linear, "oncomplete", "AnimationEnd", "oncompletetarget", gameObject));
     }
 
     private void AnimationEnd()
@@ -89,22 +89,22 @@ public class UIDailyItem : MonoBehaviour
         txtGold.text = item.gold.ToString();
         txtDiamond.text = item.diamond.ToString();
 
-        int isTaken = DailyPrizeManager.instance.CanTakeDailyPrize(item.id);
+        int prizeState = DailyPrizeManager.instance.CanTakeDailyPrize(item.id);
         if (GameObject.Find("UIDailyItem") == null)
         {
-            GameObject _gameObject = new GameObject();
-            _gameObject.name = "UIDailyItem";
-            _gameObject.AddComponent<UIDailyItem>();
-            DontDestroyOnLoad(_gameObject);
+            GameObject callbackTarget = new GameObject();
+            callbackTarget.name = "UIDailyItem";
+            callbackTarget.AddComponent<UIDailyItem>();
+            DontDestroyOnLoad(callbackTarget);
         }
-        if (isTaken == 0)
+        if (prizeState == 0)
         {
             //已领取
             btnTake.SetActive(false);
             takenFlag.SetActive(true);
             return;
         }
-        else if (isTaken == 1)
+        else if (prizeState == 1)
         {
             //可领取
             btnTake.SetActive(true);
@@ -112,7 +112,7 @@ public class UIDailyItem : MonoBehaviour
             btnTake.GetComponent<Button>().interactable = true;
             return;
         }
-        else if (isTaken == 2)
+        else if (prizeState == 2)
         {
             //领取锁定状态，置灰领取按钮
             btnTake.SetActive(true);

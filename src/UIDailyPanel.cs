@@ -20,15 +20,15 @@ public class UIDailyPanel : WWindow {
 	// Use this for initialization
 	void Start () {
 	    UIDailyItem[] items = itemsPanel.GetComponentsInChildren<UIDailyItem>();
-        List<DailyPrizeItem> list= DailyPrizeManager.instance.dailyPrizeList;
-        if (list.Count!=items.Length)
+        List<DailyPrizeItem> prizes= DailyPrizeManager.instance.dailyPrizeList;
+        if (prizes.Count!=items.Length)
         {
             Debug.LogError("Cfg Error!");
             return;
         }
         for (int i=0;i<items.Length;i++)
         {
-            items[i].Init(list[i]);
+            items[i].Init(prizes[i]);
         }
     }
 	
