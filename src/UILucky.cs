@@ -7,7 +7,7 @@ using ClientCore;
 public class UILucky : WWindow {
  
     const int ANGLE_PER_BLOCK = 72;
-    const int ANGLE_PER_BLOCK_2 = 36;
+    const int HALF_ANGLE_PER_BLOCK = 36;
 
     Vector3 startPoint;
     Vector3 endPoint;
@@ -86,21 +86,21 @@ public class UILucky : WWindow {
     }
 
     void StartTurn() {
-        LuckyInfo lInfo = LuckyConfig.RandomLuckyInfo();
-        if (lInfo == null) {
+        LuckyInfo luckyInfo = LuckyConfig.RandomLuckyInfo();
+        if (luckyInfo == null) {
             return;
         }
-        int angle = lInfo.id;
-        PlayerData.instance.luckyMultiple = lInfo.multiple;
+        int block = luckyInfo.id;
+        PlayerData.instance.luckyMultiple = luckyInfo.multiple;
         // 随机旋转 9 到 11圈
-        int random = UnityEngine.Random.Range(9, 12);
-        int angleFinal = (angle - 1) * ANGLE_PER_BLOCK + random * -360 + ANGLE_PER_BLOCK_2;
+        int turns = UnityEngine.Random.Range(9, 12);
+        int angleFinal = (block - 1) * ANGLE_PER_BLOCK + turns * -360 + HALF_ANGLE_PER_BLOCK;
 
         // 试用itween旋转
         Hashtable hash = iTween.Hash("time", 3f, 
             "easetype", iTween.EaseType.easeInOutCubic, "rotation", new Vector3(0, 0, angleFinal));
         hash.Add("oncomplete", "OnTweenEnd");
-        hash.Add("oncompleteparams", lInfo);
+        hash.Add("oncompleteparams", luckyInfo);
         hash.Add("oncompletetarget", gameObject);
 
         iTween.RotateTo(turnPanel, hash);
