@@ -26,11 +26,11 @@ public class IapInfos : WWindow
         this.keyIap = GameObject.Find("motorkey_Iap");
         this.lifeIap = GameObject.Find("motorlife_Iap");
         this.dis = this.lifeIap.transform.position.x - this.keyIap.transform.position.x;
-        this.dis2 = this.lifeIap.GetComponent<RectTransform>().sizeDelta.x;
-        IapNode[] componentsInChildren = base.gameObject.GetComponentsInChildren<IapNode>(true);
+        this.nodeWidth = this.lifeIap.GetComponent<RectTransform>().sizeDelta.x;
+        IapNode[] iapNodes = base.gameObject.GetComponentsInChildren<IapNode>(true);
         for (int i = 0; i < 10; i++)
         {
-            componentsInChildren[i + 1].Init(IapManager.instance.GetIapInfoFromID(i + 1));
+            iapNodes[i + 1].Init(IapManager.instance.GetIapInfoFromID(i + 1));
         }
         this.RefreshIapInfos();
     }
@@ -51,7 +51,7 @@ public class IapInfos : WWindow
                 {
                     this.rightIap.SetActive(false);
                 }
-                this.content.GetComponent<RectTransform>().sizeDelta = new Vector2(this.content.GetComponent<RectTransform>().sizeDelta.x - this.dis2, this.content.GetComponent<RectTransform>().sizeDelta.y);
+                this.content.GetComponent<RectTransform>().sizeDelta = new Vector2(this.content.GetComponent<RectTransform>().sizeDelta.x - this.nodeWidth, this.content.GetComponent<RectTransform>().sizeDelta.y);
                 this.midIap.transform.position = new Vector3(this.midIap.transform.position.x + this.dis / 2f, this.midIap.transform.position.y, this.midIap.transform.position.z);
                 this.leftIap.transform.position = new Vector3(this.leftIap.transform.position.x + this.dis / 2f, this.leftIap.transform.position.y, this.leftIap.transform.position.z);
                 this.keyIap.transform.position = new Vector3(this.keyIap.transform.position.x - this.dis / 2f, this.keyIap.transform.position.y, this.keyIap.transform.position.z);
@@ -74,14 +74,14 @@ public class IapInfos : WWindow
                 {
                     this.rightIap.SetActive(false);
                 }
-                this.content.GetComponent<RectTransform>().sizeDelta = new Vector2(this.content.GetComponent<RectTransform>().sizeDelta.x - 2f * this.dis2, this.content.GetComponent<RectTransform>().sizeDelta.y);
+                this.content.GetComponent<RectTransform>().sizeDelta = new Vector2(this.content.GetComponent<RectTransform>().sizeDelta.x - 2f * this.nodeWidth, this.content.GetComponent<RectTransform>().sizeDelta.y);
                 this.keyIap.transform.position = new Vector3(this.keyIap.transform.position.x - this.dis, this.keyIap.transform.position.y, this.keyIap.transform.position.z);
                 this.lifeIap.transform.position = new Vector3(this.lifeIap.transform.position.x - this.dis, this.lifeIap.transform.position.y, this.lifeIap.transform.position.z);
             }
             else
             {
                 this.rightIap.GetComponent<IapNode>().Init(IapManager.instance.GetIapInfoFromID(22));
-                this.content.GetComponent<RectTransform>().sizeDelta = new Vector2(this.content.GetComponent<RectTransform>().sizeDelta.x - this.dis2, this.content.GetComponent<RectTransform>().sizeDelta.y);
+                this.content.GetComponent<RectTransform>().sizeDelta = new Vector2(this.content.GetComponent<RectTransform>().sizeDelta.x - this.nodeWidth, this.content.GetComponent<RectTransform>().sizeDelta.y);
                 this.midIap.transform.position = new Vector3(this.midIap.transform.position.x - this.dis / 2f, this.midIap.transform.position.y, this.midIap.transform.position.z);
                 this.rightIap.transform.position = new Vector3(this.rightIap.transform.position.x - this.dis / 2f, this.rightIap.transform.position.y, this.rightIap.transform.position.z);
                 this.keyIap.transform.position = new Vector3(this.keyIap.transform.position.x - this.dis / 2f, this.keyIap.transform.position.y, this.keyIap.transform.position.z);
@@ -93,7 +93,7 @@ public class IapInfos : WWindow
     // Token: 0x06000FB1 RID: 4017 RVA: 0x00054008 File Offset: 0x00052408
     public void NoDoubleCoinIap()
     {
-        this.content.GetComponent<RectTransform>().sizeDelta = new Vector2(this.content.GetComponent<RectTransform>().sizeDelta.x - this.dis2, this.content.GetComponent<RectTransform>().sizeDelta.y);
+        this.content.GetComponent<RectTransform>().sizeDelta = new Vector2(this.content.GetComponent<RectTransform>().sizeDelta.x - this.nodeWidth, this.content.GetComponent<RectTransform>().sizeDelta.y);
         this.rightIap.SetActive(false);
         if (this.leftIap != null)
         {
@@ -122,7 +122,7 @@ public class IapInfos : WWindow
         else
         {
             this.leftIap.SetActive(false);
-            this.content.GetComponent<RectTransform>().sizeDelta = new Vector2(this.content.GetComponent<RectTransform>().sizeDelta.x - this.dis2, this.content.GetComponent<RectTransform>().sizeDelta.y);
+            this.content.GetComponent<RectTransform>().sizeDelta = new Vector2(this.content.GetComponent<RectTransform>().sizeDelta.x - this.nodeWidth, this.content.GetComponent<RectTransform>().sizeDelta.y);
             this.midIap.transform.position = new Vector3(this.midIap.transform.position.x - this.dis / 2f, this.midIap.transform.position.y, this.midIap.transform.position.z);
             if (this.rightIap != null)
             {
@@ -181,5 +181,5 @@ public class IapInfos : WWindow
     private float dis;
 
     // Token: 0x04001AAB RID: 6827
-    private float dis2;
+    private float nodeWidth;
 }
