@@ -111,15 +111,15 @@ public class MultiplayGameManager : Photon.PunBehaviour
         int vehicle = (int)playerProperty["vehicle"];
         int lane = (int)playerProperty["lane"];
 
-        VehicleCfgInfo vcfg = VehicleManager.instance.GetVehicleInfo(vehicle);
+        VehicleCfgInfo vehicleInfo = VehicleManager.instance.GetVehicleInfo(vehicle);
 
         // PhotonNetwork.Instantiate loads this path by name, so the prefab must sit in a Resources
         // folder.
-        string prefabPath = "Model/Vehicle/" + vcfg.prefab + "_preview";
+        string prefabPath = "Model/Vehicle/" + vehicleInfo.prefab + "_preview";
 
-        float x = TrafficManager.Instance.GetTrafficSegment().lanes[lane];
+        float laneX = TrafficManager.Instance.GetTrafficSegment().lanes[lane];
         // The bike is spawned at y 0 and z 6, using the lane's x position, in group 0.
-        _localPlayer = PhotonNetwork.Instantiate(prefabPath, new Vector3(x, 0, 6), Quaternion.identity, 0);
+        _localPlayer = PhotonNetwork.Instantiate(prefabPath, new Vector3(laneX, 0, 6), Quaternion.identity, 0);
         _startCheckReadyTime = (float)PhotonNetwork.time;
     }
 

@@ -80,14 +80,14 @@ public class NetworkManager : Photon.PunBehaviour
 
     private void JoinRoom()
     {
-        PhotonPlayer p = PhotonNetwork.player;
-        if (p != null)
+        PhotonPlayer localPlayer = PhotonNetwork.player;
+        if (localPlayer != null)
         {
             // Any room already joined is left before searching for another.
             if (PhotonNetwork.room != null)
                 PhotonNetwork.LeaveRoom();
 
-            Debug.Log("nickname:" + p.NickName);
+            Debug.Log("nickname:" + localPlayer.NickName);
         }
 
         PhotonNetwork.JoinRandomRoom();

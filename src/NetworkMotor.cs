@@ -59,9 +59,7 @@ public class NetworkMotor : Photon.PunBehaviour, IPunObservable {
         {
             // The sent values come from the BikeControlEx singleton, not from this object's own
             // transform.
-            Vector2 v = new Vector2(_motorControl.posX, _motorControl.posZ);
-
-            stream.SendNext(v);
+            stream.SendNext(new Vector2(_motorControl.posX, _motorControl.posZ));
             stream.SendNext(_motorControl.transform.rotation);
         }
         else
@@ -77,10 +75,10 @@ public class NetworkMotor : Photon.PunBehaviour, IPunObservable {
     {
         if (!photonView.isMine)
         {
-            Vector3 p = new Vector3(_realPosition.x, _posY, _realPosition.y);
+            Vector3 targetPosition = new Vector3(_realPosition.x, _posY, _realPosition.y);
             // Inside FixedUpdate, deltaTime is the fixed step. With a step of 0.02, each step
             // covers 8% of the remaining gap.
-            this.transform.position = Vector3.Lerp(this.transform.position, p, Time.deltaTime * 4);
+            this.transform.position = Vector3.Lerp(this.transform.position, targetPosition, Time.deltaTime * 4);
             this.transform.rotation = Quaternion.Lerp(transform.rotation, _realRotation, Time.deltaTime * 4);
         }
     }

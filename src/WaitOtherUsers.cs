@@ -34,10 +34,9 @@ public class WaitOtherUsers : WWindow
 			waitTime += 1;
 			txt_time.text = waitTime + "s";
 			// The count is read before the loop, and that value decides whether waiting ends.
-			int l_i = PhotonNetwork.playerList.Length;
+			int playerCount = PhotonNetwork.playerList.Length;
 			txt_connectednum.text = "Connected users " + PhotonNetwork.playerList.Length+ "/"+ 2;
-			PhotonPlayer[] playerlist = PhotonNetwork.playerList;
-			foreach (PhotonPlayer player in playerlist)
+			foreach (PhotonPlayer player in PhotonNetwork.playerList)
 			{
 				ExitGames.Client.Photon.Hashtable playerProperty = player.CustomProperties;
 				// Every player must already carry the "vehicle", "lane" and "playerName"
@@ -50,7 +49,7 @@ public class WaitOtherUsers : WWindow
 				playerNames[laneIndex].text = playerName;
 			}
 
-			if (l_i == 2)
+			if (playerCount == 2)
 			{
 				txt_time.text = "Ready Go !";
 				break;
@@ -67,7 +66,7 @@ public class WaitOtherUsers : WWindow
 		Camera.main.gameObject.GetComponent<CameraShaker>().enabled = false;
 		LevelManager.instance.localMotor.SetActive(true);
 		LevelManager.instance.StartCountDown();
-		Camera.main.gameObject.GetComponent<CameraShaker>().enabled = true;;
+		Camera.main.gameObject.GetComponent<CameraShaker>().enabled = true;
 	}
 	public void  OnClickBack()
 	{
