@@ -129,7 +129,7 @@ public class MultiplayGameManager : Photon.PunBehaviour
     void CheckReady()
     { 
         // Exactly two players matches the room size that NetworkManager sets.
-        if (PhotonNetwork.playerList.Length == 2)
+        if (PhotonNetwork.playerList.Length == NetworkManager.MAX_PLAYERS_PER_ROOM)
         {
             _isReady = true;
             StartRace();

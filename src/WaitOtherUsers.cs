@@ -49,7 +49,7 @@ public class WaitOtherUsers : WWindow
 				playerNames[laneIndex].text = playerName;
 			}
 
-			if (playerCount == 2)
+			if (playerCount == NetworkManager.MAX_PLAYERS_PER_ROOM)
 			{
 				txt_time.text = "Ready Go !";
 				break;
