@@ -65,8 +65,7 @@ public class UICommonWnd : WWindow
 
     public void Show(int txtId, Action doSth)
     {
-        string str = Language.instance.GetText(txtId);
-        Show(str, doSth);
+        Show(Language.instance.GetText(txtId), doSth);
     }
 
     public void ShowDoubleRewards(Action doPlay, Action doExit)
@@ -103,7 +102,7 @@ public class UICommonWnd : WWindow
         onClose = doExit;
     }
 
-    public void ShowBuyCash(string price, string gold, Action doPlay, Action doExit)
+    public void ShowBuyCash(string price, string cash, Action doPlay, Action doExit)
     {
         gameObject.SetActive(true);
 
@@ -111,7 +110,7 @@ public class UICommonWnd : WWindow
         objBuyGold.SetActive(false);
         objBuyCash.SetActive(true);
         txtBtn.text = price;
-        txtCash.text = gold;
+        txtCash.text = cash;
 
         onSure = doPlay;
         onClose = doExit;
