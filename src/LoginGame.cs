@@ -45,10 +45,7 @@ public class LoginGame : MonoBehaviour
 
     public void OnClickFBLoginBtn()
     {
-        MyFB.OnFBLoginSucced delFBLogin = OnFBLoginSucced;
-        MyFB.OnFBLoginFaild delFaild = OnFBLoginFaild;
-
-        MyFB.FBLogin(delFBLogin, delFaild);
+        MyFB.FBLogin(OnFBLoginSucced, OnFBLoginFaild);
     }
 
     public void OnClickPlayBtn()
