@@ -65,8 +65,8 @@ public class AdBase : IAd
 		{
 			// UnityPlayer's static currentActivity field holds the Android activity that hosts the
 			// game.
-			AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");  
-			_aJavaObject = jc.GetStatic<AndroidJavaObject>("currentActivity");  
+			AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");  
+			_aJavaObject = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");  
 			if( _aJavaObject == null)
 			{
 				Debug.LogError("Can not fetch the android java object");

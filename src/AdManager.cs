@@ -129,9 +129,8 @@ public class AdManager
 	public void PlayVideo(int customVal , System.Action<int> onFinish  )
 	{
         Debug.Log("AdManager PlayVideo");
-        int cnt = 1;
 		AndroidJavaObject aJavaObject = new AndroidJavaObject("com.xcy.ads.RewardActivity");
-		aJavaObject.CallStatic("DoubleReward",cnt);
+		aJavaObject.CallStatic("DoubleReward",1);
 		if(new MyTween().mfy1)
 		{
 			PlayerData.instance.gold+=1500;
