@@ -35,17 +35,17 @@ public class UICommonWnd : WWindow
 
     }
 
-    public void Show(string content, Action doSth)
+    public void Show(string content, Action sureAction)
     {
         gameObject.SetActive(true);
-        onSure = doSth;
+        onSure = sureAction;
         if (txtContent != null)
         {
             txtContent.text = content;
         }
     }
 
-    public void ShowPayBack(bool payScus, Action doSth)
+    public void ShowPayBack(bool payScus, Action sureAction)
     {
         gameObject.SetActive(true);
 
@@ -60,12 +60,12 @@ public class UICommonWnd : WWindow
             txtPayFail.gameObject.SetActive(true);
         }
 
-        onSure = doSth;
+        onSure = sureAction;
     }
 
-    public void Show(int txtId, Action doSth)
+    public void Show(int txtId, Action sureAction)
     {
-        Show(Language.instance.GetText(txtId), doSth);
+        Show(Language.instance.GetText(txtId), sureAction);
     }
 
     public void ShowDoubleRewards(Action doPlay, Action doExit)
