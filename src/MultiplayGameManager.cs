@@ -5,7 +5,7 @@
  * the bike on the lane stored in the player's properties and resets the poll timer. While the
  * level scene is active and loaded,
  * Update calls CheckReady at most once per MAX_CHECK_READY_TIME seconds of Photon time. When two
- * players are in the room it stops polling and runs DoTime, which waits three seconds, closes the
+ * players are in the room it stops polling and runs BeginRaceAfterDelay, which waits three seconds, closes the
  * waiting window, activates the local motor and starts the countdown.
  */
 using ClientCore;
@@ -141,13 +141,13 @@ public class MultiplayGameManager : Photon.PunBehaviour
     /// </summary>
     void StartRace()
     {
-        StartCoroutine(DoTime());
+        StartCoroutine(BeginRaceAfterDelay());
     }
 
     /// <summary>
     /// 准备比赛
     /// </summary>
-    IEnumerator DoTime()
+    IEnumerator BeginRaceAfterDelay()
     {
         //倒数3秒后开始比赛
         yield return new WaitForSeconds(3);

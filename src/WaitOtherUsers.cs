@@ -22,11 +22,11 @@ public class WaitOtherUsers : WWindow
 		TSingletonn<MultiplayGameManager>.Instance._isReady = false;
 		waitTime = 0;
 		txt_time.text = waitTime + "s";
-		StartCoroutine(DoTime());
+		StartCoroutine(CountWaitTime());
 		txt_connectednum.text = "Connected users " + PhotonNetwork.playerList.Length +"/"+ 2;
 
 	}
-	IEnumerator DoTime()
+	IEnumerator CountWaitTime()
 	{
 		while (true)
 		{
