@@ -34,8 +34,8 @@ public class IapInfos : WWindow
     public void RefreshIapInfos()
     {
         Debug.Log("IapInfos,RefreshIapInfos");
-        this.keyIap.GetComponent<IapNode>().Init(IapManager.instance.GetIapInfoFromID(23));
-        this.lifeIap.GetComponent<IapNode>().Init(IapManager.instance.GetIapInfoFromID(24));
+        this.keyIap.GetComponent<IapNode>().Init(IapManager.instance.GetIapInfoFromID(IapManager.addKeyID));
+        this.lifeIap.GetComponent<IapNode>().Init(IapManager.instance.GetIapInfoFromID(IapManager.addLifeId));
         IapInfo promotionIapInfo = IapManager.instance.GetPromotionIapInfo();
         if (promotionIapInfo != null)
         {
@@ -54,7 +54,7 @@ public class IapInfos : WWindow
             }
             else
             {
-                this.rightIap.GetComponent<IapNode>().Init(IapManager.instance.GetIapInfoFromID(22));
+                this.rightIap.GetComponent<IapNode>().Init(IapManager.instance.GetIapInfoFromID(IapManager.doubleCoinID));
             }
         }
         else
@@ -75,7 +75,7 @@ public class IapInfos : WWindow
             }
             else
             {
-                this.rightIap.GetComponent<IapNode>().Init(IapManager.instance.GetIapInfoFromID(22));
+                this.rightIap.GetComponent<IapNode>().Init(IapManager.instance.GetIapInfoFromID(IapManager.doubleCoinID));
                 this.content.GetComponent<RectTransform>().sizeDelta = new Vector2(this.content.GetComponent<RectTransform>().sizeDelta.x - this.nodeWidth, this.content.GetComponent<RectTransform>().sizeDelta.y);
                 this.midIap.transform.position = new Vector3(this.midIap.transform.position.x - this.dis / 2f, this.midIap.transform.position.y, this.midIap.transform.position.z);
                 this.rightIap.transform.position = new Vector3(this.rightIap.transform.position.x - this.dis / 2f, this.rightIap.transform.position.y, this.rightIap.transform.position.z);
