@@ -55,10 +55,10 @@ public class LevelNode : MonoBehaviour
             _imgPass = this.transform.FindChild<Image>("Icon_Pass");
            
         }
-        MultiImageButton m_Button = this.transform.GetComponent<MultiImageButton>();
+        MultiImageButton button = this.transform.GetComponent<MultiImageButton>();
 
         // Awake assumes a MultiImageButton sits on the same object and does no null check.
-        m_Button.onClick.AddListener(OnEnterLevel);
+        button.onClick.AddListener(OnEnterLevel);
     }
 
     void Start ()
@@ -105,21 +105,21 @@ public class LevelNode : MonoBehaviour
             _imgPanel.sprite = passSprite;
             // While either newbie flag is set, the newbie vehicle config is rated instead of the
             // current vehicle's config.
-            VehicleCfgInfo tCurVehicleInfo;
+            VehicleCfgInfo vehicleCfg;
             if (PlayerData.instance.newBie || PlayerData.instance.newBieBuyMotor)
             {
-                tCurVehicleInfo = VehicleManager.instance.GetNewBieVehicleInfo();
+                vehicleCfg = VehicleManager.instance.GetNewBieVehicleInfo();
             }
             else
             {
-                tCurVehicleInfo = VehicleManager.instance.GetVehicleInfo(PlayerData.instance.curVehicle.id);
+                vehicleCfg = VehicleManager.instance.GetVehicleInfo(PlayerData.instance.curVehicle.id);
             }
             // Top speed below minSpeed is impossible (red, text 145); top speed from minSpeed up
             // to but not including maxSpeed is difficult (orange, text 146); anything higher is
             // normal. With minSpeed 100 and maxSpeed 150, speeds of 90, 120 and 150 fall into
             // those three cases in turn.
-            var ts = tCurVehicleInfo.maxAttr[(int)VehicleAttr.Speed];
-            if (ts < _levelInfo.minSpeed)
+            var topSpeed = vehicleCfg.maxAttr[(int)VehicleAttr.Speed];
+            if (topSpeed < _levelInfo.minSpeed)
             {
                 _imgPanel.color = Color.red;
                 if (_txtName != null)
@@ -130,7 +130,7 @@ public class LevelNode : MonoBehaviour
                 }
                 this.isImpossible = true;
             }
-            else if (ts >= _levelInfo.minSpeed && ts < _levelInfo.maxSpeed)
+            else if (topSpeed >= _levelInfo.minSpeed && topSpeed < _levelInfo.maxSpeed)
             {
                 _imgPanel.color = new Color(1, 0.54117649f, 0);//橙
                 if (_txtName != null)
@@ -177,9 +177,9 @@ public class LevelNode : MonoBehaviour
 
                 // The enum value of levelType indexes ruleSprite directly, so the array needs one
                 // slot for every level type used.
-                Sprite tSprite = ruleSprite[(int)_levelInfo.levelType];
+                Sprite ruleIcon = ruleSprite[(int)_levelInfo.levelType];
 
-                if (tSprite != null)
+                if (ruleIcon != null)
                 {
                     _imgRule.sprite = ruleSprite[(int)_levelInfo.levelType];
                    
@@ -227,7 +227,7 @@ public class LevelNode : MonoBehaviour
 
             // Group 1031 opens multiplayer, but only once the player has a non-empty name;
             // otherwise the naming window opens.
-            if (specailLevelGroup == 1031)
+            if (specailLevelGroup == (int)LevelType.MUILTPLAYER)
             {
                 //进入联机处理--先判断有无昵称
                 if (PlayerData.instance.playerName.Length > 0)
@@ -246,8 +246,7 @@ public class LevelNode : MonoBehaviour
         }
         else
         {
-            bool unlock = false;
-            unlock = PlayerData.instance.IsUnlock(_levelInfo.group);
+            bool unlock = PlayerData.instance.IsUnlock(_levelInfo.group);
 
             // A tap on a locked level does nothing.
             if (unlock == true)
