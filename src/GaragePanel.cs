@@ -156,8 +156,7 @@ public class GaragePanel : MonoBehaviour
             var count = VehicleManager.instance._vehicleInfos.Count;
             for (int i = 0; i < count; i++)
             {
-                var pos = (i-3) * 1.0f / (count-3-3+1);
-                carPositions.Add(pos);
+                carPositions.Add((i-3) * 1.0f / (count-3-3+1));
             }
         }
     }
@@ -174,23 +173,23 @@ public class GaragePanel : MonoBehaviour
             txtName.text = _curVehicleCfg.name;
             txtPrice.text = _curVehicleCfg.gold + "";
             //判断摩托车是否以解锁
-            VehicleInfo _vehicles = PlayerData.instance.GetBoughtVehicle(_curId);
+            VehicleInfo boughtVehicle = PlayerData.instance.GetBoughtVehicle(_curId);
             txtLife.text = "+ " + (_curVehicleCfg.life + PlayerData.instance.addMotorLife);
             // 摩托车解锁等级
             txtNeedLevel.text = Language.instance.GetText(68) + " " + _curVehicleCfg.level;
 
             //如果解锁等级了 就模拟点击使用这辆摩托车了
-            if (_vehicles != null)
+            if (boughtVehicle != null)
             {
                 _haveCurBie = true;
                 btnPlay.gameObject.SetActive(true);
                 txtNeedLevel.gameObject.SetActive(false);
                 btnBuyDot.SetActive(false);
-                _curVehicle = _vehicles;
+                _curVehicle = boughtVehicle;
                 // 刷新摩托车的属性加成
                 for (int i = 0; i < 3; i++)
                 {
-                    attrBars[i].Show((int)_vehicles.attrLevel[i], _curVehicleCfg.startAttr[i], _curVehicleCfg.maxAttr[i], _curVehicleCfg.maxLevelAttr[i], i, false);
+                    attrBars[i].Show((int)boughtVehicle.attrLevel[i], _curVehicleCfg.startAttr[i], _curVehicleCfg.maxAttr[i], _curVehicleCfg.maxLevelAttr[i], i, false);
                 }
                 lockPanel.SetActive(false);
                 OnUse();
@@ -365,7 +364,7 @@ public class GaragePanel : MonoBehaviour
                 {
                     Debug.Log("GaragePanel,OnBuy5");
                     PlayUnLockSound();
-                    Umeng.GA.Buy(_curVehicleCfg.name, 1, (double)_curVehicleCfg.gold);
+                    Umeng.GA.Buy(_curVehicleCfg.name, 1, _curVehicleCfg.gold);
                     PlayerData.instance.Buy(_curVehicleCfg);
                     PlayerData.instance.gold -= _curVehicleCfg.gold;
                     Refresh(_curId);
@@ -388,7 +387,7 @@ public class GaragePanel : MonoBehaviour
                     {
                         Debug.Log("GaragePanel,OnBuy7");
                         PlayUnLockSound();
-                        Umeng.GA.Buy(_curVehicleCfg.name, 1, (double)_curVehicleCfg.gold);
+                        Umeng.GA.Buy(_curVehicleCfg.name, 1, _curVehicleCfg.gold);
                         PlayerData.instance.Buy(_curVehicleCfg);
                         PlayerData.instance.gold -= _curVehicleCfg.gold;
                         Refresh(_curId);
@@ -433,7 +432,7 @@ public class GaragePanel : MonoBehaviour
         PlayerData.instance.gold -= _curVehicleCfg.gold;
         Refresh(_curId);
         PlayerData.instance.Save();
-        Umeng.GA.Buy(_curVehicleCfg.name, 1, (double)_curVehicleCfg.gold);
+        Umeng.GA.Buy(_curVehicleCfg.name, 1, _curVehicleCfg.gold);
 
         guideBuyMotor.SetActive(false);
         _deform.vignetteCenterRadius = new Vector4(0.4f, 0.6f, 0.35f, 0.6f);
@@ -486,8 +485,7 @@ public class GaragePanel : MonoBehaviour
 
         if (vehicleCfg != null)
         {
-            GameObject motor = VehicleManager.instance.LoadPreviewModel(vehicleCfg, rotation);
-            _curMotor = motor;
+            _curMotor = VehicleManager.instance.LoadPreviewModel(vehicleCfg, rotation);
         }
     }
 
@@ -512,9 +510,7 @@ public class GaragePanel : MonoBehaviour
     VehicleLevelUpInfo GetLevelUpInfo(VehicleAttr attr)
     {
         int level = (int)_curVehicle.attrLevel[(int)attr];
-        VehicleLevelUpInfo info = VehicleManager.instance.GetLevelUpInfo(_curVehicleCfg.id, level + 1);
-
-        return info;
+        return VehicleManager.instance.GetLevelUpInfo(_curVehicleCfg.id, level + 1);
     }
     [ComBind]
     public void OnLevelUp(int attrIndex)
@@ -561,7 +557,7 @@ public class GaragePanel : MonoBehaviour
             //如果玩家的钱不足了， 弹出购买金币提示框
             if (info.consumeGold[attrIndex] > PlayerData.instance.gold)
             {
-                int needGold = (int)(info.consumeGold[attrIndex] - PlayerData.instance.gold);
+                int needGold = info.consumeGold[attrIndex] - PlayerData.instance.gold;
                 BuyGold(needGold,false);
                 return;
             }
@@ -586,15 +582,12 @@ public class GaragePanel : MonoBehaviour
             }
         }
 
-        ObscuredInt[] attrLevel;
-        attrLevel = _curVehicle.attrLevel;
-        ObscuredInt temp = ++attrLevel[attrIndex];
-        attrLevel[attrIndex] = temp;
+        ++_curVehicle.attrLevel[attrIndex];
         _curVehicle.attr[attrIndex] = _curVehicleCfg.startAttr[attrIndex] + (_curVehicleCfg.maxAttr[attrIndex] - _curVehicleCfg.startAttr[attrIndex]) * (int)_curVehicle.attrLevel[attrIndex] / _curVehicleCfg.maxLevelAttr[attrIndex];
         PlayerData.instance.Save();
 
-        VehicleInfo info1 = PlayerData.instance.GetBoughtVehicle(_curId);
-        attrBars[attrIndex].Show((int)info1.attrLevel[attrIndex], _curVehicleCfg.startAttr[attrIndex], _curVehicleCfg.maxAttr[attrIndex], _curVehicleCfg.maxLevelAttr[attrIndex], attrIndex, true);
+        VehicleInfo boughtVehicle = PlayerData.instance.GetBoughtVehicle(_curId);
+        attrBars[attrIndex].Show((int)boughtVehicle.attrLevel[attrIndex], _curVehicleCfg.startAttr[attrIndex], _curVehicleCfg.maxAttr[attrIndex], _curVehicleCfg.maxLevelAttr[attrIndex], attrIndex, true);
 
         Refresh(_curId);
     }
@@ -665,7 +658,7 @@ public class GaragePanel : MonoBehaviour
         garagePanelType = (GaragePanelType)type;
         SetHighLight(type);
 
-        if ((int)garagePanelType == 0)
+        if (garagePanelType == GaragePanelType.Attribute)
         {
             VehicleInfo info = PlayerData.instance.GetBoughtVehicle(_curId);
             bikePanel.SetActive(false);
