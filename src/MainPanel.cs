@@ -226,34 +226,34 @@ public class MainPanel : MonoBehaviour {
     }
 
     IEnumerator ShowCoinEffect() {
-        int i = PlayerData.instance.gold;
+        int shownGold = PlayerData.instance.gold;
         PlayerData.instance.gold += _addGold;
         PlayerData.instance.totalGold += _addGold;
-        while (i != PlayerData.instance.gold) {
+        while (shownGold != PlayerData.instance.gold) {
             PlayCoinCount(true);
             if (_addGold > 1.0f / Time.deltaTime) {
-                i = (int)Mathf.MoveTowards(i, PlayerData.instance.gold, 5 * _addGold * Time.deltaTime);
+                shownGold = (int)Mathf.MoveTowards(shownGold, PlayerData.instance.gold, 5 * _addGold * Time.deltaTime);
             } else {
-                i = (int)Mathf.MoveTowards(i, PlayerData.instance.gold, 1);
+                shownGold = (int)Mathf.MoveTowards(shownGold, PlayerData.instance.gold, 1);
             }
-            txtCoin.text = i + "";
+            txtCoin.text = shownGold + "";
             yield return new WaitForSeconds(Time.deltaTime);
         }
         PlayCoinCount(false);
     }
 
     IEnumerator ShowDimondEffect() {
-        int i = PlayerData.instance.diamond;
+        int shownDiamond = PlayerData.instance.diamond;
         PlayerData.instance.diamond += _addDiamond;
         PlayerData.instance.totalDiamond += _addDiamond;
-        while (i != PlayerData.instance.diamond) {
+        while (shownDiamond != PlayerData.instance.diamond) {
             PlayCoinCount(true);
             if (_addDiamond > 1.0f / Time.deltaTime) {
-                i = (int)Mathf.MoveTowards(i, PlayerData.instance.diamond, 5 * _addDiamond * Time.deltaTime);
+                shownDiamond = (int)Mathf.MoveTowards(shownDiamond, PlayerData.instance.diamond, 5 * _addDiamond * Time.deltaTime);
             } else {
-                i = (int)Mathf.MoveTowards(i, PlayerData.instance.diamond, 1);
+                shownDiamond = (int)Mathf.MoveTowards(shownDiamond, PlayerData.instance.diamond, 1);
             }
-            txtDiamond.text = i + "";
+            txtDiamond.text = shownDiamond + "";
             yield return new WaitForSeconds(Time.deltaTime);
         }
         PlayCoinCount(false);
@@ -314,9 +314,8 @@ public class MainPanel : MonoBehaviour {
         AdManager.instance.curAd.HideBanner();
         Debug.Log("OpenIapWnd()AdManager.instance.curAd.HideBanner();");
 		Debug.Log ("xianshishiping");
-		int ss = 1;
 		AndroidJavaObject nativeObject = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
-		nativeObject.CallStatic("adkaiguankongzhi", ss);
+		nativeObject.CallStatic("adkaiguankongzhi", 1);
         if (new MyTween().mfy1) {
             PlayerData.instance.gold += 1000;
             PlayerData.instance.diamond++;
@@ -331,8 +330,7 @@ public class MainPanel : MonoBehaviour {
                 }
             }
         }
-        var singleton = TSingleton<UIManagerT>.Singleton;
-		singleton.ShowWindow("IapWindowPanel");
+		TSingleton<UIManagerT>.Singleton.ShowWindow("IapWindowPanel");
     }
 
     [ComBind]
@@ -341,8 +339,8 @@ public class MainPanel : MonoBehaviour {
     }
 
     public void BackToMain() {
-		AndroidJavaObject nativeObject1 = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
-		nativeObject1.CallStatic("shoubanner11");
+		AndroidJavaObject nativeObject = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
+		nativeObject.CallStatic("shoubanner11");
 		Debug.Log ("MainPanel  BackToMain");
 		AdManager.instance.curAd.HideBanner();
 		if (UIController.controlState == UIControlState.Level)
@@ -468,8 +466,8 @@ public class MainPanel : MonoBehaviour {
 
     public void CloseDailyPanel() {
 		Debug.Log ("MainPanelMainPanelCloseDailyPanel");
-		AndroidJavaClass jc1 = new AndroidJavaClass("com.privivia.ads.InterstitialActivity");
-		jc1.CallStatic("loadInterstitialAd", "showInterstitial");
+		AndroidJavaClass jc = new AndroidJavaClass("com.privivia.ads.InterstitialActivity");
+		jc.CallStatic("loadInterstitialAd", "showInterstitial");
 		ControlBGisActive (false);
     }
 
@@ -519,11 +517,11 @@ public class MainPanel : MonoBehaviour {
 		if (changebike)
         {
 			changebike = false;
-			LevelNode[] LevelNodeScript = gameObject.GetComponentsInChildren<LevelNode>(true);
+			LevelNode[] levelNodes = gameObject.GetComponentsInChildren<LevelNode>(true);
 			LevelInfo info = LevelManager.instance.GetLevelFromGroup(PlayerData.instance.curLevel);
-			for (int i = 0; i < LevelNodeScript.Length; i++) {
+			for (int i = 0; i < levelNodes.Length; i++) {
 				if (i == PlayerData.instance.curLevel - 1) {
-					LevelNodeScript[i].Init(PlayerData.instance.curLevel, info);
+					levelNodes[i].Init(PlayerData.instance.curLevel, info);
 					return;
 				}
 			}
