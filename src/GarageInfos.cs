@@ -56,10 +56,10 @@ public class GarageInfos : MonoBehaviour {
         }
         for (int i = 1; i <= itemCnt; i++)
         {
-            GameObject item_ = GameObject.Instantiate(garageItem);
-            item_.transform.SetParent(contentObj.transform, false);
-            _garageItemList.Add(item_);
-            GarageNode garageNode = item_.GetComponent<GarageNode>();
+            GameObject card = GameObject.Instantiate(garageItem);
+            card.transform.SetParent(contentObj.transform, false);
+            _garageItemList.Add(card);
+            GarageNode garageNode = card.GetComponent<GarageNode>();
             garageNode.Init(GaragePanel.garagePanelType, i);
             
         }

@@ -100,11 +100,10 @@ public class GarageNode : MonoBehaviour
     void OnEnterItem()
     {
         Debug.Log("OnEnterItem,GarageNode:OnEnterItem");
-        int dt = 2 ;
         AndroidJavaObject androidObj=  new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
         // Before any garage action, the click calls a static method on an Android Java class with
         // the value 2. Outside Android the Java class cannot be reached.
-        androidObj.CallStatic("adkaiguankongzhi", new object[] { dt });
+        androidObj.CallStatic("adkaiguankongzhi", new object[] { 2 });
         
             GaragePanel.instance.PlayClickSound();
         if (GaragePanel.garagePanelType == GaragePanelType.Bike)
@@ -150,8 +149,7 @@ public class GarageNode : MonoBehaviour
                         int needGold = info.price - PlayerData.instance.gold;
                         IapInfo iapinfo = IapManager.instance.GetIapInfoWithNeedGold(needGold);
 
-                        UIManagerT uiManager = UIManagerT.Singleton;
-                        uiManager.ShowWindow("CommonWindowPanel").GetGameObject().GetComponent<UICommonWnd>().ShowBuyGold("$ " + iapinfo.price, iapinfo.gold + "", () =>
+                        UIManagerT.Singleton.ShowWindow("CommonWindowPanel").GetGameObject().GetComponent<UICommonWnd>().ShowBuyGold("$ " + iapinfo.price, iapinfo.gold + "", () =>
                         {
                             PlayerData.instance.garageBuyGloveKey = true;
                             PlayerData.instance.garageBuyGloveId = infoid;
