@@ -9,9 +9,9 @@ public class ShowGarageTypeTip : MonoBehaviour {
 
     private bool isShowing;
 
-    private int temp = 0;
+    private int shownTipId = 0;
 
-    private float leftTime = 0f;
+    private float shownTime = 0f;
 
 	// Use this for initialization
 	void Start () {
@@ -24,7 +24,7 @@ public class ShowGarageTypeTip : MonoBehaviour {
         txtDes.text = Language.instance.GetText(id);
         if(isShowing)
         {
-            if(temp == id)
+            if(shownTipId == id)
             {
                 isShowing = false;
                 objDes.MoveOut(0.0f, true);
@@ -34,18 +34,18 @@ public class ShowGarageTypeTip : MonoBehaviour {
             isShowing = true;
             objDes.MoveIn(0.1f, true, true);
         }
-        temp = id;
-        leftTime = 0f;
+        shownTipId = id;
+        shownTime = 0f;
     }
 
     void LateUpdate(){
         if(isShowing)
         {
-            leftTime += Time.deltaTime;
-            if(leftTime > 3.0f)
+            shownTime += Time.deltaTime;
+            if(shownTime > 3.0f)
             {
                 objDes.MoveOut(0.0f, true);
-                leftTime = 0.0f;
+                shownTime = 0.0f;
                 isShowing = false;
             }
         }

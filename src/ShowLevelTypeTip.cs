@@ -12,9 +12,9 @@ public class ShowLevelTypeTip : MonoBehaviour
 
     private bool showIcons;
 
-    private int temp = 0;
+    private int shownTipId = 0;
 
-    private float leftTime = 0f;
+    private float shownTime = 0f;
 
     public UITweener[] icons;
 
@@ -57,7 +57,7 @@ public class ShowLevelTypeTip : MonoBehaviour
         txtDes.text = Language.instance.GetText(id);
         if (isShowing)
         {
-            if (temp == id)
+            if (shownTipId == id)
             {
                 isShowing = false;
                 objDes.MoveOut(0.0f, true);
@@ -68,19 +68,19 @@ public class ShowLevelTypeTip : MonoBehaviour
             isShowing = true;
             objDes.MoveIn(0.1f, true, true);
         }
-        temp = id;
-        leftTime = 0f;
+        shownTipId = id;
+        shownTime = 0f;
     }
 
     void LateUpdate()
     {
         if (showIcons)
         {
-            leftTime += Time.deltaTime;
-            if (leftTime > 5.0f)
+            shownTime += Time.deltaTime;
+            if (shownTime > 5.0f)
             {
                 objDes.MoveOut(0.0f, true);
-                leftTime = 0.0f;
+                shownTime = 0.0f;
                 isShowing = false;
 
                 OnShowIcons();
