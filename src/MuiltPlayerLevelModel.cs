@@ -78,7 +78,7 @@ public class MuiltPlayerLevelModel : MonoBehaviour {
         {
             if (PlayerData.instance.IsUnlockSpecilMark(type))
             {
-                BeginMatching(type);
+                SelectMode(type);
                 return;
             }
 
@@ -89,7 +89,7 @@ public class MuiltPlayerLevelModel : MonoBehaviour {
             {
                 PlayerData.instance.UnlockSpecilMark(type);
 
-                BeginMatching(type);
+                SelectMode(type);
                 return;
             }
 
@@ -98,7 +98,7 @@ public class MuiltPlayerLevelModel : MonoBehaviour {
                 // Spending a key unlocks just this mode, then selects it.
                 PlayerData.instance.unlockMotorKey--;
                 PlayerData.instance.UnlockSpecilMark(type);
-                BeginMatching(type);
+                SelectMode(type);
                 return;
             }
             // The mode is stored so that IapCallRefresh can select it once the purchase finishes.
@@ -108,12 +108,12 @@ public class MuiltPlayerLevelModel : MonoBehaviour {
         }
         else
         {
-            BeginMatching(type);
+            SelectMode(type);
         }
      
     }
 
-    void BeginMatching(int type)
+    void SelectMode(int type)
     {
         _levelType = type;
         RefreshModel();

@@ -12,7 +12,7 @@ public class ShowSpecailLevelModel : MonoBehaviour
 
     private int playerLevel = 0;
 
-    private int sceneTypeTemp = 0;
+    private int shownSceneType = 0;
 
 
     public Image danxiangIcon;
@@ -47,13 +47,13 @@ public class ShowSpecailLevelModel : MonoBehaviour
     void PlaySceneTypeAnimation()
     {
         float lastScenePosY;
-        if (sceneTypeTemp == 0)
+        if (shownSceneType == 0)
         {
             lastScenePosY = sceneTransform[_sceneType - 1].position.y;
         }
         else
         {
-            lastScenePosY = sceneTransform[((sceneTypeTemp + 1) % 4)].position.y;
+            lastScenePosY = sceneTransform[((shownSceneType + 1) % 4)].position.y;
         }
         for (int i = 0; i <= 3; i++)
         {
@@ -64,7 +64,7 @@ public class ShowSpecailLevelModel : MonoBehaviour
 
         sceneTransform[_sceneType - 1].position = new Vector3(sceneTransform[_sceneType - 1].position.x, sceneSp.transform.position.y, sceneTransform[_sceneType - 1].position.z);
         sceneTransform[_sceneType - 1].localScale = new Vector3(1.05f, 1.05f, 1.05f);
-        sceneTypeTemp = _sceneType;
+        shownSceneType = _sceneType;
         
     }
 
@@ -126,7 +126,7 @@ public class ShowSpecailLevelModel : MonoBehaviour
             shuangxiangIcon.color = Color.green;
         }
 
-        if (sceneTypeTemp != _sceneType)
+        if (shownSceneType != _sceneType)
         {
             PlaySceneTypeAnimation();
         }
