@@ -30,7 +30,7 @@ public class UINewBie : WWindow
 
     bool                    haveColor = false;
     int                     _fadeoutTime = 10;
-    int                     _fadeoutTime2 = 20;
+    int                     _titleFadeoutTime = 20;
 
     public static UINewBie instance
     {
@@ -108,20 +108,20 @@ public class UINewBie : WWindow
                 ShowNiceJobWithStr("Nice Job!", 1, 0.1f);
                 Umeng.Analytics.Event("NewBie", "First");
                 _step = 2;
-                StartCoroutine(StartCountdownAndRun(imgTitleTilt, 0.1f, true));
+                StartCoroutine(FadeOutTitle(imgTitleTilt, 0.1f, true));
                 animationTools.Trigger("Step3");
 
             }
         }
         else if (_step == 2)
         {
-            float pos = BikeControlEx.instance.speedKmh;
-            float ceiling = Mathf.CeilToInt(pos);
+            float speedKmh = BikeControlEx.instance.speedKmh;
+            float ceiling = Mathf.CeilToInt(speedKmh);
             if (ceiling >= 50)
             {
                 ShowNiceJobWithStr("Nice Job!", 1, 0.1f);
                 _step = 3;
-                StartCoroutine(StartCountdownAndRun(imgTitleSUP, 0.1f, true));
+                StartCoroutine(FadeOutTitle(imgTitleSUP, 0.1f, true));
                 Umeng.Analytics.Event("NewBie", "Second");
                 animationTools.Trigger("Step4");
 
@@ -129,8 +129,8 @@ public class UINewBie : WWindow
         }
         else if (_step == 3 || _step == 4)
         {
-            float pos = BikeControlEx.instance.speedKmh;
-            float ceiling = Mathf.CeilToInt(pos);
+            float speedKmh = BikeControlEx.instance.speedKmh;
+            float ceiling = Mathf.CeilToInt(speedKmh);
             if (ceiling <=30)
             {
                 LevelManager.instance.PlayCar();
@@ -138,7 +138,7 @@ public class UINewBie : WWindow
                 Umeng.Analytics.Event("NewBie", "Third");
                 _step = 5;
                 CancelInvoke("PlayColor");
-                StartCoroutine(StartCountdownAndRun(imgTitleSD, 0.1f, true));
+                StartCoroutine(FadeOutTitle(imgTitleSD, 0.1f, true));
                 ShowNiceJobWithStr("Nice Job !\nLet's  Go ! !", 3, 0.2f);
                 leftGO.SetActive(false);
                 blackMask.SetActive(false);
@@ -209,14 +209,14 @@ public class UINewBie : WWindow
         }
     }
 
-    IEnumerator StartCountdownAndRun(Image imgTitle, float waitTime, bool ignoreTimeScale)
+    IEnumerator FadeOutTitle(Image imgTitle, float waitTime, bool ignoreTimeScale)
     {
         while (true)
         {
-            _fadeoutTime2--;
-            if (_fadeoutTime2 == 0)
+            _titleFadeoutTime--;
+            if (_titleFadeoutTime == 0)
             {
-                _fadeoutTime2 = 20;
+                _titleFadeoutTime = 20;
                 imgTitle.gameObject.SetActive(false);
                 if (_step == 2)
                     imgTitleSUP.gameObject.SetActive(true);
