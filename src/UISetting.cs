@@ -19,7 +19,7 @@ public class UISetting : WWindow
         operationIcon.sprite = operationTypeSprites[(int)GameStateManager.controllerType];
         txtSound.text = GameStateManager.enableSound ? "ON" : "OFF";
         txtMusic.text = GameStateManager.enableMusic ? "ON" : "OFF";
-        if ((int)GameStateManager.controllerType==0)
+        if (GameStateManager.controllerType == ControllerType.Touch)
         {
             touch.isOn = true;
             gravity.isOn = false;
@@ -55,7 +55,7 @@ public class UISetting : WWindow
             GameStateManager.controllerType = (ControllerType)type;
 
         operationPreview.sprite = operationPreviewSprites[(int)GameStateManager.controllerType];
-        operationTxt.text = (int)GameStateManager.controllerType != 0 ? Language.instance.GetText(55) : Language.instance.GetText(56);
+        operationTxt.text = GameStateManager.controllerType != ControllerType.Touch ? Language.instance.GetText(55) : Language.instance.GetText(56);
     }
 
     public void OnSelect()
