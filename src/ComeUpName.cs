@@ -15,8 +15,8 @@ public class ComeUpName : WWindow {
 		SoundManger.instance.PlayClickSound();
 		// Length is counted in Encoding.Default bytes, so under a multi-byte encoding fewer than
 		// 13 characters fit.
-		byte[] bts = System.Text.Encoding.Default.GetBytes(nameInput.text);
-		if(bts.Length > 0 && bts.Length < 14)
+		byte[] nameBytes = System.Text.Encoding.Default.GetBytes(nameInput.text);
+		if(nameBytes.Length > 0 && nameBytes.Length < 14)
 		{
 			PlayerData.instance.playerName = nameInput.text;
 			this.OnDestroy();

@@ -19,8 +19,8 @@ public class UIPlayerDetailPanel : WWindow
         txtLevel.text = PlayerExpManager.instance.GetPlayerLever() + "";      
         txtNumOfGamePlayed.text = PlayerData.instance.totalGamePlayed + "";
         txtTotalDis.text = System.Math.Round(PlayerData.instance.totalDistance, 2) + " KM";
-        System.TimeSpan ts = new System.TimeSpan(0,0,PlayerData.instance.totalTime);            
-        txtTotalTime.text = ((int)ts.TotalHours).ToString().PadLeft(2, '0') + " : " + ts.Minutes.ToString ().PadLeft (2, '0') + " : " + ts.Seconds.ToString ().PadLeft(2, '0');
+        System.TimeSpan playTime = new System.TimeSpan(0,0,PlayerData.instance.totalTime);            
+        txtTotalTime.text = ((int)playTime.TotalHours).ToString().PadLeft(2, '0') + " : " + playTime.Minutes.ToString ().PadLeft (2, '0') + " : " + playTime.Seconds.ToString ().PadLeft(2, '0');
         txtMaxSpeed.text = PlayerData.instance.maxSpeed + " KM/H";
         txtAveSpeed.text = System.Math.Round(PlayerData.instance.totalTime > 0 ? PlayerData.instance.totalDistance/ PlayerData.instance.totalTime * 3600 : 0, 2) + " KM/H";
         txtTotalOvertake.text = PlayerData.instance.totalOvertake + "";

@@ -53,8 +53,7 @@ public class UIShowBikeWnd : WWindow {
             GaragePanel.instance.Refresh(_curVehicleCfg.id);
             PlayerData.instance.curUseVehicle = _curVehicleCfg.id;
 
-            VehicleCfgInfo vehicleInfo = VehicleManager.instance.GetVehicleInfo(PlayerData.instance.curUseVehicle);
-            GaragePanel.instance.LoadMotor(vehicleInfo);
+            GaragePanel.instance.LoadMotor(VehicleManager.instance.GetVehicleInfo(PlayerData.instance.curUseVehicle));
         }
     }
 

@@ -28,7 +28,7 @@ public class UISlider : MonoBehaviour {
         else if (type == (int)PointType.Level)
         {
             List<LevelInfo> levelInfos = Utils.LoadXML<LevelInfo>("Cfg/CommonLevel");
-            SetPoints((int)levelInfos[levelInfos.Count - 1].group / 10);
+            SetPoints(levelInfos[levelInfos.Count - 1].group / 10);
         }
 	}
 	
@@ -40,13 +40,13 @@ public class UISlider : MonoBehaviour {
 
     public void SetPoints(int count)
     {
-        Image npPoint = imgPoints[0];
+        Image templatePoint = imgPoints[0];
         imgPoints = new Image[count];
         for (int i = 0; i < count; i++)
         {
-            Image newPoint = Object.Instantiate(npPoint);
+            Image newPoint = Object.Instantiate(templatePoint);
             newPoint.transform.parent = transform;
-            newPoint.rectTransform.anchoredPosition3D = new Vector3(npPoint.rectTransform.anchoredPosition3D.x + (i  - (int)count/2)*70, npPoint.rectTransform.anchoredPosition3D.y, 0);
+            newPoint.rectTransform.anchoredPosition3D = new Vector3(templatePoint.rectTransform.anchoredPosition3D.x + (i  - count/2)*70, templatePoint.rectTransform.anchoredPosition3D.y, 0);
             newPoint.rectTransform.localScale = Vector3.one;
             newPoint.gameObject.SetActive(true);
             imgPoints[i] = newPoint;
