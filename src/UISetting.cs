@@ -47,12 +47,12 @@ public class UISetting : WWindow
     {
         SoundManger.instance.PlayClickSound();
         Debug.Log("touchtype:" + val.ToString());
-        int type = 0;
+        ControllerType type = ControllerType.Touch;
         if (touch.isOn)
-            type = 0;
+            type = ControllerType.Touch;
         else
-            type = 1;
-            GameStateManager.controllerType = (ControllerType)type;
+            type = ControllerType.GSensor;
+            GameStateManager.controllerType = type;
 
         operationPreview.sprite = operationPreviewSprites[(int)GameStateManager.controllerType];
         operationTxt.text = GameStateManager.controllerType != ControllerType.Touch ? Language.instance.GetText(55) : Language.instance.GetText(56);
@@ -61,12 +61,12 @@ public class UISetting : WWindow
     public void OnSelect()
     {
         SoundManger.instance.PlayClickSound();
-        int type = 0;
+        ControllerType type = ControllerType.Touch;
         if (touch.isOn)
-            type = 0;
+            type = ControllerType.Touch;
         else
-            type = 1;
-        GameStateManager.controllerType = (ControllerType)type;
+            type = ControllerType.GSensor;
+        GameStateManager.controllerType = type;
         mainPage.SetActive(true);
         oprationPage.SetActive(false);
         operationIcon.sprite = operationTypeSprites[(int)GameStateManager.controllerType];
