@@ -125,12 +125,12 @@ public class VehicleManager : MonoBehaviour
 			return false;
 		}
 		int curBestCarId = GetBestBikeOfBoughtID();
-		VehicleCfgInfo canBePurchaseCarInfo = GetVehicleInfo(curBestCarId);
+		VehicleCfgInfo curBestCarCfg = GetVehicleInfo(curBestCarId);
 
 		VehicleInfo curBestVehicleInfo = PlayerData.instance.GetBoughtVehicle(curBestCarId);
 		// Speed grows linearly with the speed level: start 100, max 160, max level 6 and level 3
 		// give 100 + 3 * 60 / 6 = 130.
-		float curSpeedAttr = canBePurchaseCarInfo.startAttr[0] + (int)curBestVehicleInfo.attrLevel[0] * (canBePurchaseCarInfo.maxAttr[0] - canBePurchaseCarInfo.startAttr[0]) / canBePurchaseCarInfo.maxLevelAttr[0];
+		float curSpeedAttr = curBestCarCfg.startAttr[0] + (int)curBestVehicleInfo.attrLevel[0] * (curBestCarCfg.maxAttr[0] - curBestCarCfg.startAttr[0]) / curBestCarCfg.maxLevelAttr[0];
 		LevelInfo levelInfo = LevelManager.instance.GetLevelFromGroup(PlayerData.instance.curLevel);
 
 		if (curSpeedAttr < levelInfo.minSpeed && !PlayerData.instance.noviceIap)
@@ -153,8 +153,8 @@ public class VehicleManager : MonoBehaviour
 			}
 			else
 			{
-				VehicleCfgInfo tempCarInfo = GetVehicleInfo(curBestCarId + 1);
-				if (null != tempCarInfo && PlayerData.instance.gold < tempCarInfo.gold)
+				VehicleCfgInfo nextCarInfo = GetVehicleInfo(curBestCarId + 1);
+				if (null != nextCarInfo && PlayerData.instance.gold < nextCarInfo.gold)
 				{
 					return true;
 				}
@@ -274,8 +274,8 @@ public class VehicleManager : MonoBehaviour
 		for (int j = 0, count = 3; j < count; ++j)
 		{
 			int level = (int)curVehicle.attrLevel[j];
-			VehicleLevelUpInfo loInfo = instance.GetLevelUpInfo(curVehicle.id, level + 1);
-			if (null != loInfo && PlayerData.instance.gold >= loInfo.consumeGold[j])
+			VehicleLevelUpInfo lvUpInfo = instance.GetLevelUpInfo(curVehicle.id, level + 1);
+			if (null != lvUpInfo && PlayerData.instance.gold >= lvUpInfo.consumeGold[j])
 			{
 				return true;
 			}
@@ -319,8 +319,8 @@ public class VehicleManager : MonoBehaviour
 	}
     public bool CanBuyGlove()
     {
-        int vehicleCount = GloveManager.instance._gloveInfos.Count;
-        for (int index = 1; index <= vehicleCount; ++index)
+        int gloveCount = GloveManager.instance._gloveInfos.Count;
+        for (int index = 1; index <= gloveCount; ++index)
         {
             GloveCfgInfo cfg = GloveManager.instance.GetGloveInfo(index);
             GloveCfgInfo boughtInfo = PlayerData.instance.GetBoughtGlove(cfg.id);
