@@ -143,7 +143,6 @@ public class VehicleManager : MonoBehaviour
 				VehicleLevelUpInfo lvUpInfo = instance.GetLevelUpInfo(curBestCarId, curBestCarLevel + 1);
 				if (null != lvUpInfo )
 				{
-					int consumeGold = lvUpInfo.consumeGold[0];
 					if (PlayerData.instance.gold < lvUpInfo.consumeGold[0])
 					{
 						return true;
@@ -170,8 +169,7 @@ public class VehicleManager : MonoBehaviour
 	public VehicleCfgInfo GetNewBieVehicleInfo()
 	{
 		// Takes the eighth loaded row, so the table must hold at least eight rows.
-		VehicleCfgInfo newBieInfo = _vehicleInfos[7];
-		return newBieInfo;
+		return _vehicleInfos[7];
 	}
 	public VehicleCfgInfo GetFreeVehicleInfo()
 	{
@@ -335,7 +333,7 @@ public class VehicleManager : MonoBehaviour
 	{
 		// The "_preview" prefab's own world position and rotation become its local pose under the
 		// PreviewParent object; only the yaw is replaced by angles.y.
-		GameObject bikeGo = Instantiate(Resources.Load("Model/Vehicle/" + cfg.prefab + "_preview") as GameObject) as GameObject;
+		GameObject bikeGo = Instantiate(Resources.Load("Model/Vehicle/" + cfg.prefab + "_preview") as GameObject);
 		Vector3 pos = bikeGo.transform.position;
 		Vector3 localEulerAngles = bikeGo.transform.eulerAngles;
 		bikeGo.transform.parent = GameObject.FindGameObjectWithTag("PreviewParent").transform;
