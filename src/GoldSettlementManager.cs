@@ -7,10 +7,7 @@ using System.Collections.Generic;
 using Net;
 
 public class GoldSettlementManager : MonoBehaviour {
-    /// <summary>
-    /// Despite the constant's name, this path points at the gold settlement table.
-    /// </summary>
-    public const string VEHICLE_CFG = "Cfg/GoldSettlement";
+    public const string GOLD_SETTLEMENT_CFG = "Cfg/GoldSettlement";
     public List<GoldSettlementInfo> _goldSettlementInfoList = new List<GoldSettlementInfo>();
 	private static GoldSettlementManager _instance;
 	public static GoldSettlementManager instance {
@@ -28,7 +25,7 @@ public class GoldSettlementManager : MonoBehaviour {
 	/// </summary>
 	private void LoadGoldSettlementManagerCfgs()
     {
-        DataTable dt = TableFileReader.ReadTableFileFromRes(VEHICLE_CFG, true, 1);
+        DataTable dt = TableFileReader.ReadTableFileFromRes(GOLD_SETTLEMENT_CFG, true, 1);
         for(int i=0;i <dt.rows.Count;i++)
         {
             GoldSettlementInfo goldSettlementInfo = new GoldSettlementInfo();
