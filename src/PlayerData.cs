@@ -1811,9 +1811,9 @@ public class PlayerData
 				_boughtGloves.Add(GloveManager.instance.GetGloveInfo(id));
 			}
 			if(saveBuildCode>=3){
-				int unlockMotorCount=br.ReadInt32();
+				int unlockSpecilMarkCount=br.ReadInt32();
 				
-				for(int i=0;i<unlockMotorCount;i++)
+				for(int i=0;i<unlockSpecilMarkCount;i++)
 				{
 					
 					curUnlockSpecilMark=br.ReadInt32();
