@@ -110,12 +110,12 @@ public class DailyPrizeManager : MonoBehaviour
         {
             for (int i = 0; i < this._dailyPrizeList.Count; i++)
             {
-                int num = this.CanTakeDailyPrize(this._dailyPrizeList[i].id);
-                if (num == 1)
+                int status = this.CanTakeDailyPrize(this._dailyPrizeList[i].id);
+                if (status == 1)
                 {
                     return 1;
                 }
-                if (num == 2)
+                if (status == 2)
                 {
                     return 2;
                 }
