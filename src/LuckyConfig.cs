@@ -74,17 +74,17 @@ public class LuckyConfig
         // The int overload excludes the upper bound. With weights 10, 30 and 60, the total is 100
         // and the roll falls in 0..99. A roll of 25 skips the first entry (range 0–9) and returns
         // the second (range 10–39).
-        int max = UnityEngine.Random.Range(min, _totalProb);
+        int roll = UnityEngine.Random.Range(min, _totalProb);
         for (int i = 0; i < _luckyInfos.Count; i++)
         {
             LuckyInfo info = _luckyInfos[i];
-            int tempMax = min + info.prob;
-            if (max >= min && max < tempMax)
+            int rangeEnd = min + info.prob;
+            if (roll >= min && roll < rangeEnd)
             {
                 return info;
             }
 
-            min = tempMax;
+            min = rangeEnd;
         }
 
         // This is reached when the list is empty or Load was not called, since Range(0, 0) returns

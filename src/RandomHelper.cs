@@ -5,8 +5,7 @@ public static class RandomHelper
 {
     public static T Choose<T>(params T[] items)
     {
-        var index = NextInt(items.Length);
-        return items[index];
+        return items[NextInt(items.Length)];
     }
 
     public static int NextInt(int maximum)
@@ -73,9 +72,9 @@ public static class RandomHelper
             return -1;
         }
         int maximum = preProbs[preProbs.Count - 1];
-        int tmp = NextInt(maximum);
+        int roll = NextInt(maximum);
         for(int i = 0;i < preProbs.Count;i ++){
-            if (preProbs[i] > tmp)
+            if (preProbs[i] > roll)
             {
                 return i;
             }
