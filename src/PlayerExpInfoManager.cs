@@ -56,9 +56,9 @@ public class PlayerExpManager : MonoBehaviour{
             return 1.0f;
         }
         if(level == 1){
-            return (float)PlayerData.instance.playerExp / (float)GetPlayerExpInfoWithLevel(level).experience;
+            return (float)PlayerData.instance.playerExp / GetPlayerExpInfoWithLevel(level).experience;
         }else{
-            return (float)(PlayerData.instance.playerExp - GetPlayerExpInfoWithLevel(level - 1).experience) / (float)(GetPlayerExpInfoWithLevel(level).experience - GetPlayerExpInfoWithLevel(level - 1).experience);
+            return (float)(PlayerData.instance.playerExp - GetPlayerExpInfoWithLevel(level - 1).experience) / (GetPlayerExpInfoWithLevel(level).experience - GetPlayerExpInfoWithLevel(level - 1).experience);
         }
     }
 
