@@ -10,13 +10,13 @@ public class LevelGroup : MonoBehaviour {
 
         LevelNode[] levelNodes = this.gameObject.GetComponentsInChildren<LevelNode>(true);
         int startIndex = groupIndex * 10;
-        List<LevelInfo> levelInfo = LevelManager.instance.GetGroupLevels(startIndex);
+        List<LevelInfo> levelInfos = LevelManager.instance.GetGroupLevels(startIndex);
         for (int i = 0; i < levelNodes.Length; i++)
         {
             LevelNode node = levelNodes[i];
-            if (i < levelInfo.Count)
+            if (i < levelInfos.Count)
             {
-                node.Init(startIndex + i + 1, levelInfo[i]);
+                node.Init(startIndex + i + 1, levelInfos[i]);
             }
         }
             List<LevelInfo> commonLevles = Utils.LoadXML<LevelInfo>("Cfg/CommonLevel");
