@@ -66,10 +66,10 @@ public class LevelManager : MonoBehaviour
 		}
 	}
 
-	void SceneManager_sceneLoaded (Scene arg0, LoadSceneMode arg1)
+	void SceneManager_sceneLoaded (Scene scene, LoadSceneMode mode)
 	{
-		Debug.Log ("levelName:"+arg0.name);
-		string sceneName = arg0.name.ToLower ();
+		Debug.Log ("levelName:"+scene.name);
+		string sceneName = scene.name.ToLower ();
 		if (sceneName.Equals ("startgarage") || sceneName.Equals ("garage")) {
 			return;
 		}
@@ -126,8 +126,8 @@ public class LevelManager : MonoBehaviour
 		}
 
 		if (PlayerData.instance.newBie) {
-			GameObject car06 = Resources.Load ("Model/Vehicle/Car02") as GameObject;
-			this._car = Instantiate (car06);
+			GameObject carPrefab = Resources.Load ("Model/Vehicle/Car02") as GameObject;
+			this._car = Instantiate (carPrefab);
 			this._car.transform.position = new Vector3 (2, 0, 70);
 			this._car.GetComponent<VehicleObject> ().enabled = false;
 		}
@@ -479,7 +479,7 @@ public class LevelManager : MonoBehaviour
 				}
 			}
 		}
-		string str = string.Empty;
+		string questTip = string.Empty;
 		UIManager.instance.hud.txtQuestTip.text = Language.instance.GetText (41);
 		UIManager.instance.hud.txtQuestTip2.text = Language.instance.GetText (41);
 		int speedType = -1;
@@ -523,9 +523,9 @@ public class LevelManager : MonoBehaviour
 			}
 			break;
 		case LevelType.LimitSpeed:
-			str = string.Format (Language.instance.GetText (44), curLevel.param1, curLevel.param2);
-			UIManager.instance.hud.txtQuestTip.text = str;
-			UIManager.instance.hud.txtQuestTip2.text = str;
+			questTip = string.Format (Language.instance.GetText (44), curLevel.param1, curLevel.param2);
+			UIManager.instance.hud.txtQuestTip.text = questTip;
+			UIManager.instance.hud.txtQuestTip2.text = questTip;
 			if (distance < curLevel.distance) {
 				if (Mathf.CeilToInt (speed) >= curLevel.param1) {
 					_speedTime += Time.deltaTime;
@@ -567,9 +567,9 @@ public class LevelManager : MonoBehaviour
 			}
 			break;
 		case LevelType.Overtake:
-			str = string.Format (Language.instance.GetText (46), curLevel.passTime, curLevel.param1);
-			UIManager.instance.hud.txtQuestTip.text = str;
-			UIManager.instance.hud.txtQuestTip2.text = str;
+			questTip = string.Format (Language.instance.GetText (46), curLevel.passTime, curLevel.param1);
+			UIManager.instance.hud.txtQuestTip.text = questTip;
+			UIManager.instance.hud.txtQuestTip2.text = questTip;
 			UIManager.instance.hud.UpdateCursor (distance / _curLevel.distance);
 			UIManager.instance.hud.ShowExtraInfo (true,"Overtake Number :  " + UIManager.instance.hud._totalOverTakeNum + " / " + _curLevel.param1);
 			if (_time <= 0) {
@@ -581,9 +581,9 @@ public class LevelManager : MonoBehaviour
 			}
 			break;
 		case LevelType.ComboOvertake:
-			str = string.Format (Language.instance.GetText (116), curLevel.passTime, curLevel.param1);
-			UIManager.instance.hud.txtQuestTip.text = str;
-			UIManager.instance.hud.txtQuestTip2.text = str;
+			questTip = string.Format (Language.instance.GetText (116), curLevel.passTime, curLevel.param1);
+			UIManager.instance.hud.txtQuestTip.text = questTip;
+			UIManager.instance.hud.txtQuestTip2.text = questTip;
 			UIManager.instance.hud.UpdateCursor (distance / _curLevel.distance);
 			UIManager.instance.hud.ShowExtraInfo (true,"Combo Overtake Number :  " + UIManager.instance.hud._overtakeCarCount + " / " + _curLevel.param1);
 			if (_time <= 0) {
@@ -657,7 +657,7 @@ public class LevelManager : MonoBehaviour
 	public List<LevelInfo> GetGroupLevels (int groupIndex)
 	{
 		List<LevelInfo> levelInfos = new List<LevelInfo> ();
-		for (int start = groupIndex, offset = start + 10; start < offset; start++) {
+		for (int start = groupIndex, end = start + 10; start < end; start++) {
 			LevelInfo level = GetLevelFromGroup (start + 1);
 			if (level != null) {
 				levelInfos.Add (level);
