@@ -123,9 +123,9 @@ public class BikeControlEx : MonoBehaviour
             GearRatio = new float[] { 25.985f, 19.917f, 18.15f, 5.955f, 4.0f };
         }
 
-        float maxMotorSpeed = (GetCurAttr(VehicleAttr.Speed) * 2.5f);
+        float maxMotorSpeed = (GetCurAttr(VehicleAttr.Speed) * GlobalConfig.MS_TO_KMH_FACTOR);
         moveSpeed = baseSpped;
-		maxSpeed = maxMotorSpeed / 2.5f;
+		maxSpeed = maxMotorSpeed / GlobalConfig.MS_TO_KMH_FACTOR;
 		_maxAnalogSpeedIndicatorValue = maxMotorSpeed;
 
         _maxAnalogRpmIndicatorValue = MaxEngineRPM;
@@ -240,22 +240,22 @@ public class BikeControlEx : MonoBehaviour
         if (PlayerData.instance.newBie || PlayerData.instance.newBieBuyMotor)
         {
             var vehicleCfgInfo = VehicleManager.instance.GetNewBieVehicleInfo();
-            return vehicleCfgInfo.maxAttr[(int)attrType] / 2.5f;
+            return vehicleCfgInfo.maxAttr[(int)attrType] / GlobalConfig.MS_TO_KMH_FACTOR;
         }
         else if (PlayerData.instance.UseFreeBike)
         {
             var vehicleCfgInfo = VehicleManager.instance.GetFreeVehicleInfo();
-            return vehicleCfgInfo.maxAttr[(int)attrType] / 2.5f;
+            return vehicleCfgInfo.maxAttr[(int)attrType] / GlobalConfig.MS_TO_KMH_FACTOR;
         }
         else if (PlayerData.instance.onLuckyTask)
         {
             var vehicleCfgInfo = VehicleManager.instance.GetVehicleInfo(PlayerData.instance.luckyMotorId);
-            return vehicleCfgInfo.maxAttr[(int)attrType] / 2.5f;
+            return vehicleCfgInfo.maxAttr[(int)attrType] / GlobalConfig.MS_TO_KMH_FACTOR;
         }
         else
         {
             return (_curVehicleCfg.startAttr[(int)attrType] +
-            (int)(_curVehicleInfo.attrLevel[(int)attrType]) * (_curVehicleCfg.maxAttr[(int)attrType] - _curVehicleCfg.startAttr[(int)attrType]) / _curVehicleCfg.maxLevelAttr[(int)attrType]) / 2.5f;
+            (int)(_curVehicleInfo.attrLevel[(int)attrType]) * (_curVehicleCfg.maxAttr[(int)attrType] - _curVehicleCfg.startAttr[(int)attrType]) / _curVehicleCfg.maxLevelAttr[(int)attrType]) / GlobalConfig.MS_TO_KMH_FACTOR;
         }
     }
 
@@ -422,7 +422,7 @@ public class BikeControlEx : MonoBehaviour
                     }
 
                     _canPlayHit = false;
-                    _cameraShaker.CrashWithSpeed(moveSpeed * 2.5f);
+                    _cameraShaker.CrashWithSpeed(moveSpeed * GlobalConfig.MS_TO_KMH_FACTOR);
                 }
 
                 if (steerAmount < 0)
@@ -449,7 +449,7 @@ public class BikeControlEx : MonoBehaviour
                     }
 
                     _canPlayHit = false;
-                    _cameraShaker.CrashWithSpeed(moveSpeed * 2.5f);
+                    _cameraShaker.CrashWithSpeed(moveSpeed * GlobalConfig.MS_TO_KMH_FACTOR);
                 }
                 if (steerAmount > 0)
                 {
@@ -538,7 +538,7 @@ public class BikeControlEx : MonoBehaviour
 	{
 		get
 		{
-			return moveSpeed*2.5f;
+			return moveSpeed*GlobalConfig.MS_TO_KMH_FACTOR;
 		}
 	}
 
@@ -777,7 +777,7 @@ public class BikeControlEx : MonoBehaviour
 
     public float GetCurMoveSpeed(string curSpeed)
     {
-        return float.Parse(curSpeed) / 2.5f;
+        return float.Parse(curSpeed) / GlobalConfig.MS_TO_KMH_FACTOR;
     }
 
     public void Reset(float curmoveSpeed = 8.0f)
@@ -974,7 +974,7 @@ public class BikeControlEx : MonoBehaviour
 
     public float GetMaxWheelRPM()
     {
-        return maxSpeed * 6 * 2.5f;
+        return maxSpeed * 6 * GlobalConfig.MS_TO_KMH_FACTOR;
     }
 
     private int curGear = 2;

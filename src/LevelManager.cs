@@ -483,10 +483,10 @@ public class LevelManager : MonoBehaviour
 		UIManager.instance.hud.txtQuestTip.text = Language.instance.GetText (41);
 		UIManager.instance.hud.txtQuestTip2.text = Language.instance.GetText (41);
 		int speedType = -1;
-		if (BikeControlEx.instance.speedKmh >= 60) {
+		if (BikeControlEx.instance.speedKmh >= GlobalConfig.SHOW_WIND_SPEED_KMH) {
 			UIManager.instance.hud.ShowWind (true);
 			_speedEffect.SetActive (true);
-			speedType = Mathf.Clamp (((int)BikeControlEx.instance.speedKmh - 60) / 30, 0, 2);
+			speedType = Mathf.Clamp (((int)BikeControlEx.instance.speedKmh - GlobalConfig.SHOW_WIND_SPEED_KMH) / 30, 0, 2);
 		} else {
 			speedType = -1;
 			UIManager.instance.hud.ShowWind (false);

@@ -5,7 +5,7 @@ public class ObjectSpawner : MonoBehaviour {
 	public int prob = 3000;
 	// Use this for initialization
 	void Start () {
-		if (prob > UnityEngine.Random.Range (0, 10000)) {
+		if (prob > UnityEngine.Random.Range (0, GlobalConfig.MAX_PROB_VALUE)) {
 			gameObject.SetActive (true);
 		} else {
 			gameObject.SetActive (false);

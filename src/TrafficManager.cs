@@ -113,7 +113,7 @@ public class TrafficManager : MonoBehaviour
         // Example: maxSpeed 70 scales to 175, which falls in the under-200 band and adds 2. A
         // level minimum of 6 and maximum of 12 with no oncoming lanes then becomes 8 and 14.
         // Scaled speeds from 250 to 299 leave both counts unchanged.
-        float curMaxSpeed = motorMover.maxSpeed * 2.5f;
+        float curMaxSpeed = motorMover.maxSpeed * GlobalConfig.MS_TO_KMH_FACTOR;
         if (curMaxSpeed < 150)
         {
             minNumberOfTrafficVehicles = minNumberOfTrafficVehicles + 3;

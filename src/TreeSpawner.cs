@@ -77,10 +77,10 @@ public class TreeSpawner : MonoBehaviour {
         if (housePrefab != null) {
 			// houseProb is out of 10000 and the test is inclusive, so 100 gives a 101 in 10000
 			// chance per side.
-			if (Random.Range (0, 10000) <= houseProb) {
+			if (Random.Range (0, GlobalConfig.MAX_PROB_VALUE) <= houseProb) {
 				Spawn(true, housePrefab, 0f);
 			}
-			if (Random.Range(0, 10000) <= houseProb ) {
+			if (Random.Range(0, GlobalConfig.MAX_PROB_VALUE) <= houseProb ) {
 				Spawn(false, housePrefab, 0f);
 			}
 		}
