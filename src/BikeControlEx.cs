@@ -221,8 +221,7 @@ public class BikeControlEx : MonoBehaviour
     {
         get
         {
-			float rotate = speedKmh * (analogSpeedIndicatorMaxAngle / _maxAnalogSpeedIndicatorValue);
-            return rotate;
+			return speedKmh * (analogSpeedIndicatorMaxAngle / _maxAnalogSpeedIndicatorValue);
         }
     }
 
@@ -230,8 +229,7 @@ public class BikeControlEx : MonoBehaviour
     {
         get
         {
-            float rotate = curRpm * (analogRpmIndicatorMaxAngle / _maxAnalogRpmIndicatorValue);
-            return rotate;
+            return curRpm * (analogRpmIndicatorMaxAngle / _maxAnalogRpmIndicatorValue);
         }
     }
 
@@ -678,8 +676,7 @@ public class BikeControlEx : MonoBehaviour
             return;
         }
 
-        var d = (float)(vehicle.curSpeed - speedDecrease * GlobalConfig.oneOverMsToKmhFactor);
-        moveSpeed = Mathf.Max(0, d);
+        moveSpeed = Mathf.Max(0, vehicle.curSpeed - speedDecrease * GlobalConfig.oneOverMsToKmhFactor);
         _hasHitVehicle = true;
         vehicle.hasBeenHit = true;
 		if ( position.z + frontLength*0.5f < vehicle.posZ - vehicle.backLength )
@@ -861,9 +858,7 @@ public class BikeControlEx : MonoBehaviour
             gasAccel = 0;
         }
 
-        float engineTorque = (MaxEngineTorque + mEngineDampingTorque) * gasAccel - mEngineDampingTorque - mEngineInertialTorque;
-
-        return engineTorque;
+        return (MaxEngineTorque + mEngineDampingTorque) * gasAccel - mEngineDampingTorque - mEngineInertialTorque;
     }
 
     void HandleGear()
