@@ -739,9 +739,9 @@ public class BikeControlEx : MonoBehaviour
         yield return new WaitForEndOfFrame();
         GameStateManager.state = GameState.Running;
 
-        var trash = 0;
+        var blinkCount = 0;
         _isBlink = true;
-        while (trash <= 4)
+        while (blinkCount <= 4)
         {
             for (var i = 0; i < _allRenderers.Length; i++)
             {
@@ -754,7 +754,7 @@ public class BikeControlEx : MonoBehaviour
                 _allRenderers[i].enabled = true;
             }
             yield return new WaitForSeconds(0.12f);
-            trash++;
+            blinkCount++;
         }
         _isBlink = false;
     }
