@@ -78,8 +78,7 @@ public class LevelManager : MonoBehaviour
 
 	private void OnEnterLevel ()
 	{
-		int value = 2;
-		new AndroidJavaObject ("com.garrara.caichedazz.nearme.gamecenter.MyUtils").CallStatic ("adkaiguankongzhi", value);
+		new AndroidJavaObject ("com.garrara.caichedazz.nearme.gamecenter.MyUtils").CallStatic ("adkaiguankongzhi", 2);
 
 		PlayerData.instance.startLevel = true;
 		//取消右下角的banner
@@ -753,8 +752,7 @@ public class LevelManager : MonoBehaviour
 
 	public void LoadLevel (LevelInfo level)
 	{
-		int value = 2;
-		new AndroidJavaObject ("com.garrara.caichedazz.nearme.gamecenter.MyUtils").CallStatic ("adkaiguankongzhi", value);
+		new AndroidJavaObject ("com.garrara.caichedazz.nearme.gamecenter.MyUtils").CallStatic ("adkaiguankongzhi", 2);
 		isMultiplay = false;
 		totalTime = 0f;
 		MusicManager.instance.StopMusic ();
@@ -800,8 +798,7 @@ public class LevelManager : MonoBehaviour
 	//重玩
 	public void ResetLevel ()
 	{
-		int value = 2;
-		new AndroidJavaObject ("com.garrara.caichedazz.nearme.gamecenter.MyUtils").CallStatic ("adkaiguankongzhi", value);
+		new AndroidJavaObject ("com.garrara.caichedazz.nearme.gamecenter.MyUtils").CallStatic ("adkaiguankongzhi", 2);
 		if (curLevel != null) {
 			TSingleton<UIManagerT>.Singleton.DestroyWindow ("LevelCanvas");
 			LevelInfo level = GetLevelFromGroup (curLevel.group);
