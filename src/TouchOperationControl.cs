@@ -34,7 +34,6 @@ public class TouchOperationControl : MonoBehaviour {
 		_disTag = Mathf.Abs(controlRTran.anchoredPosition.x - tagRTran.anchoredPosition.x) / 1920f * Screen.width;
 		_xTag = controlRTran.anchoredPosition.x / 1920f * Screen.width;
 		bikeControl = BikeControlEx.instance;
-		Quaternion q = transform.rotation;
 	}
 
 

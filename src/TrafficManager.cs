@@ -142,7 +142,7 @@ public class TrafficManager : MonoBehaviour
         // says.
         foreach (GameObject trafficPrefab in trafficPrefabs)
         {
-            GameObject go = Instantiate(trafficPrefab) as GameObject;
+            GameObject go = Instantiate(trafficPrefab);
             TrafficVehicle vehicle = new TrafficVehicle
             {
                 obj = go,

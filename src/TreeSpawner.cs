@@ -42,8 +42,8 @@ public class TreeSpawner : MonoBehaviour {
 			
 			// With ROW = COL = 4, x is −7 + 3.5 * (i / 4), giving −7, −3.5, 0 and 3.5. z is 13 +
 			// 12.5 * (i % 4), giving 13, 25.5, 38 and 50.5.
-			float x = _xOffset.x + 14f / ((float)ROW) * (i / COL);
-			float z = _yOffset.x + 50f / ((float)COL) * (i % COL);
+			float x = _xOffset.x + 14f / ROW * (i / COL);
+			float z = _yOffset.x + 50f / COL * (i % COL);
 			_rightPositionTable.Add(new Vector3(x, 0.65f, z));
 			_leftPositionTable.Add(new Vector3(x, 0.65f, -z));
         }
@@ -97,7 +97,7 @@ public class TreeSpawner : MonoBehaviour {
 		// A side whose slots are all taken gets nothing more.
 		if ((isRight ? _rightPositionTable.Count : _leftPositionTable.Count) == 0)
 			return null;
-		Transform go = Instantiate(prefab) as Transform;
+		Transform go = Instantiate(prefab);
 		go.parent = transform;
 		// The y from the table is discarded in favour of the y argument.
 		int index = Random.Range(0, isRight ? _rightPositionTable.Count : _leftPositionTable.Count);
