@@ -119,7 +119,7 @@ public class GestureDetection : MonoBehaviour
             //Mouse ON
             if (ge.inputState == InputState.On)
             {
-                var mousePos = ge.pos;
+                var curPos = ge.pos;
                 // After a held frame with no movement, _dragged is cleared, and the next held
                 // frame only re-arms tracking without sending a drag. Example: down at (100,0),
                 // held at (100,0) clears it, held at (110,0) re-arms it, and held at (120,0) sends
@@ -130,7 +130,7 @@ public class GestureDetection : MonoBehaviour
                 }
                 else
                 {
-                    var dir = mousePos - _lastPos;
+                    var dir = curPos - _lastPos;
                     if (Mathf.Abs(dir.magnitude) > 0)
                     {
                         _dragging = true;
@@ -146,7 +146,7 @@ public class GestureDetection : MonoBehaviour
                         {
                             type = 2;
                         }
-                        DragInfo dragInfo = new DragInfo(type, mousePos, dir);
+                        DragInfo dragInfo = new DragInfo(type, curPos, dir);
                         Gesture.Dragging(dragInfo);
                     }
                     else

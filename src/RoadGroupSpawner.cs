@@ -11,7 +11,7 @@ public class RoadGroupSpawner : MonoBehaviour {
 
     private List<Transform> _nodes = new List<Transform>();
 
-    private BikeControlEx _playerTrans;
+    private BikeControlEx _bike;
 
     Transform maxOffsetTrans{
        get{
@@ -38,16 +38,16 @@ public class RoadGroupSpawner : MonoBehaviour {
 	void Start () {
         _targetZ = roadLength;
 
-        _playerTrans = BikeControlEx.instance;
+        _bike = BikeControlEx.instance;
 
         for (int i = 0; i < roadGroup.Length; i++)
         {
             _nodes.Add(roadGroup[i]);
-            Vector3 tmp = _nodes[i].transform.position;
-            tmp.x = 0;
-            tmp.z = i * roadLength;
+            Vector3 pos = _nodes[i].transform.position;
+            pos.x = 0;
+            pos.z = i * roadLength;
 
-            _nodes[i].transform.position = tmp;
+            _nodes[i].transform.position = pos;
 
             _nodes[i].gameObject.SetActive(true);
 
@@ -57,7 +57,7 @@ public class RoadGroupSpawner : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
-        float zPos = _playerTrans.posZ;
+        float zPos = _bike.posZ;
         if (zPos > _targetZ + 20)
         {
             Transform trans = _nodes[_nodes.Count - roadGroup.Length].transform;

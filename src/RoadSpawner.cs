@@ -114,8 +114,8 @@ public class RoadSpawner : MonoBehaviour
             for (int i = 0; i < _nodes.Count; i++)
             {
                 Transform child = _nodes[i];
-                float llength = Mathf.Abs(child.localPosition.z);
-                if (_playerTrans.position.z - llength > surfaceLength + 10)
+                float nodeDistance = Mathf.Abs(child.localPosition.z);
+                if (_playerTrans.position.z - nodeDistance > surfaceLength + 10)
                 {
                     spawnPool.Despawn(child);
                     Transform trans = spawnPool.Spawn(groundTrans);

@@ -54,8 +54,7 @@ public class TreeSpawner : MonoBehaviour {
         GameObject[] objs = new GameObject[treeCount * 2];
 		for (int i = 0; i < treeCount; i ++)
         {
-			int s = Random.Range(0, 2);
-			if (s == 1)
+			if (Random.Range(0, 2) == 1)
             {
 				objs[i * 2] = Spawn(true, treePrefab, 0.65f);
 				objs[i * 2 + 1] = Spawn(false, treePrefab, 0.65f);
@@ -66,8 +65,7 @@ public class TreeSpawner : MonoBehaviour {
         int stoneCount = Random.Range(minStoneCount, maxStoneCount);
         for (int i = 0; i < stoneCount; i++)
         {
-			int s = Random.Range(0, 2);
-			if (s == 1)
+			if (Random.Range(0, 2) == 1)
             {
 				Spawn(true, stonePrefab, 0f);
 				Spawn(false, stonePrefab, 0f);
@@ -97,19 +95,19 @@ public class TreeSpawner : MonoBehaviour {
 		// A side whose slots are all taken gets nothing more.
 		if ((isRight ? _rightPositionTable.Count : _leftPositionTable.Count) == 0)
 			return null;
-		Transform go = Instantiate(prefab);
-		go.parent = transform;
+		Transform spawned = Instantiate(prefab);
+		spawned.parent = transform;
 		// The y from the table is discarded in favour of the y argument.
 		int index = Random.Range(0, isRight ? _rightPositionTable.Count : _leftPositionTable.Count);
 		Vector3 tablePos = isRight ? _rightPositionTable[index] : _leftPositionTable[index];
-		go.localPosition = new Vector3(tablePos.x, y, tablePos.z);
+		spawned.localPosition = new Vector3(tablePos.x, y, tablePos.z);
 
 		// The slot is removed so later spawns on this side cannot reuse it.
 		if (isRight)
 			_rightPositionTable.RemoveAt(index);
 		else
 			_leftPositionTable.RemoveAt(index);
-		return go.gameObject;
+		return spawned.gameObject;
 	}
 
 
