@@ -18,11 +18,11 @@ public class DestinationSpawner : MonoBehaviour
     private void Start()
     {
         this._playerTrans = BikeControlEx.instance.transform;
-        GameObject original = Resources.Load<GameObject>("Model/Map/Destination");
-        this._destFlag = UnityEngine.Object.Instantiate<GameObject>(original);
+        GameObject destFlagPrefab = Resources.Load<GameObject>("Model/Map/Destination");
+        this._destFlag = UnityEngine.Object.Instantiate<GameObject>(destFlagPrefab);
         this._destFlag.transform.position = new Vector3(0f, 0f, -1000f);
-        GameObject original2 = Resources.Load<GameObject>("FinishAnimation");
-        this._finishAnimGO = UnityEngine.Object.Instantiate<GameObject>(original2);
+        GameObject finishAnimPrefab = Resources.Load<GameObject>("FinishAnimation");
+        this._finishAnimGO = UnityEngine.Object.Instantiate<GameObject>(finishAnimPrefab);
         this._finishAnimGO.transform.position = new Vector3(0f, 2.8f, -1000f);
     }
 

@@ -97,12 +97,12 @@ public class LevelManager : MonoBehaviour
 			bikePrefab = Resources.Load ("Model/Vehicle/" + PlayerData.instance.curVehicle.cfg.prefab) as GameObject;
 		}
 
-		GameObject _localMotor = Instantiate (bikePrefab);
-		this._localMotor = _localMotor;
+		GameObject motor = Instantiate (bikePrefab);
+		this._localMotor = motor;
 
 		GameObject reflectGO = GameObject.FindGameObjectWithTag ("Reflect");
 		if (reflectGO != null) {
-			reflectGO.transform.position = _localMotor.transform.position;
+			reflectGO.transform.position = motor.transform.position;
 			reflectGO.AddComponent<FollowBike> ();
 		}
 
@@ -189,7 +189,7 @@ public class LevelManager : MonoBehaviour
 
 			if (isMultiplay) {
 				//关闭摩托车引擎的声音
-				_localMotor.SetActive (false);
+				motor.SetActive (false);
 				var mg = TSingletonn<MultiplayGameManager>.Instance;
 			}
 		}
@@ -322,9 +322,9 @@ public class LevelManager : MonoBehaviour
 
 			if (PlayerData.instance.newBie) {
 				WPanelInterface window = TSingleton<UIManagerT>.Singleton.ShowWindow ("NewBie_UI");
-				GameObject obj = window.GetGameObject ();
+				GameObject newBieGO = window.GetGameObject ();
 				GameStateManager.state = GameState.NewBie;
-				obj.GetComponent<UINewBie> ().onEnd = showAction;
+				newBieGO.GetComponent<UINewBie> ().onEnd = showAction;
 			} else {
 				showAction.Invoke ();
 			}
