@@ -55,8 +55,7 @@ public class LevelManager : MonoBehaviour
 		if (_instance == null) {
 			_instance = this;
 			_levelInfos = Utils.LoadXML<LevelInfo>("Cfg/CommonLevel");
-			List<LevelInfo> tmpLevels = Utils.LoadXML<LevelInfo>("Cfg/SpecailLevel");
-			_levelInfos.AddRange(tmpLevels);
+			_levelInfos.AddRange(Utils.LoadXML<LevelInfo>("Cfg/SpecailLevel"));
 			_specialLevelModelInfos = Utils.LoadXML<SpecialLevelModelInfo> ("Cfg/specailLevelModel");
 			SceneManager.sceneLoaded += SceneManager_sceneLoaded;
 
