@@ -19,7 +19,7 @@ public class Bootstrap : WWindow
 		{
 			UIManagerT.Singleton.DestroyWindow("StartGarageLoadingPanel");
 			Screen.sleepTimeout = -1;
-			Transform transform = UnityEngine.Object.Instantiate(this.globalTrans) as Transform;
+			Transform transform = UnityEngine.Object.Instantiate(this.globalTrans);
 			transform.name = "Global";
 			UnityEngine.Object.DontDestroyOnLoad(transform);
 			AdManager.instance.Init();

@@ -25,7 +25,7 @@ public class GameObjectBlink : MonoBehaviour
 				this.target.enabled = true;
 				yield return new WaitForSeconds(0.12f);
 			}
-			yield return new WaitForSeconds((float)this.waitTime);
+			yield return new WaitForSeconds(this.waitTime);
 		}
 	}
 

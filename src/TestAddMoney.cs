@@ -18,7 +18,7 @@ public class TestAddMoney : MonoBehaviour {
 			PlayerData.instance.gold += 1000;
 
 			Vector2 worldPoint = RectTransformUtility.WorldToScreenPoint(null, transform.position);
-			Vector3 worldPos = Camera.main.ScreenToViewportPoint((Vector3)worldPoint);
+			Vector3 worldPos = Camera.main.ScreenToViewportPoint(worldPoint);
 			Debug.Log("worldPos:" + worldPos);
 		}
 

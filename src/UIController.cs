@@ -57,7 +57,7 @@ public class UIController : WWindow
     void Start()
     {
         transform.parent.GetComponent<Canvas>().worldCamera = GameObject.FindGameObjectWithTag("UICamera").GetComponent<Camera>();
-        mainCamera = Camera.main as Camera;
+        mainCamera = Camera.main;
         tweenCamara = Camera.main.gameObject.GetComponent<CameraTweener>();
         rotationCamera = Camera.main.gameObject.GetComponent<CameraOrbit>();
 

@@ -23,7 +23,7 @@ namespace Cubemapper
 		/// </summary>
 		public static string MakeUnityPath (string rawPath, bool includeAssetsFolder = true)
 		{
-			string[] splitString = rawPath.Split (new char[]{ (char)'\\', (char)'/' });
+			string[] splitString = rawPath.Split (new char[]{ '\\', '/' });
 			string unityPath = null;
 			bool foundAssets = false;
 			for (int i = 0; i < splitString.Length; i++) {

@@ -54,13 +54,13 @@ namespace Cubemapper
 		[HideInInspector]
 		public int[] m_ResSizes = new int[]
 		{
-			(int) 32,
-			(int) 64,
-			(int) 128,
-			(int) 256,
-			(int) 512,
-			(int) 1024,
-			(int) 2048
+			32,
+			64,
+			128,
+			256,
+			512,
+			1024,
+			2048
 		};
 
 		/// <summary>

@@ -50,7 +50,7 @@ namespace Phoenix
             _cache.Remove(key);
             _cacheKeys.RemoveAt(_cacheKeys.Count-1);
             o.gameObject.SetActive(true);
-            o.transform.SetParent((Transform)null, true);
+            o.transform.SetParent(null, true);
             
             o.OnRestoreFromCache();
             return o;
