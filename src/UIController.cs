@@ -169,9 +169,9 @@ public class UIController : WWindow
                 int trackTypeNum = PlayerData.instance.lastSpecilLevel / 100;
                 int sceneTypeNum = (PlayerData.instance.lastSpecilLevel % 100) / 10;
                 int sceneTimeNum = PlayerData.instance.lastSpecilLevel % 10;
-                levelInfo.trackType = (TrackType)(trackTypeNum == 1 ? 1 : 0);
-                levelInfo.sceneType = (SceneType)(sceneTypeNum == 1 ? 3 : (sceneTypeNum == 2 ? 1 : (sceneTypeNum == 3 ? 0 : 4)));
-                levelInfo.sceneTime = (SceneTime)(sceneTimeNum == 1 ? 0 : sceneTimeNum == 2 ? 1 : 2);
+                levelInfo.trackType = trackTypeNum == 1 ? TrackType.Two : TrackType.Single;
+                levelInfo.sceneType = sceneTypeNum == 1 ? SceneType.Town : (sceneTypeNum == 2 ? SceneType.Grass : (sceneTypeNum == 3 ? SceneType.Mountain : SceneType.Rand));
+                levelInfo.sceneTime = sceneTimeNum == 1 ? SceneTime.Sunset : sceneTimeNum == 2 ? SceneTime.Noon : SceneTime.Night;
                 LevelManager.instance.LoadLevel(levelInfo);
             }
         }
@@ -183,7 +183,7 @@ public class UIController : WWindow
             {
                 SpecialLevelModelInfo specialLevelModelInfo = LevelManager.instance.GetSpcialLevelModelInfoWithMark(PlayerData.instance.lastMuiltPlayerlevel);
 
-                levelInfo.trackType = (TrackType)(specialLevelModelInfo.mark % 2 == 1 ? 1 : 0);
+                levelInfo.trackType = specialLevelModelInfo.mark % 2 == 1 ? TrackType.Two : TrackType.Single;
                 levelInfo.roadblock = specialLevelModelInfo.roadblock;
                 LevelManager.instance.LoadMultiplayLevel(levelInfo);
             }
