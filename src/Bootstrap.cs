@@ -19,9 +19,9 @@ public class Bootstrap : WWindow
 		{
 			UIManagerT.Singleton.DestroyWindow("StartGarageLoadingPanel");
 			Screen.sleepTimeout = -1;
-			Transform transform = UnityEngine.Object.Instantiate(this.globalTrans);
-			transform.name = "Global";
-			UnityEngine.Object.DontDestroyOnLoad(transform);
+			Transform globalRoot = UnityEngine.Object.Instantiate(this.globalTrans);
+			globalRoot.name = "Global";
+			UnityEngine.Object.DontDestroyOnLoad(globalRoot);
 			AdManager.instance.Init();
 			PlayerData.instance.firstStartTime = DateTime.UtcNow;
 			PlayerData.instance.CalcContinueStartDay();

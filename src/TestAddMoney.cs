@@ -17,9 +17,9 @@ public class TestAddMoney : MonoBehaviour {
         {
 			PlayerData.instance.gold += 1000;
 
-			Vector2 worldPoint = RectTransformUtility.WorldToScreenPoint(null, transform.position);
-			Vector3 worldPos = Camera.main.ScreenToViewportPoint(worldPoint);
-			Debug.Log("worldPos:" + worldPos);
+			Vector2 screenPoint = RectTransformUtility.WorldToScreenPoint(null, transform.position);
+			Vector3 viewportPos = Camera.main.ScreenToViewportPoint(screenPoint);
+			Debug.Log("worldPos:" + viewportPos);
 		}
 
 		if (Input.GetKeyDown(KeyCode.D))

@@ -218,11 +218,11 @@ public class UIController : WWindow
 
     public Vector3 setMianCameraPosition(float dis)
     {
-        Vector3 p = mainCamera.transform.position;
-        float l = p.magnitude;
-        l -= dis;
-        p = p.normalized * l;
-        return p;
+        Vector3 position = mainCamera.transform.position;
+        float distance = position.magnitude;
+        distance -= dis;
+        position = position.normalized * distance;
+        return position;
     }
 
     public void OnClickBack()

@@ -36,11 +36,11 @@ public class WindowRoot : WObject
         // layer for PrefabPool.
         if (GameObject.Find("_UIPrefabPoolInstance") == null)
         {
-            GameObject uiManagerInstance = new GameObject("_UIPrefabPoolInstance");
-            uiManagerInstance.transform.SetParent(base.transform);
-            uiManagerInstance.transform.localScale = Vector3.one;
-            ToolsFunctions.SetLayer(uiManagerInstance, base.gameObject.layer, true);
-            PrefabPool.m_UIRootInstance = uiManagerInstance;
+            GameObject poolRoot = new GameObject("_UIPrefabPoolInstance");
+            poolRoot.transform.SetParent(base.transform);
+            poolRoot.transform.localScale = Vector3.one;
+            ToolsFunctions.SetLayer(poolRoot, base.gameObject.layer, true);
+            PrefabPool.m_UIRootInstance = poolRoot;
         }
     }
 
