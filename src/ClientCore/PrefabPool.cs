@@ -60,14 +60,14 @@ namespace ClientCore
 
         private GameObject Create()
         {
-            GameObject obj = GameObject.Instantiate<GameObject>(m_Prefab);
-            obj.name = m_Name;
+            GameObject instance = GameObject.Instantiate<GameObject>(m_Prefab);
+            instance.name = m_Name;
             if (m_IsUI && m_UIRootInstance != null)
             {
-                obj.transform.SetParent(m_UIRootInstance.transform, false);
+                instance.transform.SetParent(m_UIRootInstance.transform, false);
             }
-            m_Instances.Add(obj);
-            return obj;
+            m_Instances.Add(instance);
+            return instance;
         }
 
         /// <param name="isEffect">true for effects; PrefabPoolManager has already stopped their

@@ -46,9 +46,9 @@ namespace ClientCore
         /// ParticleSystem on the root, or else the first one found among the children, while
         /// pieces, textures and null objects are left as they are.
         /// </summary>
-        private static void _ResetOnDespawn(PREFAB_TYPE type, GameObject prefab)
+        private static void _ResetOnDespawn(PREFAB_TYPE type, GameObject instance)
         {
-            if (prefab != null)
+            if (instance != null)
             {
                 switch (type)
                 {
@@ -59,10 +59,10 @@ namespace ClientCore
                         }
                     case PREFAB_TYPE.EFFECT:
                         {
-                            ParticleSystem ps = prefab.GetComponent<ParticleSystem>();
+                            ParticleSystem ps = instance.GetComponent<ParticleSystem>();
                             if (ps == null)
                             {
-                                ps = prefab.GetComponentInChildren<ParticleSystem>();
+                                ps = instance.GetComponentInChildren<ParticleSystem>();
                             }
                             if (ps != null)
                             {
@@ -143,18 +143,18 @@ namespace ClientCore
 		}
 
 
-        public void DespawnObject(GameObject prefab, PREFAB_TYPE type)
+        public void DespawnObject(GameObject instance, PREFAB_TYPE type)
         {
             // Uses the object's own name as the pool name, which the lookup then turns into its
             // underscore key.
-            DespawnObject(prefab.name, type, prefab);
+            DespawnObject(instance.name, type, instance);
         }
 
-        private void DespawnObject(String prefabName, PREFAB_TYPE type, GameObject prefab)
+        private void DespawnObject(String prefabName, PREFAB_TYPE type, GameObject instance)
         {
             // The reset runs before the lookup, so an effect is stopped even when it is destroyed
             // because no pool matches.
-            PrefabPoolManager._ResetOnDespawn(type, prefab);
+            PrefabPoolManager._ResetOnDespawn(type, instance);
             switch (type)
             {
                 case PREFAB_TYPE.PIECE:
@@ -164,13 +164,13 @@ namespace ClientCore
                         if (prefabPools[(int) type].ContainsKey(PrefabPoolManager.Singleton.GetPrefabName(prefabName)))
                         {
                             // The second argument is true only for effects.
-                            prefabPools[(int)type][PrefabPoolManager.Singleton.GetPrefabName(prefabName)].Despawn(prefab, type == PREFAB_TYPE.EFFECT);
+                            prefabPools[(int)type][PrefabPoolManager.Singleton.GetPrefabName(prefabName)].Despawn(instance, type == PREFAB_TYPE.EFFECT);
                         }
                         else
                         {
                             // With no pool to take the object back, it is destroyed rather than
                             // left in the scene.
-                            UnityEngine.Object.Destroy(prefab);
+                            UnityEngine.Object.Destroy(instance);
                         }
                         break;
                     }

@@ -73,18 +73,18 @@ namespace ClientCore
             {
                 return null;
             }
-            GameObject p = GameObject.Instantiate<GameObject>(prefab);
+            GameObject instance = GameObject.Instantiate<GameObject>(prefab);
             if (parent != null)
             {
                 // Passing false keeps local values rather than the world position, and the clone
                 // then takes the prefab's own local position, rotation and scale relative to the
                 // new parent.
-                p.transform.SetParent(parent, false);
+                instance.transform.SetParent(parent, false);
             }
-            p.transform.localPosition = prefab.transform.localPosition;
-            p.transform.localRotation = prefab.transform.localRotation;
-            p.transform.localScale = prefab.transform.localScale;
-            return p;
+            instance.transform.localPosition = prefab.transform.localPosition;
+            instance.transform.localRotation = prefab.transform.localRotation;
+            instance.transform.localScale = prefab.transform.localScale;
+            return instance;
         }
 
         public GameObject Instantiate(UnityEngine.Object original)
@@ -99,12 +99,12 @@ namespace ClientCore
         {
             if (original == null) return null;
 
-            GameObject p = UnityEngine.Object.Instantiate(original) as GameObject;
+            GameObject instance = UnityEngine.Object.Instantiate(original) as GameObject;
             // This call keeps the world position, and the scale is then set to one whatever the
             // original's scale was.
-            p.transform.SetParent(parent);
-            p.transform.localScale = Vector3.one;
-            return p;
+            instance.transform.SetParent(parent);
+            instance.transform.localScale = Vector3.one;
+            return instance;
         }
         public GameObject Instantiate(string path, string name, Transform parent)
         {

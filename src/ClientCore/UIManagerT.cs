@@ -43,16 +43,16 @@ namespace ClientCore
         public WPanelInterface AddWindow(string path, string windowName, bool addToList = true)
         {
             GameObject goPrefab = LoadWindow(path, windowName);
-            GameObject o = TSingleton<RPrefab>.Singleton.Instantiate(goPrefab, this.m_gRootTrans);
+            GameObject instance = TSingleton<RPrefab>.Singleton.Instantiate(goPrefab, this.m_gRootTrans);
 
-            if (o == null)
+            if (instance == null)
             {
                 return null;
             }
 
             // The component is looked up by the type name string, and the cast assumes it
             // implements WPanelInterface.
-            WPanelInterface panel = (WPanelInterface)o.GetComponent("WPanel");
+            WPanelInterface panel = (WPanelInterface)instance.GetComponent("WPanel");
 
             if (panel == null)
             {
@@ -61,7 +61,7 @@ namespace ClientCore
 
             // The name must equal the registry key, because WWindow.IDestroySelf passes
             // gameObject.name to DestroyWindow.
-            o.name = windowName;
+            instance.name = windowName;
             // This first SetActive also runs the panel's lazy Init, which picks its longest show
             // tweener before any show.
             panel.IDisplay(false);
@@ -72,10 +72,10 @@ namespace ClientCore
                 // reaches here for unregistered names.
                 m_Windows.Add(windowName, panel);
             }
-            GameObject trans = panel.GetGameObject();
+            GameObject windowObject = panel.GetGameObject();
             // Moves the new window one place earlier among its siblings, for example from index 4
             // to 3.
-            trans.transform.SetSiblingIndex(trans.transform.GetSiblingIndex() - 1);
+            windowObject.transform.SetSiblingIndex(windowObject.transform.GetSiblingIndex() - 1);
 
             return panel;
         }
@@ -100,13 +100,13 @@ namespace ClientCore
         {
             // The null checks skip panels whose objects were already destroyed without being
             // unregistered.
-            foreach (WPanelInterface o in m_Windows.Values)
+            foreach (WPanelInterface window in m_Windows.Values)
             {
-                if (o != null)
+                if (window != null)
                 {
-                    if (o.GetGameObject() != null)
+                    if (window.GetGameObject() != null)
                     {
-                        Object.Destroy(o.GetGameObject());
+                        Object.Destroy(window.GetGameObject());
                     }
                 }
             }
