@@ -234,8 +234,7 @@ namespace ClientCore
                 return null;
             }
 
-            GameObject prefab = mapEffects[name].Spawn();
-            return prefab;
+            return mapEffects[name].Spawn();
         }
 
         public Sprite GetMapSprite(int mapID)

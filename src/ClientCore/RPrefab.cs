@@ -124,8 +124,7 @@ namespace ClientCore
             // For example, "Prefabs/Objects" with "Box" loads "Prefabs/Objects/Box", and a missing
             // asset or one that is not a GameObject gives null.
             string fullname = Fullname(path, name);
-            UnityEngine.Object original = Load(fullname, typeof(GameObject)) as GameObject;
-            return original as GameObject;
+            return Load(fullname, typeof(GameObject)) as GameObject;
         }
     }
 }
