@@ -105,7 +105,7 @@ public class WPanel : WObject, WPanelInterface
 
         if (tweeners != null)
         {
-            float num = 0f;
+            float maxEndTime = 0f;
 
             for (int i = 0, imax = tweeners.Length; i < imax; i++)
             {
@@ -113,10 +113,10 @@ public class WPanel : WObject, WPanelInterface
                 {
                     if (tweeners[i].style == UITweenerT.Style.Once)
                     {
-                        if (result == null || num < tweeners[i].delay + tweeners[i].duration)
+                        if (result == null || maxEndTime < tweeners[i].delay + tweeners[i].duration)
                         {
                             result = tweeners[i];
-                            num = tweeners[i].delay + tweeners[i].duration;
+                            maxEndTime = tweeners[i].delay + tweeners[i].duration;
                         }
                     }
                 }
@@ -277,12 +277,12 @@ public class WPanel : WObject, WPanelInterface
     {
         if (tweeners != null)
         {
-            for (int num = 0; num < tweeners.Length; num++)
+            for (int i = 0; i < tweeners.Length; i++)
             {
-                if (tweeners[num] != null)
+                if (tweeners[i] != null)
                 {
-                    tweeners[num].Play(forward);
-                    tweeners[num].ResetToBeginning();
+                    tweeners[i].Play(forward);
+                    tweeners[i].ResetToBeginning();
                 }
             }
         }
