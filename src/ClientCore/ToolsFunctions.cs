@@ -29,9 +29,9 @@ namespace ClientCore
             return CalculateHash(Guid.NewGuid().ToString());
         }
 
-        public static int GetIntSomeBit(int src, int mask)
+        public static int GetIntSomeBit(int src, int bit)
         {
-            return src >> mask & 1;
+            return src >> bit & 1;
         }
 
         public static string GetIPv6(string mHost, string mPort)
@@ -39,9 +39,9 @@ namespace ClientCore
             return StringUtils.LinkText(mHost, "&&ipv4");
         }
 
-        public static long GetLongSomeBit(long src, int mask)
+        public static long GetLongSomeBit(long src, int bit)
         {
-            return (src >> mask & 1L);
+            return (src >> bit & 1L);
         }
 
         public static int[] GetNoRepeatRandom(int start, int end, int n)
@@ -53,10 +53,10 @@ namespace ClientCore
             if (n > range)
                 return null;
 
-            int[] array = new int[range];
+            int[] candidates = new int[range];
             for (int i = start; i < start + range; ++ i)
             {
-                array[i - start] = i;
+                candidates[i - start] = i;
             }
 
             int[] outArray = new int[n];
@@ -65,9 +65,9 @@ namespace ClientCore
             for (int i = 0; i < outArray.Length; ++i)
             {
                 index = GlobalConfig.Srand.Next()%range--;
-                outArray[i] = array[index];
+                outArray[i] = candidates[index];
 
-                array[index] = array[range];
+                candidates[index] = candidates[range];
             }
 
             return outArray;
@@ -96,11 +96,11 @@ namespace ClientCore
 
         public static string GetStringMd5(string stringMessage)
         {
-            byte[] Message = new System.Text.ASCIIEncoding().GetBytes(stringMessage);
+            byte[] bytes = new System.Text.ASCIIEncoding().GetBytes(stringMessage);
 
             System.Security.Cryptography.MD5 md5Hasher = new System.Security.Cryptography.MD5CryptoServiceProvider();
 
-            return BitConverter.ToString(md5Hasher.ComputeHash(Message)).Replace("-", string.Empty).ToLower();
+            return BitConverter.ToString(md5Hasher.ComputeHash(bytes)).Replace("-", string.Empty).ToLower();
         }
 
         public static bool IsEmailValid(string strEmail)
@@ -207,9 +207,9 @@ namespace ClientCore
                 return default(T);
             }
 
-            char[] cCur = key.ToCharArray();
+            char[] chars = key.ToCharArray();
             
-            if ( cCur[0] >= '0' && cCur[0] <= '9' )
+            if ( chars[0] >= '0' && chars[0] <= '9' )
             {
                 return (T)Enum.ToObject(typeof(T),StringUtils.StringToInt(key));
             }
