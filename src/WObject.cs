@@ -8,9 +8,9 @@ using UnityEngine;
 
 public class WObject : MonoBehaviour
 {
-    private bool start;
+    private bool initialized;
 
-    private Vector3 position = Vector3.zero;
+    private Vector3 initialPosition = Vector3.zero;
 
     public bool activeInHierarchy
     {
@@ -51,15 +51,15 @@ public class WObject : MonoBehaviour
 
     protected virtual void Init()
     {
-        start = true;
-        // Recorded only once, since start stays true afterwards; later moves of the object do not
-        // update it.
-        position = transform.localPosition;
+        initialized = true;
+        // Recorded only once, since initialized stays true afterwards; later moves of the object do
+        // not update it.
+        initialPosition = transform.localPosition;
     }
 
     protected bool IsStart()
     {
-        return start;
+        return initialized;
     }
 
     public void SetActive(bool bActive)
@@ -87,7 +87,7 @@ public class WObject : MonoBehaviour
         }
         else
         {
-            transform.localPosition = position;
+            transform.localPosition = initialPosition;
         }
     }
 
