@@ -65,10 +65,10 @@ namespace Phoenix
             }
 
             // For example, after Add(A) and then Add(B), Fetch returns B and leaves A.
-            int idx = _cacheKeys[_cacheKeys.Count - 1];
-            T o = _cache[idx];
+            int key = _cacheKeys[_cacheKeys.Count - 1];
+            T o = _cache[key];
 
-            _cache.Remove(idx);
+            _cache.Remove(key);
             _cacheKeys.RemoveAt(_cacheKeys.Count - 1);
             o.OnRestoreFromCache();
             return o;
