@@ -14,7 +14,7 @@ public class UIScaler : MonoBehaviour
     Vector3 _outPos = new Vector3 (5000f, 5000f, 0);
     float _delay;
     bool _goOutWhenFinished;
-    Vector3 _orjPos;
+    Vector3 _originalPos;
     public float scaleBig = 3;
     public float scaleSmall = 1;
     public bool startBig;
@@ -25,7 +25,7 @@ public class UIScaler : MonoBehaviour
     void Start ()
     {
         _trans = transform;
-        _orjPos = _trans.localPosition;
+        _originalPos = _trans.localPosition;
         if (startBig)
             _trans.localScale = new Vector3 (scaleBig, scaleBig, scaleBig);
 
@@ -118,6 +118,6 @@ public class UIScaler : MonoBehaviour
     IEnumerator OnScaleStart ()
     {
         yield return new WaitForSeconds(_delay);
-        _trans.localPosition = _orjPos;
+        _trans.localPosition = _originalPos;
     }
 }
