@@ -7,7 +7,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using DG.Tweening;
-using Net;
 
 public class GarageInfos : MonoBehaviour {
     private List<GameObject> _garageItemList = new List<GameObject>();

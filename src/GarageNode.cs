@@ -7,7 +7,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Net;
 using ClientCore;
 using UnityEngine.SocialPlatforms;
 

@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using System.Collections.Generic;
-using Net;
 
 public class GloveManager : MonoBehaviour {
     public const string GLOVE_CFG = "Cfg/glove";

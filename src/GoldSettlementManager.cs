@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using System.Collections.Generic;
-using Net;
 
 public class GoldSettlementManager : MonoBehaviour {
     public const string GOLD_SETTLEMENT_CFG = "Cfg/GoldSettlement";

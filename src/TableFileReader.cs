@@ -73,7 +73,3 @@ public static class TableFileReader
         return table;
     }
 }
-
-namespace Net
-{
-}
