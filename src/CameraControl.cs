@@ -56,14 +56,14 @@ public class CameraControl : MonoBehaviour
         {
             // The target forward offset is speedKmh times 0.001, capped at 0.15: 100 km/h gives
             // 0.1, and 200 km/h would give 0.2 but is capped at 0.15.
-            float tickTime = 1E-05f;
-            float num = 100f * this._motorControl.speedKmh * tickTime;
-            num = Mathf.Min(num, 0.15f);
+            float forwardScale = 1E-05f;
+            float targetForwardDistance = 100f * this._motorControl.speedKmh * forwardScale;
+            targetForwardDistance = Mathf.Min(targetForwardDistance, 0.15f);
             // The offset only grows toward the target while braking, at rate 4.5. Otherwise it
             // drifts back to zero at the slower rate 0.5.
             if (BikeControlEx.instance.brakePressed)
             {
-                this._forwardDistance = Mathf.Lerp(this._forwardDistance, num, 4.5f * Time.deltaTime);
+                this._forwardDistance = Mathf.Lerp(this._forwardDistance, targetForwardDistance, 4.5f * Time.deltaTime);
             }
             else
             {
@@ -71,29 +71,28 @@ public class CameraControl : MonoBehaviour
             }
             // The field of view is moveSpeed times 0.0333 plus 60, clamped to 60..70. For example,
             // moveSpeed 150 gives about 65, and about 300 or more reaches the 70 cap.
-            float num2 = Mathf.Clamp((float)(BikeControlEx.instance.moveSpeed * 0.0333f + 60f), 60f, 70f);
-            Camera.main.fieldOfView = num2;
+            Camera.main.fieldOfView = Mathf.Clamp(BikeControlEx.instance.moveSpeed * 0.0333f + 60f, 60f, 70f);
             // Each degree of field of view above 60 adds 1/120 to the forward push, so 66 adds
             // 0.05 on top of _forwardDistance.
-            float num3 = this._forwardDistance + (Camera.main.fieldOfView - 60f) / 120f;
-            Vector3 vector = new Vector3(0f, 0f, num3);
+            float forwardPush = this._forwardDistance + (Camera.main.fieldOfView - 60f) / 120f;
+            Vector3 offset = new Vector3(0f, 0f, forwardPush);
             // Strafe is limited to ±0.18. Then 0.004 per degree of look angle is added, using the
             // look angle from the previous frame because it is only updated further down.
-            float num4 = Mathf.Clamp(this._motorControl.strafe, -0.18f, 0.18f);
-            num4 += this.currentLookAngle * 0.004f;
-            this.oldStrafeX = Mathf.Lerp(this.oldStrafeX, num4, this.strafeDamping * Time.deltaTime);
+            float targetStrafeX = Mathf.Clamp(this._motorControl.strafe, -0.18f, 0.18f);
+            targetStrafeX += this.currentLookAngle * 0.004f;
+            this.oldStrafeX = Mathf.Lerp(this.oldStrafeX, targetStrafeX, this.strafeDamping * Time.deltaTime);
             // Only the roll of this blended rotation survives, because pitch is forced to 10 and
             // yaw to the look angle below.
-            Quaternion quaternion = Quaternion.Lerp(this._trans.rotation, this.parentTrans.rotation, this.strafeDamping * Time.deltaTime);
-            Vector3 eulerAngles = quaternion.eulerAngles;
+            Quaternion rotation = Quaternion.Lerp(this._trans.rotation, this.parentTrans.rotation, this.strafeDamping * Time.deltaTime);
+            Vector3 eulerAngles = rotation.eulerAngles;
             this.currentLookAngle = Mathf.Lerp(this.currentLookAngle, this.targetLookAngle, 4f * Time.deltaTime);
             eulerAngles.x = 10f;
             eulerAngles.y = this.currentLookAngle;
-            quaternion.eulerAngles = eulerAngles;
-            this._trans.rotation = quaternion;
+            rotation.eulerAngles = eulerAngles;
+            this._trans.rotation = rotation;
             // Height follows the parent exactly, x adds the smoothed sideways sway, and z adds the
-            // forward push. vector.x is always zero here.
-            this._trans.position = new Vector3(this.parentTrans.position.x + this.oldStrafeX + vector.x, this.parentTrans.position.y, this.parentTrans.position.z + vector.z);
+            // forward push. offset.x is always zero here.
+            this._trans.position = new Vector3(this.parentTrans.position.x + this.oldStrafeX + offset.x, this.parentTrans.position.y, this.parentTrans.position.z + offset.z);
         }
         else
         {
@@ -121,7 +120,7 @@ public class CameraControl : MonoBehaviour
         position.y = 0f;
         this._headTrans.position = position;
         this._headTrans.rotation = Quaternion.identity;
-        string[] array = new string[]
+        string[] crashClips = new string[]
         {
             "Main Cam Animation",
             "Main Cam Animation2",
@@ -129,7 +128,7 @@ public class CameraControl : MonoBehaviour
         };
         this._trans.parent = this._headTrans;
         // Random.Range with int bounds excludes 3, so each of the three clips can be picked.
-        this._crashAnimation.Play(array[UnityEngine.Random.Range(0, 3)]);
+        this._crashAnimation.Play(crashClips[UnityEngine.Random.Range(0, 3)]);
     }
 
     public void ShowEnd()
