@@ -32,27 +32,27 @@ public class CameraShaker : MonoBehaviour
     private static float GetPixelWidth(Transform cachedTransform, Camera cachedCamera)
     {
         Vector3 position = cachedTransform.position;
-        Vector3 vector = cachedCamera.WorldToScreenPoint(position - cachedTransform.forward * 0.01f);
-        Vector3 vector2 = vector;
-        if (vector.x > 0f)
+        Vector3 screenPoint = cachedCamera.WorldToScreenPoint(position - cachedTransform.forward * 0.01f);
+        Vector3 neighbourPoint = screenPoint;
+        if (screenPoint.x > 0f)
         {
-            vector2 -= Vector3.right;
+            neighbourPoint -= Vector3.right;
         }
         else
         {
-            vector2 += Vector3.right;
+            neighbourPoint += Vector3.right;
         }
-        if (vector.y > 0f)
+        if (screenPoint.y > 0f)
         {
-            vector2 -= Vector3.up;
+            neighbourPoint -= Vector3.up;
         }
         else
         {
-            vector2 += Vector3.up;
+            neighbourPoint += Vector3.up;
         }
-        vector2 = cachedCamera.ScreenToWorldPoint(vector2);
-        Vector3 v = cachedTransform.InverseTransformPoint(position) - cachedTransform.InverseTransformPoint(vector2);
-        return 1f / v.magnitude;
+        neighbourPoint = cachedCamera.ScreenToWorldPoint(neighbourPoint);
+        Vector3 pixelOffset = cachedTransform.InverseTransformPoint(position) - cachedTransform.InverseTransformPoint(neighbourPoint);
+        return 1f / pixelOffset.magnitude;
     }
 
     private void LateUpdate()
@@ -88,8 +88,7 @@ public class CameraShaker : MonoBehaviour
         CameraShaker.NormalizeQuaternion(ref this.shakeRotation);
         // Unity's view matrix looks down negative z, so z is scaled by -1. The offset is negated
         // so the view moves as if the camera shifted by +shakePosition.
-        Matrix4x4 matrix4x = Matrix4x4.TRS(-this.shakePosition, this.shakeRotation, new Vector3(1f, 1f, -1f));
-        this.cam.worldToCameraMatrix = matrix4x * this.camTrans.worldToLocalMatrix;
+        this.cam.worldToCameraMatrix = Matrix4x4.TRS(-this.shakePosition, this.shakeRotation, new Vector3(1f, 1f, -1f)) * this.camTrans.worldToLocalMatrix;
 		// After one full cycle the phase restarts with new signs. insideUnitSphere components lie
 		// in -1..1, and a sign is +1 only above 0.5, so -1 comes up more often.
 		if (this.timer > 6.28318548f)
@@ -107,15 +106,15 @@ public class CameraShaker : MonoBehaviour
     /// </summary>
     private static void NormalizeQuaternion(ref Quaternion q)
     {
-        float num = 0f;
+        float lengthSquared = 0f;
         for (int i = 0; i < 4; i++)
         {
-            num += q[i] * q[i];
+            lengthSquared += q[i] * q[i];
         }
-        float num2 = 1f / Mathf.Sqrt(num);
+        float inverseLength = 1f / Mathf.Sqrt(lengthSquared);
         for (int j = 0; j < 4; j++)
         {
-            q[j] *= num2;
+            q[j] *= inverseLength;
         }
     }
 
