@@ -103,8 +103,8 @@ public class UISettlement : MonoBehaviour
     {
         MusicManager.instance.StopLevelMusic();
         BikeControlEx.instance.StopMotoSound();
-        AndroidJavaObject playerActivity = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
-        playerActivity.CallStatic("adkaiguankongzhi", 2);
+        AndroidJavaObject myUtils = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
+        myUtils.CallStatic("adkaiguankongzhi", 2);
 
         // 显示车车升级提示红点
         btnEffect.SetActive(VehicleManager.instance.canLevelUpCurVehicle);
@@ -211,12 +211,12 @@ public class UISettlement : MonoBehaviour
                         totaldiamondObj.SetActive(true);
                         this.txtTotalDiamond.text = missionDiamond + "";
 
-                        Dictionary<string, string> gm = new Dictionary<string, string>();
-                        gm.Add("Level", LevelManager.instance.curLevel.group.ToString());
-                        gm.Add("PlayerLevel", PlayerExpManager.instance.GetPlayerLever().ToString());
-                        gm.Add("MotorID", PlayerData.instance.curUseVehicle.ToString());
-                        gm.Add("Gold", PlayerData.instance.gold.ToString());
-                        gm.Add("Cash", PlayerData.instance.diamond.ToString());
+                        Dictionary<string, string> levelEventParams = new Dictionary<string, string>();
+                        levelEventParams.Add("Level", LevelManager.instance.curLevel.group.ToString());
+                        levelEventParams.Add("PlayerLevel", PlayerExpManager.instance.GetPlayerLever().ToString());
+                        levelEventParams.Add("MotorID", PlayerData.instance.curUseVehicle.ToString());
+                        levelEventParams.Add("Gold", PlayerData.instance.gold.ToString());
+                        levelEventParams.Add("Cash", PlayerData.instance.diamond.ToString());
                         if (LevelManager.instance.curLevel.group == 3)
                         {
                             onSpecial = true;
@@ -294,10 +294,10 @@ public class UISettlement : MonoBehaviour
                                     && PlayerData.instance.totalLevelFailedCount >= 2 && AdManager.instance.curAd.HasVideo(AlneNorAd.PAGE_MAIN))
                                 {
 
-                                    int ran = UnityEngine.Random.Range(0, 100);
+                                    int freeBikeRoll = UnityEngine.Random.Range(0, 100);
                                     if (PlayerData.instance.totalLevelFailedCount == 2)
                                     {
-                                        if (ran < 15)
+                                        if (freeBikeRoll < 15)
                                         {
                                             onSpecial = true;
                                             StartCoroutine(ShowFreeBike());
@@ -305,7 +305,7 @@ public class UISettlement : MonoBehaviour
                                     }
                                     else if (PlayerData.instance.totalLevelFailedCount >= 3)
                                     {
-                                        if (ran < 30)
+                                        if (freeBikeRoll < 30)
                                         {
 
                                             onSpecial = true;
@@ -314,7 +314,7 @@ public class UISettlement : MonoBehaviour
                                     }
                                     else
                                     {
-                                        if (ran < 40)
+                                        if (freeBikeRoll < 40)
                                         {
                                             onSpecial = true;
                                             StartCoroutine(ShowFreeBike());
@@ -324,8 +324,8 @@ public class UISettlement : MonoBehaviour
                                 IapInfo promoteIapInfo = IapManager.instance.GetPromotionIapInfo();
                                 if (!onSpecial && PlayerData.instance.totalLevelFailedCount >= 2 && promoteIapInfo != null)
                                 {
-                                    int rr = UnityEngine.Random.Range(0, 100);
-                                    if (rr < 50)
+                                    int promotionRoll = UnityEngine.Random.Range(0, 100);
+                                    if (promotionRoll < 50)
                                     {
                                         onSpecial = true;
                                         IapManager.instance.GAPackage(promoteIapInfo.id, "Open", "System");
@@ -485,8 +485,8 @@ public class UISettlement : MonoBehaviour
     public void SkipLevel()
     {
         Debug.Log("SkipLevel,UISettlement");
-        AndroidJavaObject playerActivity = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
-        playerActivity.CallStatic("adkaiguankongzhi", 2);
+        AndroidJavaObject myUtils = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
+        myUtils.CallStatic("adkaiguankongzhi", 2);
         if (new MyTween().mfy1 == true)
         {
             PlayerData.instance.totalContinues += 6;
@@ -580,19 +580,19 @@ public class UISettlement : MonoBehaviour
     IEnumerator ShowDoubleCoin()
     {
         //为了金币数字闪烁
-        int temp = this.tempGold;
-        while (temp != this.totalGold)
+        int shownGold = this.tempGold;
+        while (shownGold != this.totalGold)
         {
             SoundManger.instance.PlayCoinCount(true);
-            if ((float)(totalGold - tempGold) > 1.0F / Time.deltaTime)
+            if (totalGold - tempGold > 1.0F / Time.deltaTime)
             {
-                temp = (int)Mathf.MoveTowards((float)temp, (float)totalGold, (totalGold - this.tempGold) * Time.deltaTime);
+                shownGold = (int)Mathf.MoveTowards(shownGold, totalGold, (totalGold - this.tempGold) * Time.deltaTime);
             }
             else
             {
-                temp = (int)Mathf.MoveTowards((float)temp, (float)totalGold, (float)1);
+                shownGold = (int)Mathf.MoveTowards(shownGold, totalGold, 1);
             }
-            this.txtTotalGold.text = temp + "";
+            this.txtTotalGold.text = shownGold + "";
             yield return new WaitForSeconds(Time.deltaTime);
         }
         SoundManger.instance.PlayCoinCount(false);
