@@ -330,8 +330,7 @@ public class  HUD:WWindow
             Vector3 targetPosition;
 
             {
-                Vector3 v3 = txtAddCurLevelTime.transform.position;
-                targetPosition = new Vector3(v3.x, txtExtraLabel.transform.position.y, txtAddCurLevelTime.transform.position.z);
+                targetPosition = new Vector3(txtAddCurLevelTime.transform.position.x, txtExtraLabel.transform.position.y, txtAddCurLevelTime.transform.position.z);
             }
 
 
@@ -495,8 +494,8 @@ public class  HUD:WWindow
     {
             int id = 2;
 
-            AndroidJavaObject obj1 = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
-            obj1.CallStatic("adkaiguankongzhi", new object[] { id });
+            AndroidJavaObject myUtils = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
+            myUtils.CallStatic("adkaiguankongzhi", new object[] { id });
 
         if (GameStateManager.state != GameState.Finished)
         {
@@ -544,8 +543,8 @@ public class  HUD:WWindow
     {
         int id = 2;
 
-        AndroidJavaObject obj1 = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
-        obj1.CallStatic("adkaiguankongzhi", new object[] { id });
+        AndroidJavaObject myUtils = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
+        myUtils.CallStatic("adkaiguankongzhi", new object[] { id });
         HidePausePanel();
         StartCoroutine(StartCountdownAndRun(1, true));
     }
@@ -605,8 +604,8 @@ public class  HUD:WWindow
         Debug.Log("GameOverGameOverGameOverGameOver");
         {
            
-            AndroidJavaClass uc = new AndroidJavaClass("com.privivia.ads.InterstitialActivity");
-            uc.CallStatic("loadInterstitialAd", new object[] { "GameOver" });//播放插屏广告
+            AndroidJavaClass interstitialActivity = new AndroidJavaClass("com.privivia.ads.InterstitialActivity");
+            interstitialActivity.CallStatic("loadInterstitialAd", new object[] { "GameOver" });//播放插屏广告
         }
       
 
@@ -614,11 +613,11 @@ public class  HUD:WWindow
         {
             int id = 2;
 
-            AndroidJavaObject obj1 = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
-            obj1.CallStatic("adkaiguankongzhi", new object[] { id });
+            AndroidJavaObject myUtils = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
+            myUtils.CallStatic("adkaiguankongzhi", new object[] { id });
 
-            AndroidJavaObject obj = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
-            obj.CallStatic("shoubanner11");
+            AndroidJavaObject bannerUtils = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
+            bannerUtils.CallStatic("shoubanner11");
 
 
         }
@@ -740,8 +739,8 @@ public class  HUD:WWindow
     {
         int id = 1;
 
-        AndroidJavaObject obj1 = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
-        obj1.CallStatic("adkaiguankongzhi", new object[] { id });
+        AndroidJavaObject myUtils = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
+        myUtils.CallStatic("adkaiguankongzhi", new object[] { id });
 
         Debug.Log("OnPlayVideoHUD,123456");
 
@@ -777,8 +776,8 @@ public class  HUD:WWindow
     public void BuyDiamond()
     {
         Debug.Log("BuyDiamond HUD");
-        AndroidJavaObject obj1 = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
-        obj1.CallStatic("adkaiguankongzhi", new object[] { 1 });
+        AndroidJavaObject myUtils = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
+        myUtils.CallStatic("adkaiguankongzhi", new object[] { 1 });
         if (PlayerData.instance.diamond >= (PlayerData.instance.diamodReviveCount * 2 + 1))
         {
             PlayerData.instance.hudIsBuyingDiamond = false;
@@ -830,8 +829,8 @@ public class  HUD:WWindow
 
     private IEnumerator ShowSettlement(bool bWin)
     {
-        AndroidJavaObject obj = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
-        obj.CallStatic("shoubanner11");
+        AndroidJavaObject myUtils = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
+        myUtils.CallStatic("shoubanner11");
 
         _rating = false;
         yield return new WaitForSeconds(1);
@@ -955,18 +954,18 @@ public class  HUD:WWindow
         Debug.Log("PlayGoldEffect");
         Transform trans = spawnPool.Spawn("GoldEffect", startPoint, Quaternion.identity);
         trans.position = startPoint;
-        Hashtable clos = new Hashtable();
-        clos.Add("position", goldGO.transform.position);
-        clos.Add("time", 2f);
-        iTween.MoveTo(trans.gameObject, clos);
+        Hashtable tweenArgs = new Hashtable();
+        tweenArgs.Add("position", goldGO.transform.position);
+        tweenArgs.Add("time", 2f);
+        iTween.MoveTo(trans.gameObject, tweenArgs);
         _goldTransList.Add(trans);
         txtGold.text = LevelManager.instance.goldCollection + "";
-        clos.Clear();
-        clos.Add("scale", new Vector3(1.5f, 1.5f, 1.5f));
-        clos.Add("time", 1.5f);
-        clos.Add("oncompletetarget", gameObject);
-        clos.Add("oncomplete", "ScaleComplete");
-        iTween.ScaleTo(txtGold.gameObject, clos);
+        tweenArgs.Clear();
+        tweenArgs.Add("scale", new Vector3(1.5f, 1.5f, 1.5f));
+        tweenArgs.Add("time", 1.5f);
+        tweenArgs.Add("oncompletetarget", gameObject);
+        tweenArgs.Add("oncomplete", "ScaleComplete");
+        iTween.ScaleTo(txtGold.gameObject, tweenArgs);
 
     }
     void ScaleComplete()
@@ -1042,8 +1041,8 @@ public class  HUD:WWindow
     }
     public void OpenSettingPanel()
     {
-        AndroidJavaObject obj = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
-        obj.CallStatic("shoubanner11");
+        AndroidJavaObject myUtils = new AndroidJavaObject("com.garrara.caichedazz.nearme.gamecenter.MyUtils");
+        myUtils.CallStatic("shoubanner11");
         PlayerData.instance.hudShowNative = true;
         AdManager.instance.curAd.HideNative();
         ClientCore.TSingleton<ClientCore.UIManagerT>.Singleton.ShowWindow("OptionsWindowPanel", new UnityEngine.Object[0]);
