@@ -41,8 +41,8 @@ public class MultiSettlement : MonoBehaviour
         float speedupParam = GoldSettlementManager.instance._goldSettlementInfoList[2].coefficient;
         float oppositeParam = GoldSettlementManager.instance._goldSettlementInfoList[3].coefficient;
 
-        double dd = Math.Round(distance, 2);
-        int nFlyGold = (int)(dd * distanceParam) + (int)(totalOvertake * overtakeParam) + (int)(totalSpeedtime* speedupParam) + (int)(totalOppositeTime * oppositeParam) + gold;
+        double roundedDistance = Math.Round(distance, 2);
+        int nFlyGold = (int)(roundedDistance * distanceParam) + (int)(totalOvertake * overtakeParam) + (int)(totalSpeedtime* speedupParam) + (int)(totalOppositeTime * oppositeParam) + gold;
 
         // Rank 1 gives 5000, rank 2 gives 3000, rank 3 gives 2000 and any other rank gives 1000.
         // The same table is used again per row in SetContentInfo.
@@ -140,9 +140,9 @@ public class MultiSettlement : MonoBehaviour
                 // best-placed player.
                 if ((int)PhotonNetwork.playerList[i].CustomProperties["rank"] > (int)PhotonNetwork.playerList[j].CustomProperties["rank"])
                 {
-                    PhotonPlayer tem = PhotonNetwork.playerList[i];
+                    PhotonPlayer swapped = PhotonNetwork.playerList[i];
                     PhotonNetwork.playerList[i] = PhotonNetwork.playerList[j];
-                    PhotonNetwork.playerList[j] = tem;
+                    PhotonNetwork.playerList[j] = swapped;
                 }
             }
         }
