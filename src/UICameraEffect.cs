@@ -135,8 +135,8 @@ public class UICameraEffect : MonoBehaviour
             // Show had lowered, back on layer 15.
             if (list.Count > 0)
             {
-                var ero = list[list.Count - 1];
-                ero.Init(15, ero.GObjects);
+                var newestGroup = list[list.Count - 1];
+                newestGroup.Init(15, newestGroup.GObjects);
             }
             if (list.Count == 0)
             {
@@ -159,7 +159,7 @@ public class UICameraEffect : MonoBehaviour
         {
             isStart = true;
             list = new List<UIEffectObject>();
-            hlCamera = hlObject.gameObject.GetComponent<Camera>() as Camera;
+            hlCamera = hlObject.gameObject.GetComponent<Camera>();
             hlCamera.transform.localScale = Vector3.one;
             DontDestroyOnLoad(UICameraEffect.parent);
             ActiveBlur(true);
@@ -202,8 +202,8 @@ public class UICameraEffect : MonoBehaviour
     {
         if (hlCamera != null)
         {
-            var tmpCompent = hlCamera.gameObject.GetComponents<PreBlurOnce>();
-            foreach (var t in tmpCompent)
+            var blurs = hlCamera.gameObject.GetComponents<PreBlurOnce>();
+            foreach (var t in blurs)
             {
                 Destroy(t);
             }
@@ -242,8 +242,7 @@ public class UICameraEffect : MonoBehaviour
         }
         if (!showBlur)
         {
-            var userData = (list.Count > 0) ? 15 : 5;
-            UIEffectObject.SetLayer(userData, gameObjects);
+            UIEffectObject.SetLayer((list.Count > 0) ? 15 : 5, gameObjects);
         }
         else
         {
@@ -299,10 +298,10 @@ public class UICameraEffect : MonoBehaviour
         {
             if (hlObject == null)
             {
-                var tmpGo = GameObject.FindWithTag("highLightCamera");
-                if (tmpGo != null)
+                var cameraObject = GameObject.FindWithTag("highLightCamera");
+                if (cameraObject != null)
                 {
-                    hlObject = tmpGo.AddComponent<UICameraEffect>();
+                    hlObject = cameraObject.AddComponent<UICameraEffect>();
                     hlObject.name = hlObject.GetType().Name;
                 }
             }
