@@ -14,8 +14,7 @@ public class UIFloatNumberManager : MonoBehaviour
 
         for (Int32 i = 0; i < POOL_ITEM_COUNT; i++)
         {
-            GameObject newObj = (GameObject)Instantiate(Resources.Load<GameObject>("FloatText"));
-            UIFloatNumber uiFT = newObj.GetComponent<UIFloatNumber>();
+            GameObject newObj = Instantiate(Resources.Load<GameObject>("FloatText"));
             _pool.Add(newObj);
         }
     }
@@ -25,13 +24,12 @@ public class UIFloatNumberManager : MonoBehaviour
         GameObject newObj = _pool.Fetch();
         if (newObj == null)
         {
-            newObj = (GameObject)Instantiate(Resources.Load<GameObject>("FloatText"));
+            newObj = Instantiate(Resources.Load<GameObject>("FloatText"));
         }
         newObj.transform.SetParent(gameObject.transform);
         newObj.transform.localPosition = Vector3.zero;
         newObj.transform.localScale = Vector3.one;
-        UIFloatNumber uiFN = newObj.GetComponent<UIFloatNumber>();
-        uiFN.Show(startPos, 0, content);
+        newObj.GetComponent<UIFloatNumber>().Show(startPos, 0, content);
     }
 
     public void Init()
