@@ -56,9 +56,9 @@ public class Gradient : BaseMeshEffect
         float bottomY = float.MaxValue;
         float topY = float.MinValue;
 
-        int c = vertexList.Count;
+        int vertexCount = vertexList.Count;
         float pos_Y;
-        for (int i = 0; i < c; i++)
+        for (int i = 0; i < vertexCount; i++)
         {
             UIVertex vertex = vertexList[i];
             pos_Y = vertex.position.y;
