@@ -246,12 +246,12 @@ public class UICameraEffect : MonoBehaviour
         }
         else
         {
-            int count;
+            int i;
             if (list.Count > 0)
             {
-                for (count = 0; count < list.Count; count++)
+                for (i = 0; i < list.Count; i++)
                 {
-                    list[count].Reset();
+                    list[i].Reset();
                 }
             }
             var effectObject = CheckEffectObject(gameObjects);
