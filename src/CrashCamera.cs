@@ -21,15 +21,15 @@ public class CrashCamera : MonoBehaviour
 
     public void Crash()
 	{
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add("islocal", true);
-		hashtable.Add("x", this.xVal);
-		hashtable.Add("delay", this.delay);
-		hashtable.Add("time", this.animationDuration);
-		hashtable.Add("easetype", this.easeType);
-		hashtable.Add("oncompletetarget", base.gameObject);
-		hashtable.Add("oncomplete", "OnMovingCompleted");
-        iTween.RotateAdd(base.gameObject, hashtable);
+		Hashtable tweenArgs = new Hashtable();
+		tweenArgs.Add("islocal", true);
+		tweenArgs.Add("x", this.xVal);
+		tweenArgs.Add("delay", this.delay);
+		tweenArgs.Add("time", this.animationDuration);
+		tweenArgs.Add("easetype", this.easeType);
+		tweenArgs.Add("oncompletetarget", base.gameObject);
+		tweenArgs.Add("oncomplete", "OnMovingCompleted");
+        iTween.RotateAdd(base.gameObject, tweenArgs);
     }
 
     public float animationDuration = 1f;
