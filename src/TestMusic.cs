@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Debug stub that polls the P key each frame and does nothing with it.
+/// Debug helper that polls the P key each frame and does nothing with it.
 /// </summary>
 public class TestMusic : MonoBehaviour {
 
