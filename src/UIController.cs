@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using ClientCore;
 using Photon;
 
-using ITween = System.Collections.IEnumerator;
 using UnityEngine.UI;
 
 using Debug = ClientCore.LoggerHelper;
